@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+
+public class Collect1Feature : AutoCreateFruitsFeature {
+    public const string FeatureName = "Collect1";
+    public const string LevelInfoField = "collect1";
+
+    CustomFruit_Config fruitConfig;
+    public override Dictionary<string, int> getFruitTypeMap() {
+        var map = new Dictionary<string, int>();
+
+        map.Add( FeatureName, fruitConfig.fruitType );
+        return map;
+    }
+
+    public override void init() {
+        int fruit_type = FruitType.getId();
+        Fruit fruit_template = new Fruit( 0, 0, fruit_type, 0 );
+
+        Config config = new Config();
+        config.featureName = FeatureName;
+        config.levelInfoField = LevelInfoField;
+        config.fruitTemplate = fruit_template;
+
+        fruitConfig = new CustomFruit_Config() {
+            aim = FeatureManager.Instance.getTaskTypeByName( FeatureName ),
+            allowDetonation = true,
+            detonateAsNeigboor = true,
+            featureName = FeatureName,
+            fruitType = fruit_type
+        };
+
+        setConfig( config );
+        base.init();
+    }
+
+    public override List<AlgorithmExtension> getAlgorithmExtensions( LevelInfo level ) {
+        var extensions = base.getAlgorithmExtensions( level );
+        if (level.hasExtensionInfo( config.levelInfoId )) {
+            if (extensions == null) {
+                extensions = new List<AlgorithmExtension>();
+            }
+            extensions.Add( new CustomFruit_AlgorithmExtension( fruitConfig ) );
+        }
+        return extensions;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FruitCreatorPrefab : Layers_Prefab 
+{
+
+    public AudioClip soundFruitCreate;
+}

@@ -1,0 +1,7 @@
+public class FruitCreator_Task 
+{
+    public Point from;
+    public Point to;
+
+    public Fruit flyingFruit;
+}

@@ -1,0 +1,4 @@
+public class LayersLevelInfo {
+	public int layersOnLevel = 0;
+	public bool hasFeature = true;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ParallaxNode : MonoBehaviour {
+
+	public UIWidget widget;
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ParallaxSprite : ParallaxNode {
+
+	public UI2DSprite sprite;
+
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+
+public class ReplacementFeature 
+{
+    public ReplacementFeature()
+    {
+    }
+
+    private static void enableOneFeature(LevelInfo self, Replacement type)
+    {
+        if (type == Replacement.StripedFruit || type == Replacement.SuperFruit || type == Replacement.Bomb)
+        {
+            return;
+        }
+        
+        if (type == Replacement.Chocolate)
+        {
+            FeatureManager.Instance.enableFeature(self, "Chocolate");
+        }
+        else if (type == Replacement.Gum)
+        {
+            FeatureManager.Instance.enableFeature(self, "Gum");
+        }
+        else if (type == Replacement.Beton)
+        {
+            FeatureManager.Instance.enableFeature(self, "Beton"); 
+        }
+        else if (type == Replacement.Grate)
+        {
+            FeatureManager.Instance.enableFeature(self, "Grate"); 
+        }
+        else if (type == Replacement.Spiral)
+        {
+            FeatureManager.Instance.enableFeature(self, "Spiral"); 
+        }
+    }
+
+    public static void enableFeature(LevelInfo self, List<ReplacementPair> list)
+    {
+        foreach (var pair in list)
+        {
+            enableOneFeature(self, pair.type);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SolverWebGLBridge {
+
+	public static void init()
+	{
+	}
+}
