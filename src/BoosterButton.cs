@@ -130,7 +130,7 @@ public class BoosterButton : MonoBehaviour {
 	public SignalBooster signalOnClick = new SignalBooster();
 
 	void onClick() {
-		signalOnClick(booster);
+		signalOnClick.Invoke(booster);
 	}
 
 	void Start() {

@@ -62,6 +62,6 @@ public class ButtonCheckbox : MonoBehaviour {
 	}
 
 	void onClick() {
-		signalOnClick(_idInGroup);
+		signalOnClick.Invoke(_idInGroup);
 	}
 }

@@ -44,6 +44,6 @@ public class CheckBox : MonoBehaviour {
 	}
 	
 	public void onChange() {
-		signalCheckBoxClick();
+		signalCheckBoxClick.Invoke();
 	}
 }

@@ -62,7 +62,7 @@ public class CheckBoxFriend : MonoBehaviour {
 	public void onChange() {
 		if (checkBox.value != current_value) {
 			current_value = checkBox.value;
-			signalOnCheckBoxClick(check_box_info.friend);
+			signalOnCheckBoxClick.Invoke(check_box_info.friend);
 		}
 	}
 	

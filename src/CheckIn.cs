@@ -41,7 +41,7 @@ public class CheckIn
                         parallax._level_photos[oldLevel-1].gameObject.SetActive(false);
                     }
 
-                    parallax.attachLevelPlayerPhoto(my_photo.GetComponent<UIWidget>(), levelPiece);
+                    parallax.attachLevelPlayerPhoto(my_photo.GetComponent<UIWidget>(), levelPiece, 0);
                     parallax.isEnabled = false;
 
                     BlockGUI block_gui = new BlockGUI(scene.gameObject);

@@ -27,7 +27,7 @@ public class CheckboxGroup : MonoBehaviour {
 
 	void onClick(int id) {
 		checkedButton = id;
-		signalOnChanged();
+		signalOnChanged.Invoke();
 	}
 	
 	void Awake() {		

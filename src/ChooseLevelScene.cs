@@ -105,6 +105,9 @@ public class ChooseLevelScene : GameScene
 	
 	void initParallax()
 	{
+		parallaxBackground.init(_params.collection);
+		parallaxBackground.signalOnLevelClick.AddListener(onLevelClick);
+		parallaxBackground.signalOnCollectionInProgressClick.AddListener(onCollectionInProgressClick);
 	}
 
 	static bool _route_done = false;

@@ -209,6 +209,18 @@ public class Collection : CollectionShort {
 	
 	void readPieces(JSONArray arr)
 	{
+		if (arr == null)
+		{
+			return;
+		}
+		for (int i = 0; i < arr.Count; i++)
+		{
+			Piece piece = readPiece(arr.getObject(i));
+			if (piece != null)
+			{
+				pieces.Add(piece);
+			}
+		}
 	}
 
     public override void fromJSON(JSONObject obj)

@@ -21,7 +21,7 @@ public class Core_Detonation {
     this.core = core;
   }
 
-  public void prepareForDetonation(int iteration) {
+  public void prepareForDetonation(int iteration = 1) {
     if (!this.core.gameRunner.calculationActive) {
       this.core.gameRunner.startAnimationCalculation();
     }

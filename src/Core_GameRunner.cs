@@ -44,7 +44,7 @@ public class Core_GameRunner
         if (!calculationActive)
         {
             if (!core.solver.isSolverStatisticsMode)
-                algorithm.animation.signalAnimationStarted();
+                algorithm.animation.signalAnimationStarted.Invoke();
             calculationActive = true;
         }
         else
@@ -64,12 +64,12 @@ public class Core_GameRunner
         if (bonus_score_added)
         {
             if (!core.solver.isSolverStatisticsMode)
-                core.signalBonusScoreAdded();
+                core.signalBonusScoreAdded.Invoke();
         }
         else
         {
             if (!core.solver.isSolverStatisticsMode)
-                algorithm.animation.signalAnimationFinished();
+                algorithm.animation.signalAnimationFinished.Invoke();
 
             if (isGameEnd())
             {
@@ -91,11 +91,11 @@ public class Core_GameRunner
         {
             if (win)
             {
-                core.signalWin();
+                core.signalWin.Invoke();
             }
             else
             {
-                core.signalLose();
+                core.signalLose.Invoke();
             }
         }
     }
@@ -142,13 +142,13 @@ public class Core_GameRunner
     public void onUserAction()
     {
         if (!core.solver.isSolverStatisticsMode)
-            core.signalSwipe();
+            core.signalSwipe.Invoke();
     }
 
     public void onNoMoreMoves()
     {
         if (!core.solver.isSolverStatisticsMode)
-            core.signalLoseNoMoves();
+            core.signalLoseNoMoves.Invoke();
     }
 
     public void useMove()

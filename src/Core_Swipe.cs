@@ -91,7 +91,7 @@ public class Core_Swipe
             bool no_substract = core.boosters.doesActiveBoosterHasNoMoveSubtracting;
             core.detonation.prepareForDetonation();
             swipeAction(table_first, table_second, true);
-            return core.detonation.startDetonation(stop_booster, no_substract, false, new PointPtr(table_first), new PointPtr(table_second));
+            return core.detonation.startDetonation(stop_booster, no_substract, false, new PointPtr(table_first), new PointPtr(table_second), true);
         }
 
         return false;

@@ -320,21 +320,21 @@ public class DefaultFruitDetonationAnimation : BasicAnimationExtension {
     return null;
   }
 
-   public override List<FruitDetonationAnimation.FruitSound> getCreateFruitSounds() {
-    List<FruitDetonationAnimation.FruitSound> a = new List<FruitDetonationAnimation.FruitSound>();
-    a.Add(new FruitDetonationAnimation.FruitSound(getCreateFruitSound));
+   public override List<FruitSound> getCreateFruitSounds() {
+    List<FruitSound> a = new List<FruitSound>();
+    a.Add(new FruitSound(getCreateFruitSound));
     return a;
   }
 
-  public override List<FruitDetonationAnimation.FruitSpriteCreator> getFruitCreators() {
-    List<FruitDetonationAnimation.FruitSpriteCreator> a = new List<FruitDetonationAnimation.FruitSpriteCreator>();
-    a.Add(new FruitDetonationAnimation.FruitSpriteCreator(createFruit));
+  public override List<FruitSpriteCreator> getFruitCreators() {
+    List<FruitSpriteCreator> a = new List<FruitSpriteCreator>();
+    a.Add(new FruitSpriteCreator(createFruit));
     return a;
   }
 
-  public override List<FruitDetonationAnimation.GetFruitColor> getFruitColors() {
-    List<FruitDetonationAnimation.GetFruitColor> a = new List<FruitDetonationAnimation.GetFruitColor>();
-    a.Add(new FruitDetonationAnimation.GetFruitColor(getFruitColor));
+  public override List<GetFruitColor> getFruitColors() {
+    List<GetFruitColor> a = new List<GetFruitColor>();
+    a.Add(new GetFruitColor(getFruitColor));
     return a;
   }
 }

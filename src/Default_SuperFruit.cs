@@ -282,7 +282,7 @@ public class Default_SuperFruit
         info.addAnimationAction(center, action);
 
         var iteration = comboUtils.getIterationCoeficient();
-        info.addPointScore(center, DetonateSuperScore * iteration);
+        info.addPointScore(center, DetonateSuperScore * iteration, magic_fruit);
 
 		var start_other = delay + SuperStartOther;
         if (replacements != null) {

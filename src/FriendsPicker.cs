@@ -66,7 +66,7 @@ public class FriendsPicker : MonoBehaviour {
 		// Signals only on change. The starting value true matches initFriends selecting everyone.
 		if (new_value != select_all_checked) {
 			select_all_checked = new_value;
-			signalSelectAllChanged(new_value ? 1 : 0);
+			signalSelectAllChanged.Invoke(new_value ? 1 : 0);
 		}
 	}
 	
@@ -94,7 +94,7 @@ public class FriendsPicker : MonoBehaviour {
 				deselectItem(player);
 			}
 			select_all_checked = false;
-			signalSelectAllChanged(0);
+			signalSelectAllChanged.Invoke(0);
 		} else {
 			foreach (SocialFriend player in visible_friends) {
 				if (!isSelected(player)) {
@@ -102,7 +102,7 @@ public class FriendsPicker : MonoBehaviour {
 				}
 			}
 			select_all_checked = true;
-			signalSelectAllChanged(1);
+			signalSelectAllChanged.Invoke(1);
 		}
 	}
 	

@@ -82,6 +82,7 @@ public class Fruit : IEquatable<Fruit>
     public int type;
     public int lineDirection;
     public bool isConditionalFruit;
+    public const int Simple = FruitType.Normal;
 
     Fruit()
     {

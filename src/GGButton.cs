@@ -17,7 +17,7 @@ public class GGButton : MonoBehaviour {
 	public SignalVoid signalOnClick = new SignalVoid();
 
 	public void onClick() {
-		signalOnClick();
+		signalOnClick.Invoke();
 		if (onClickSound != null) {
 			SoundManager.playEffect(onClickSound);
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using QuestType = SerTask.QuestType;
 
 public class MapConfig_Heroes : MonoBehaviour {
 

@@ -40,7 +40,7 @@ public class RequestsManager
 		set
 		{
 			this.pending_requests = value;
-			this.signalOnRequestUpdated();
+			this.signalOnRequestUpdated.Invoke();
 		}
 	}
 

@@ -19,6 +19,6 @@ public class SaleButton : MonoBehaviour {
 	}
 
 	void buttonClick() {
-		signalSaleClick();
+		signalSaleClick.Invoke();
 	}
 }

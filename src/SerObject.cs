@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Isometry;
-using IsoBacking;
 
 [System.Serializable]
 public class SerObject : JSONSupport {

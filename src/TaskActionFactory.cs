@@ -20,15 +20,6 @@ public enum TaskActionType
     GivePrize = 16
 }
 
-public enum TutorialGirlPosition
-{
-    Top = 0,
-    Center = 1,
-    Bottom = 2,
-    UpperEdge = 3,
-    Default = 1000
-}
-
 public enum WalkTargetAction
 {
     Auto = 0,

@@ -60,14 +60,14 @@ public class TasksActionViewer : MonoBehaviour
 
     private void onTasksStarted()
     {
-        signalOnTaskStarted();
+        signalOnTaskStarted.Invoke();
         worldRenderer.heroesController.pauseHeroesAnimations();
         floatingDialogViewer.stopDialogs();
     }
 
     private void onTasksFinished()
     {
-        signalOnTaskFinished();
+        signalOnTaskFinished.Invoke();
         worldRenderer.heroesController.resumeHeroesAnimations();
     }
 

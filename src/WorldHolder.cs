@@ -129,8 +129,6 @@ public class WorldHolder
 		return result;
 	}
     public LoadingTask getLoadingTask() {
-        return LoadingTaskSimple.create(delegate() {
-            loadWorld();
-        });
+        return LoadingTaskSimple.create(loadWorld);
     }
 }
