@@ -7,7 +7,7 @@ public static class NGUITools
 	// Read by NGUI's own sound calls; remembered only.
 	public static bool isSoundOn { get; set; } = true;
 
-	// A copy of prefab placed under parent at the parent's origin.
+	// A copy of prefab (awake at once, as in Unity) placed under parent at the parent's origin.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab);
@@ -16,7 +16,9 @@ public static class NGUITools
 			Transform t = go.transform;
 			t.parent = parent.transform;
 			t.localPosition = Vector3.zero;
+			t.localRotation = Quaternion.identity;
 			t.localScale = Vector3.one;
+			go.layer = parent.layer;
 		}
 		return go;
 	}
