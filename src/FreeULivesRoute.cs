@@ -31,7 +31,7 @@ public class FreeULivesRoute
         gift.unlimitedLivesTime = GIVE_HOURS * 3600 * 1000;
 
         var action = new UnlimitedLivesGiftAction();
-        action.transactionTime = TimeUtilsMS.Now;
+        action.transactionTime = Api.Instance.clientTimeToServer(TimeUtilsMS.Now);
         action.gift = gift;
 
         ApiPendingActions.Instance.addAction(action);
@@ -50,7 +50,7 @@ public class FreeULivesRoute
         Player player = Api.Instance.currentPlayer;
         long last_launch = Api.Instance.serverTimeToClient(player.previousLaunch);
         long since_last_start = TimeUtilsMS.Now - last_launch;
-        long since_last_ulives = TimeUtilsMS.Now - player.unlimitedLifesStartTime;
+        long since_last_ulives = TimeUtilsMS.Now - Api.Instance.serverTimeToClient(player.unlimitedLifesStartTime);
 
         if(since_last_start > SINCE_LAST_LAUNCH && since_last_ulives > SINCE_LAST_LAUNCH)
         {

@@ -18,6 +18,37 @@ static class Game
 		}
 	}
 
+	// Starts the game as the player's device does, with the game server at a port where nothing answers.
+	public static void launch()
+	{
+		Device.realTime = false;
+		var socket = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		socket.Start();
+		GameConfig.ApiUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)socket.LocalEndpoint).Port + "/g/zoogame";
+		socket.Stop();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Launch");
+	}
+
+	// Runs frames until the condition holds; time passes for real too, for the network's answers.
+	public static void until(System.Func<bool> condition, float seconds = 60)
+	{
+		var watch = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (watch.Elapsed.TotalSeconds > seconds)
+			{
+				throw new System.TimeoutException("the game never got there:\n" + Device.screen());
+			}
+			EngineLoop.RunFrame();
+			System.Threading.Thread.Sleep(1);
+		}
+	}
+
+	public static T find<T>() where T : Object
+	{
+		return Object.FindObjectOfType<T>();
+	}
+
 	public static LevelInfo level(string json)
 	{
 		Collection c = new Collection(new CollectionShort(1, "Africa", 1, 1));

@@ -1,11 +1,9 @@
 // Stand-in for NGUI's controls (button, toggle, input, progress bar): their states are stored values.
-// Taps never come from a touch screen here; a driver may run a button's onClick list.
-using System.Collections.Generic;
+// Taps never come from a touch screen here: the host sends them.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public Sprite normalSprite2D;
 	public Sprite hoverSprite2D;
 	public Sprite pressedSprite2D;
@@ -20,7 +18,7 @@ public class UIToggle : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	string _value = "";
+	[SerializeField] string _value = "";
 
 	public string value
 	{
@@ -31,7 +29,7 @@ public class UIInput : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-	float _value = 1f;
+	[SerializeField] float _value = 1f;
 
 	// Kept within 0..1.
 	public float value

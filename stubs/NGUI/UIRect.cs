@@ -44,7 +44,7 @@ public class UIRect : MonoBehaviour
 	public AnchorPoint topAnchor = new AnchorPoint(1f);
 	public AnchorUpdate updateAnchors = AnchorUpdate.OnUpdate;
 
-	float _alpha = 1f;
+	[SerializeField] float _alpha = 1f;
 
 	public virtual float alpha
 	{

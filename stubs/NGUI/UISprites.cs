@@ -23,7 +23,7 @@ public class UI2DSprite : UIBasicSprite
 
 public class UILabel : UIWidget
 {
-	string _text = "";
+	[SerializeField] string _text = "";
 
 	public string text
 	{

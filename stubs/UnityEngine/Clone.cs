@@ -29,7 +29,7 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			foreach (Component s in sources) copyComponent(s, (Component)map[s], map);
 			if (parent != null) root.transform.SetParent(parent, false);
-			root._activeSelf = src._activeSelf;
+			root._activeSelf = src._activeSelf || src.isAsset;
 			EngineLoop.activeChanged(root, false);
 			return (Object)map[original];
 		}

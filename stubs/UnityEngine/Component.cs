@@ -61,8 +61,6 @@ namespace UnityEngine
 		{
 			return _gameObject != null ? _gameObject.GetComponentsInChildren<T>(includeInactive) : new T[0];
 		}
-
-		public T GetComponentInParent<T>() { return _gameObject != null ? _gameObject.GetComponentInParent<T>() : default(T); }
 	}
 
 	public class Behaviour : Component

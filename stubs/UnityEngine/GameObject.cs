@@ -16,6 +16,9 @@ namespace UnityEngine
 		// Set on blank objects made for unset inspector fields; their clones are placeholders too.
 		internal bool isPlaceholder;
 
+		// Set on a prefab made from inspector.json (a class name): kept inactive, its clones are active.
+		internal bool isAsset;
+
 		public int layer;
 
 		public GameObject() : this("New Game Object") { }
@@ -152,14 +155,6 @@ namespace UnityEngine
 				if (!c._destroyed && c is T t) res.Add(t);
 			foreach (Transform child in go._transform._children.ToArray())
 				collect(child._gameObject, includeInactive, res);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = _transform; t != null; t = t._parent)
-				foreach (Component c in t._gameObject._components)
-					if (!c._destroyed && c is T found) return found;
-			return default(T);
 		}
 	}
 }

@@ -8,7 +8,9 @@
 //   a GameObject -> a blank placeholder child; art (Sprite, Texture2D, AudioClip...) -> a blank named asset.
 // Depth is limited (maxDepth). Then the inspector.json "fields" entries for the class ("Class.field": value;
 // number, string, bool or a list; a number for a list gives that many blank entries; a string for a
-// component/GameObject gives a placeholder of that name) are applied, and OnAfterDeserialize is called.
+// component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
+// {class: {field: value} or null, ...}, gives a prefab carrying those components) are applied, and
+// OnAfterDeserialize is called.
 // Entry points: the scene builder (SceneManager.cs), placeholder GetComponent (GameObject.cs), and
 // fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
 using System;
@@ -36,7 +38,7 @@ namespace UnityEngine
 
 		static readonly object Skip = new object();
 		static readonly Dictionary<Type, FieldInfo[]> _serialized = new Dictionary<Type, FieldInfo[]>();
-		static Dictionary<string, string> _scenes;
+		static Dictionary<string, List<string>> _scenes;
 		static Dictionary<string, List<KeyValuePair<string, object>>> _fields;
 		static Type _scene_layer;
 
@@ -124,6 +126,39 @@ namespace UnityEngine
 			return go;
 		}
 
+		static bool apply(object target, Dictionary<string, object> d, GameObject owner, Ctx ctx, int depth)
+		{
+			foreach (KeyValuePair<string, object> kv in d)
+			{
+				FieldInfo f = findField(target.GetType(), kv.Key);
+				object v = f == null ? Skip : convert(kv.Value, f.FieldType, kv.Key, owner, ctx, depth + 1);
+				if (v == Skip) return false;
+				f.SetValue(target, v);
+			}
+			return true;
+		}
+
+		// A prefab carrying components (class name -> its field values, or null): inactive, as an asset is, so it
+		// runs nothing itself.
+		static GameObject asset(Dictionary<string, object> components, string name, GameObject owner, Ctx ctx, int depth)
+		{
+			GameObject go = placeholder(name, owner, ctx, depth);
+			if (go == null) return null;
+			go._activeSelf = false;
+			go.isAsset = true;
+			foreach (KeyValuePair<string, object> kv in components)
+			{
+				Type type = findType(kv.Key);
+				Dictionary<string, object> values = kv.Value as Dictionary<string, object>;
+				if (type == null || !typeof(Component).IsAssignableFrom(type)) return null;
+				go.addComponent(type, c => {
+					if (values != null) apply(c, values, go, ctx, depth);
+					fillObject(c, go, ctx, depth + 1, true);
+				});
+			}
+			return go;
+		}
+
 		static bool specific(Type t) { return t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); }
 
 		static Component component(Type ft, string name, GameObject owner, Ctx ctx, int depth)
@@ -198,18 +233,16 @@ namespace UnityEngine
 					}
 					return list;
 				}
+				if (json is string cls && ft == typeof(GameObject) && findType(cls) is Type ct && typeof(Component).IsAssignableFrom(ct))
+					return asset(new Dictionary<string, object> { { cls, null } }, cls, owner, ctx, depth);
+				if (json is Dictionary<string, object> prefab && ft == typeof(GameObject))
+					return asset(prefab, name, owner, ctx, depth);
 				if (json is string n2 && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)))
 					return blank(ft, n2, owner, ctx, depth);
 				if (json is Dictionary<string, object> d && isPlainSerializable(ft))
 				{
 					object o = Activator.CreateInstance(ft, true);
-					foreach (KeyValuePair<string, object> kv in d)
-					{
-						FieldInfo f = findField(ft, kv.Key);
-						object v = f == null ? Skip : convert(kv.Value, f.FieldType, kv.Key, owner, ctx, depth + 1);
-						if (v == Skip) return Skip;
-						f.SetValue(o, v);
-					}
+					if (!apply(o, d, owner, ctx, depth)) return Skip;
 					fillObject(o, owner, ctx, depth + 1, true);
 					return o;
 				}
@@ -263,26 +296,35 @@ namespace UnityEngine
 			return res;
 		}
 
-		// Scene root class for a scene name: the inspector.json scene table, else the class `name`, `name`Scene or
-		// `name`PopUp deriving from ISceneLayer (any MonoBehaviour when there is no ISceneLayer). Null if none.
-		internal static Type sceneRootType(string name)
+		// The classes on a scene's root: the inspector.json scene table (a class name, or a list of them), else the
+		// class `name`, `name`Scene or `name`PopUp deriving from ISceneLayer (any MonoBehaviour when there is no
+		// ISceneLayer). Empty if none.
+		internal static List<Type> sceneRootTypes(string name)
 		{
 			load();
-			string cls;
-			if (_scenes.TryGetValue(name, out cls))
+			List<Type> res = new List<Type>();
+			List<string> classes;
+			if (_scenes.TryGetValue(name, out classes))
 			{
-				Type t = findType(cls);
-				if (t != null) return t;
-				Debug.LogError("inspector.json: no class " + cls + " for scene " + name);
+				foreach (string cls in classes)
+				{
+					Type t = findType(cls);
+					if (t != null) res.Add(t);
+					else Debug.LogError("inspector.json: no class " + cls + " for scene " + name);
+				}
+				return res;
 			}
 			Type layer = sceneLayer();
 			foreach (string n in new string[] { name, name + "Scene", name + "PopUp" })
 			{
 				Type t = findType(n);
 				if (t != null && !t.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(t) && (layer == null || layer.IsAssignableFrom(t)))
-					return t;
+				{
+					res.Add(t);
+					break;
+				}
 			}
-			return null;
+			return res;
 		}
 
 		static Type findType(string name)
@@ -313,7 +355,7 @@ namespace UnityEngine
 		static void load()
 		{
 			if (_scenes != null) return;
-			_scenes = new Dictionary<string, string>();
+			_scenes = new Dictionary<string, List<string>>();
 			_fields = new Dictionary<string, List<KeyValuePair<string, object>>>();
 			string file = Path.Combine(Resources.folder, "inspector.json");
 			if (!File.Exists(file)) return;
@@ -324,7 +366,8 @@ namespace UnityEngine
 					root = plain(doc.RootElement) as Dictionary<string, object>;
 				object section;
 				if (root.TryGetValue("scenes", out section) && section is Dictionary<string, object> scenes)
-					foreach (KeyValuePair<string, object> kv in scenes) _scenes[kv.Key] = kv.Value as string;
+					foreach (KeyValuePair<string, object> kv in scenes)
+						_scenes[kv.Key] = kv.Value is List<object> l ? l.ConvertAll(x => x as string) : new List<string> { kv.Value as string };
 				if (root.TryGetValue("fields", out section) && section is Dictionary<string, object> fields)
 					foreach (KeyValuePair<string, object> kv in fields)
 					{

@@ -37,7 +37,6 @@ namespace UnityEngine
 			set { _name = value ?? ""; }
 		}
 
-		public int GetInstanceID() { return _id; }
 
 		// A field-by-field copy with its own id (Instantiate of an asset).
 		internal Object copy()

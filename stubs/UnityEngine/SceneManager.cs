@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement: no scene files. LoadScene/LoadSceneAsync only queue the name; at the
 // start of the next EngineLoop.RunFrame a root GameObject named after the scene is built with a UIPanel and the
-// scene's root class (InspectorFiller.sceneRootType: the inspector.json table, else the class `name`,
-// `name`Scene or `name`PopUp); that class's inspector fields are filled before its Awake. Nothing is unloaded,
+// scene's root classes (InspectorFiller.sceneRootTypes: the inspector.json table, else the class `name`,
+// `name`Scene or `name`PopUp); each class's inspector fields are filled before its Awake. Nothing is unloaded,
 // whatever the mode.
 using UnityEngine;
 
@@ -31,15 +31,16 @@ namespace UnityEngine.SceneManagement
 
 		internal static void build(string sceneName)
 		{
-			System.Type type = InspectorFiller.sceneRootType(sceneName);
-			if (type == null)
+			System.Collections.Generic.List<System.Type> types = InspectorFiller.sceneRootTypes(sceneName);
+			if (types.Count == 0)
 			{
 				Debug.LogError("No root class for scene '" + sceneName + "'");
 				return;
 			}
 			GameObject root = new GameObject(sceneName);
 			root.AddComponent<UIPanel>();
-			root.addComponent(type, c => InspectorFiller.fill(c, c));
+			foreach (System.Type type in types)
+				root.addComponent(type, c => InspectorFiller.fill(c, c));
 		}
 	}
 }

@@ -6,14 +6,8 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return EngineLoop.frameStep; } }
 
-		public static float unscaledDeltaTime { get { return EngineLoop.frameStep; } }
-
 		public static float time { get { return (float)EngineLoop.time; } }
 
-		public static float unscaledTime { get { return (float)EngineLoop.time; } }
-
 		public static float realtimeSinceStartup { get { return (float)EngineLoop.time; } }
-
-		public static int frameCount { get { return EngineLoop.frameCount; } }
 	}
 }

@@ -77,15 +77,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
-		public void SetAsLastSibling()
-		{
-			if (_parent == null) return;
-			_parent._children.Remove(this);
-			_parent._children.Add(this);
-		}
-
-		public int GetSiblingIndex() { return _parent != null ? _parent._children.IndexOf(this) : 0; }
-
 		public Vector3 localPosition
 		{
 			get { return _local_position; }
@@ -133,8 +124,6 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) { return position + mul(p, lossyScale); }
 
 		public Vector3 InverseTransformPoint(Vector3 p) { return div(p - position, lossyScale); }
-
-		public Vector3 TransformVector(Vector3 v) { return mul(v, lossyScale); }
 
 		public Vector3 InverseTransformVector(Vector3 v) { return div(v, lossyScale); }
 

@@ -1,0 +1,33 @@
+using UnityEngine;
+using Xunit;
+
+namespace GameTests;
+
+using Assert = Xunit.Assert;
+
+[Collection("game")]
+public class StartTests
+{
+	[Fact]
+	public void a_new_player_reaches_the_map_offline_and_comes_back_to_it()
+	{
+		string data = Isolated.newDataPath();
+		string first = (string)Isolated.run(typeof(StartTests), nameof(startToMap), data);
+		string second = (string)Isolated.run(typeof(StartTests), nameof(startToMap), data);
+		Assert.Equal(first, second);
+	}
+
+	static string startToMap()
+	{
+		Game.launch();
+		Game.until(() => Game.find<SocialLogInPopUp>() != null);
+		Device.click("skipButton");
+		Game.until(() => Game.find<ChooseLevelScene>() != null && Game.find<LoadingScene>() == null);
+		Device.runSeconds(1);
+		Assert.Equal("1", Device.find("playButton/labelLevelNumber").GetComponent<UILabel>().text);
+		Assert.Empty(Debug.errors);
+		EngineLoop.SendApplicationPause(true);
+		Player player = Api.Instance.currentPlayer;
+		return player.playerId + " created " + player.created;
+	}
+}
