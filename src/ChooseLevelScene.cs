@@ -227,7 +227,7 @@ public class ChooseLevelScene : GameScene
 
 	}
 
-	void OnDisabled()
+	void OnDisable()
 	{
 		TutorialManager.signalOnTaskFinished.RemoveListener(openTasksPopUp);
 	}

@@ -46,6 +46,11 @@ public class ConsoleInput : ShuffleMatch3Input
 
 	void onWin()
 	{
+		if (!interactive)
+		{
+			// The win comes inside the winning swipe, before startMoves counts it.
+			moves_made++;
+		}
 		endGame ();
 	}
 

@@ -41,22 +41,22 @@ public class TaskManager
 	}
 
 	/// <summary>
-	/// Runs on each login; the stars signal follows every change of the player.
+	/// Runs on each login, before the levels can be read; the stars signal follows the player's
+	/// changes once the stars have been counted.
 	/// </summary>
 	public void init()
 	{
 		Api.Instance.signalPlayerUpdated.RemoveListener(onPlayerUpdated);
 		Api.Instance.signalPlayerUpdated.AddListener(onPlayerUpdated);
-		_stars = getStarsQuantity();
+		_stars = -1;
 	}
 
 	private void onPlayerUpdated(Player player)
 	{
-		int stars = getStarsQuantity();
-		if (stars != _stars)
+		int old_stars = _stars;
+		if (old_stars >= 0 && getStarsQuantity() != old_stars)
 		{
-			_stars = stars;
-			signalStarsChanged.Invoke(stars);
+			signalStarsChanged.Invoke(_stars);
 		}
 	}
 
@@ -101,7 +101,8 @@ public class TaskManager
 				stars -= task.stars;
 			}
 		}
-		return Mathf.Max(stars, 0);
+		_stars = Mathf.Max(stars, 0);
+		return _stars;
 	}
 
 	public bool canFinishTask(SerTask task)

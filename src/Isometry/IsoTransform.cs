@@ -79,7 +79,7 @@ namespace Isometry {
                 // Position setter.
                 for (int i = 0; i < _children.Count; i++) {
                     _children [i]._position += dif;
-                    IsoSorting.Instance.Resolve (this);
+                    IsoSorting.Instance.Resolve (_children [i]);
                 }
             }
         }

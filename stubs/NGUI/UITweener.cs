@@ -11,11 +11,6 @@ public abstract class UITweener : MonoBehaviour
 	float _factor;
 	bool _finished;
 
-	public float tweenFactor
-	{
-		get { return _factor; }
-	}
-
 	protected void Update()
 	{
 		if (_finished)

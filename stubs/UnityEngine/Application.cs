@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		public static string bundleIdentifier { get { return "com.headless.zoo"; } }
 
-		public static bool isEditor { get { return false; } }
 
 		public static string persistentDataPath
 		{

@@ -37,7 +37,6 @@ namespace UnityEngine
 
 		public float progress { get { return _done ? 1f : 0f; } }
 
-		public bool allowSceneActivation = true;
 	}
 
 	// Resources.LoadAsync's answer: done at once.

@@ -26,7 +26,6 @@ namespace UnityEngine
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> _destroy_queue = new List<KeyValuePair<Object, double>>();
-		static readonly List<AsyncOperation> _next_frame_ops = new List<AsyncOperation>();
 		internal static readonly List<KeyValuePair<string, AsyncOperation>> sceneQueue = new List<KeyValuePair<string, AsyncOperation>>();
 
 		internal static double time;
@@ -49,8 +48,6 @@ namespace UnityEngine
 					s.Value._done = true;
 				}
 			}
-			foreach (AsyncOperation op in _next_frame_ops) op._done = true;
-			_next_frame_ops.Clear();
 
 			for (int i = 0; i < components.Count; i++)
 			{
@@ -76,12 +73,6 @@ namespace UnityEngine
 			time += frameStep;
 		}
 
-		public static void RunSeconds(float seconds)
-		{
-			int n = (int)Math.Ceiling(seconds / frameStep - 1e-3);
-			for (int i = 0; i < n; i++) RunFrame();
-		}
-
 		// Sends OnApplicationPause(paused) to every awake component on an active object.
 		public static void SendApplicationPause(bool paused) { sendAll(m => m.onApplicationPause, paused); }
 
@@ -100,7 +91,6 @@ namespace UnityEngine
 			components.Clear();
 			coroutines.Clear();
 			_destroy_queue.Clear();
-			_next_frame_ops.Clear();
 			sceneQueue.Clear();
 			onFrame.Clear();
 			time = 0;
@@ -145,7 +135,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static void completeNextFrame(AsyncOperation op) { _next_frame_ops.Add(op); }
 
 		// Activity of go in the hierarchy may have changed (SetActive, re-parenting): run the cascade.
 		internal static void activeChanged(GameObject go, bool was)

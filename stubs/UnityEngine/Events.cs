@@ -28,7 +28,6 @@ namespace UnityEngine.Events
 			if (call != null) _calls.RemoveAll(d => d.Equals(call));
 		}
 
-		public void RemoveAllListeners() { _calls.Clear(); }
 
 		// The listeners to call now: a snapshot, without those bound to destroyed objects.
 		protected List<Delegate> callsNow()

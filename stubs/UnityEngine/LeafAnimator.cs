@@ -9,9 +9,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int fullPathHash { get; set; }
-		public float normalizedTime { get; set; }
 
-		public bool IsName(string name) { return Animator.StringToHash(name) == fullPathHash; }
 	}
 
 	public class ScriptableObject : Object

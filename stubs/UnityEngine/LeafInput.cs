@@ -32,7 +32,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
-		public static int touchCount { get { return _touches.Length; } }
 
 		public static Touch GetTouch(int index) { return _touches[index]; }
 

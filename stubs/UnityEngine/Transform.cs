@@ -115,12 +115,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return _local_rotation.eulerAngles; }
-			set { _local_rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 TransformPoint(Vector3 p) { return position + mul(p, lossyScale); }
 
 		public Vector3 InverseTransformPoint(Vector3 p) { return div(p - position, lossyScale); }

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
@@ -83,6 +83,5 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !_done; } }
 
-		public void Dispose() { }
 	}
 }
