@@ -86,6 +86,12 @@ public static class Device
 				_clicks[pair.Key] = (string)pair.Value;
 			}
 		}
+		// A world object: what IsoInput does with a tap that hits its collider.
+		Isometry.IsoTransform iso = first<Isometry.IsoTransform>(go);
+		if (iso != null)
+		{
+			iso.handleClick();
+		}
 		foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
 		{
 			call(c, "OnClick");
@@ -129,9 +135,45 @@ public static class Device
 			{
 				text.AppendLine("== " + go.name);
 				text.Append(describe(go.transform, 1));
+				LevelScene level = go.GetComponent<LevelScene>();
+				if (level != null && level.manager != null && level.manager.algorithm != null)
+				{
+					text.Append(board(level.manager.algorithm.table));
+				}
 			}
 		}
 		return text.ToString();
+	}
+
+	// The board as the player sees it, top row first: each cell's colour, type and direction initials
+	// (R red, RLH red horizontal line, RB red bomb), "." where there is no fruit; tap X Y names a cell.
+	static string board(Table table)
+	{
+		var text = new StringBuilder(" board\n");
+		for (int y = table.height - 1; y >= 0; y--)
+		{
+			text.Append("  " + y + " ");
+			for (int x = 0; x < table.width; x++)
+			{
+				Cell cell = table.getCell(new Point(x, y));
+				string name = "";
+				if (cell != null && cell.fruit != null)
+				{
+					foreach (object part in Fruit.serializeText(cell.fruit).root)
+					{
+						name += part.ToString()[0];
+					}
+				}
+				text.Append((name.Length > 0 ? name : ".").PadRight(4));
+			}
+			text.AppendLine();
+		}
+		text.Append("    ");
+		for (int x = 0; x < table.width; x++)
+		{
+			text.Append(x.ToString().PadRight(4));
+		}
+		return text.AppendLine().ToString();
 	}
 
 	// The component if the object has one; unlike GetComponent, it adds none to a placeholder.
@@ -167,6 +209,11 @@ public static class Device
 			if (sprite != null && sprite.sprite2D != null && sprite.sprite2D.name.Length > 0)
 			{
 				line += " <" + sprite.sprite2D.name + ">";
+			}
+			SpriteRenderer world = first<SpriteRenderer>(go);
+			if (world != null && world.enabled && world.sprite != null && world.sprite.name.Length > 0)
+			{
+				line += " <" + world.sprite.name + ">";
 			}
 			string inner = describe(child, depth + 1);
 			if (line.Length > 0 || inner.Length > 0)

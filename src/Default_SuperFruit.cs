@@ -249,7 +249,7 @@ public class Default_SuperFruit
             var curr_fruit = curr_cell.fruit;
 			var action = StateChange.create (DefaultFruitStates.DetonateSuperReplace, p, SuperReplaceTime, delay + anim_delay [p], curr_fruit.ID);
 
-			int detonation_delay = algorithm.table.width - p.y + 1;
+			int detonation_delay = algorithm.table.height - p.y + 1;
             if (curr_cell.fruit.type == 1)
             {
                 var replace_fruit = replacements(detonation_delay);

@@ -123,7 +123,7 @@ public class Layers_AlgorithmExtension : AlgorithmExtension
             for (int i = 1; i < multilayer.points.Count; i++)
             {
                 var p = multilayer.points[i];
-                var addAction = StateChange.create(config.StateRemoveMultiLayer, point, config.removeDuration, delay, 0, null);
+                var addAction = StateChange.create(config.StateRemoveMultiLayer, p, config.removeDuration, delay, 0, null);
                 info.addAnimationAction(p, addAction);
             }
 

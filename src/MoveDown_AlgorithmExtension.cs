@@ -213,7 +213,7 @@ public class MoveDown_AlgorithmExtension : AlgorithmExtension
                     {
                         stat.blocked++;
                     }
-                    else if (!Cell.canFallDown(cell))
+                    else if (!Cell.canFallDown(cell_under))
                     {
                         stat.notMovable++;
                     }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class WeekendSalePopUp : PopUp
 {
 	private const string SHOW_POPUP_TIME = "weekend_popup";
-	private const int SHOW_POPUP_INTERVAL = 3*60*60;
+	private const int SHOW_POPUP_INTERVAL = 3*60*60*1000;
 
 	// PopUp config
 	[Header("WeekendSalePopUp config")]

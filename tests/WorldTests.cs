@@ -8,19 +8,24 @@ using Assert = Xunit.Assert;
 [Collection("game")]
 public class WorldTests
 {
-	static void log(string s) { System.IO.File.AppendAllText("/tmp/h12/out.txt", s + "\n"); }
-
 	[Fact]
-	public void explore()
+	public void a_player_with_stars_does_a_task_from_the_pop_up_and_the_world_changes()
 	{
 		string data = Isolated.newDataPath();
-		Isolated.run(typeof(WorldTests), nameof(win), data);
-		Isolated.run(typeof(WorldTests), nameof(play), data);
+		Isolated.run(typeof(WorldTests), nameof(winThreeLevels), data);
+		Isolated.run(typeof(WorldTests), nameof(sweepTheTicketOffice), data);
+	}
+
+	[Fact]
+	public void the_days_last_task_finished_with_coins_brings_the_days_gift_and_the_next_day()
+	{
+		string data = Isolated.newDataPath();
+		Isolated.run(typeof(WorldTests), nameof(doAllButTheKiosk), data);
+		Isolated.run(typeof(WorldTests), nameof(speedUpTheKiosk), data);
 	}
 
 	static void toMap()
 	{
-		Debug.onLog += (t, m) => log("[" + t + "] " + m);
 		Game.launch();
 		Game.until(() => Game.find<SocialLogInPopUp>() != null);
 		Device.click("skipButton");
@@ -28,26 +33,67 @@ public class WorldTests
 		Device.runSeconds(1);
 	}
 
-	static void win()
+	// Three levels won with three stars each, through the game's own level results.
+	static void winThreeLevels()
 	{
 		toMap();
-		log("WIN\n" + Device.screen());
-		for (int i = 1; i <= 3; i++) LevelManager.Instance.setLevelScore(i, 150);
+		for (int level = 1; level <= 3; level++)
+		{
+			LevelManager.Instance.setLevelScore(level, 150);
+		}
 		EngineLoop.SendApplicationPause(true);
 	}
 
-	static void play()
+	static void sweepTheTicketOffice()
 	{
 		toMap();
-		Device.runSeconds(2);
-		log("MAP stars=" + TaskManager.Instance.getStarsQuantity() + "\n" + Device.screen());
-		foreach (var e in Debug.errors) log("ERR " + e);
+		Assert.Equal(9, TaskManager.Instance.getStarsQuantity());
+		Assert.Contains("iso_0 <ticketoffice_leaves>", Device.screen());
 		Device.click("taskIcon");
-		Device.runSeconds(3);
-		log("POPUP\n" + Device.screen());
-		Device.click("doItButton");
-		Device.runSeconds(3);
-		log("AFTER\n" + Device.screen());
-		foreach (var e in Debug.errors) log("ERR " + e);
+		Game.until(() => Game.find<TaskPopUp>() != null);
+		Device.runSeconds(1);
+		Device.click("doItButton#1");
+		// The pop-up comes back when the task has played, with the task it opened.
+		Game.until(() => Device.screen().Contains("Put up the zoo sign"));
+		Assert.Equal(2, Api.Instance.currentPlayer.getCompletedTaskById(1).serverId);
+		Assert.Equal(8, TaskManager.Instance.getStarsQuantity());
+		Assert.Contains("iso_0 <ticketoffice_clean>", Device.screen());
+		Assert.Empty(Debug.errors);
+	}
+
+	// Day 1's other tasks done and the kiosk left on its ten-minute timer.
+	static void doAllButTheKiosk()
+	{
+		winThreeLevels();
+		for (int task = 1; task <= 3; task++)
+		{
+			TaskManager.Instance.approveTask(task, 2, 0);
+		}
+		TaskManager.Instance.approveTask(4, TaskManager.TimerServerId, TaskManager.Instance.getTaskEndTime(600));
+		EngineLoop.SendApplicationPause(true);
+	}
+
+	static void speedUpTheKiosk()
+	{
+		toMap();
+		Player player = Api.Instance.currentPlayer;
+		int coins = player.coins;
+		Device.click("timerBtn");
+		Game.until(() => Game.find<SpeedUpPopUp>() != null);
+		Device.click("speedUpButton");
+		Game.until(() => {
+			Device.click("buttonSkip");
+			Device.runSeconds(0.5f);
+			return Game.find<CompleteDayPopUp>() != null;
+		});
+		Device.click("continueButton");
+		Game.until(() => Game.find<NewDayPopUp>() != null);
+		Game.until(() => Game.find<NewDayPopUp>() == null);
+		Assert.Equal(coins - 10 + 100, player.coins);
+		Assert.Equal(1, player.finishedDay);
+		Assert.Equal(2, TaskManager.Instance.getCurrentDayId());
+		Assert.Contains("iso_3 <kiosk_built>", Device.screen());
+		Assert.DoesNotContain("fence_construction", Device.screen());
+		Assert.Empty(Debug.errors);
 	}
 }

@@ -9,7 +9,8 @@
 // Depth is limited (maxDepth). Then the inspector.json "fields" entries for the class ("Class.field": value;
 // number, string, bool or a list; a number for a list gives that many blank entries; a string for a
 // component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
-// {class: {field: value} or null, ...}, gives a prefab carrying those components) are applied, and
+// {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
+// field path from the scene root, filled first if still unset: one object shared by two fields) are applied, and
 // OnAfterDeserialize is called.
 // Entry points: the scene builder (SceneManager.cs), placeholder GetComponent (GameObject.cs), and
 // fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
@@ -86,6 +87,7 @@ namespace UnityEngine
 				object v = f.GetValue(target);
 				if (v == null)
 				{
+					if (isReference(target.GetType(), f.Name)) continue;
 					v = blank(f.FieldType, f.Name, owner, ctx, depth);
 					if (v != null) f.SetValue(target, v);
 				}
@@ -198,6 +200,20 @@ namespace UnityEngine
 			}
 		}
 
+		// The field has an "@a.b" entry: it is set from there, with no blank of its own first.
+		static bool isReference(Type type, string name)
+		{
+			load();
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+			{
+				List<KeyValuePair<string, object>> entries;
+				if (!_fields.TryGetValue(t.FullName, out entries) && !_fields.TryGetValue(t.Name, out entries)) continue;
+				foreach (KeyValuePair<string, object> e in entries)
+					if (e.Key == name && e.Value is string s && s.StartsWith("@")) return true;
+			}
+			return false;
+		}
+
 		static FieldInfo findField(Type type, string name)
 		{
 			for (Type t = type; t != null; t = t.BaseType)
@@ -237,6 +253,8 @@ namespace UnityEngine
 					return asset(new Dictionary<string, object> { { cls, null } }, cls, owner, ctx, depth);
 				if (json is Dictionary<string, object> prefab && ft == typeof(GameObject))
 					return asset(prefab, name, owner, ctx, depth);
+				if (json is string path && path.StartsWith("@") && typeof(Object).IsAssignableFrom(ft))
+					return fromRoot(path.Substring(1), ctx, ft);
 				if (json is string n2 && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)))
 					return blank(ft, n2, owner, ctx, depth);
 				if (json is Dictionary<string, object> d && isPlainSerializable(ft))
@@ -249,6 +267,30 @@ namespace UnityEngine
 			}
 			catch (Exception) { }
 			return Skip;
+		}
+
+		// The object at a field path from the scene root ("panel.aims"), each unset step filled as the root's own fill would.
+		// A first step the root lacks is a field of the nearest component being filled (a prefab's own parts); a
+		// component of another type on the object found is taken through GetComponent ("@" alone: on its own object).
+		static object fromRoot(string path, Ctx ctx, Type ft)
+		{
+			string[] steps = path.Length == 0 ? new string[0] : path.Split('.');
+			object o = steps.Length == 0 ? ctx.chain[ctx.chain.Count - 1] : ctx.root;
+			if (steps.Length > 0 && !(o is Component r && findField(r.GetType(), steps[0]) != null))
+				for (int i = ctx.chain.Count - 1; i >= 0; i--)
+					if (findField(ctx.chain[i].GetType(), steps[0]) != null) { o = ctx.chain[i]; break; }
+			int depth = 0;
+			foreach (string step in steps)
+			{
+				Component c = o as Component;
+				FieldInfo f = c == null ? null : findField(c.GetType(), step);
+				if (f == null) return Skip;
+				o = f.GetValue(c);
+				if (o == null) f.SetValue(c, o = blank(f.FieldType, step, c.gameObject, ctx, depth));
+				depth++;
+			}
+			if (o is Component found && !ft.IsInstanceOfType(found) && typeof(Component).IsAssignableFrom(ft)) return found.gameObject.GetComponent(ft);
+			return o;
 		}
 
 		static bool isList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
