@@ -296,7 +296,7 @@ public class ChooseLevelScene : GameScene
 			if(args == null)
 				args = new LevelPopUp.Params();
 			args.level = LevelManager.Instance.getLevelById(level_id);
-			args.mode = LevelEndType.OpenLevel;
+			args.mode = LevelEndType.None;
 			args.showTutorialArrow = LevelManager.Instance.playerNextLevel <= 5;
 			if(args.level == null)
 			{

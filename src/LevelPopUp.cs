@@ -364,11 +364,13 @@ public class LevelPopUp : PopUp
             {
                 BoosterManager.Instance.setActiveBoosters(new List<Booster>());
                 callback(boosters);
+                return;
             }
 
             if (!LifeManager.Instance.canStartLevel())
             {
                 callback(new List< Booster >());
+                return;
             }
 
             if (BoosterManager.Instance.useMultipleBoosters(boosters))

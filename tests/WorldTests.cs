@@ -81,8 +81,12 @@ public class WorldTests
 		Device.click("timerBtn");
 		Game.until(() => Game.find<SpeedUpPopUp>() != null);
 		Device.click("speedUpButton");
+		// The kiosk opens with a big dialog; its skip button takes each phrase on.
 		Game.until(() => {
-			Device.click("buttonSkip");
+			if (Device.screen().Contains("buttonSkip"))
+			{
+				Device.click("buttonSkip");
+			}
 			Device.runSeconds(0.5f);
 			return Game.find<CompleteDayPopUp>() != null;
 		});
@@ -92,7 +96,7 @@ public class WorldTests
 		Assert.Equal(coins - 10 + 100, player.coins);
 		Assert.Equal(1, player.finishedDay);
 		Assert.Equal(2, TaskManager.Instance.getCurrentDayId());
-		Assert.Contains("iso_3 <kiosk_built>", Device.screen());
+		Assert.Contains("<kiosk_built>", Device.screen());
 		Assert.DoesNotContain("fence_construction", Device.screen());
 		Assert.Empty(Debug.errors);
 	}

@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
-		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 
 		// Shortest signed difference target - current, in degrees within [-180, 180].
 		public static float DeltaAngle(float current, float target)
