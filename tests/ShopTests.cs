@@ -92,7 +92,7 @@ public class ShopTests
 	{
 		toMap(4);
 		click("playButton/button", () => Game.find<LevelPopUp>() != null);
-		click("playButton", () => Game.find<LevelScene>() != null);
+		click("LevelPopUp/playButton", () => Game.find<LevelScene>() != null);
 		Assert.Equal(4, LifeManager.Instance.lifeQuantity);
 		Assert.Empty(Debug.errors);
 		EngineLoop.SendApplicationPause(true);
