@@ -107,23 +107,45 @@ public static class Device
 		}
 	}
 
-	static void call(object target, string method)
+	static void call(object target, string method, params object[] args)
 	{
-		MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Array.ConvertAll(args, a => a.GetType()), null);
 		if (m != null)
 		{
-			m.Invoke(target, null);
+			m.Invoke(target, args);
 		}
 	}
 
+	// A touch on the board: NGUI hands MouseInput the touch's world point and OnPress/OnDrag, as a
+	// finger's press on a cell and its release on the same cell (a tap) or on another (a swipe).
 	public static void tap(int x, int y)
+	{
+		drag(x, y, x, y);
+	}
+
+	public static void drag(int x1, int y1, int x2, int y2)
 	{
 		LevelScene scene = GameObject.FindObjectOfType<LevelScene>();
 		if (scene == null)
 		{
 			throw new InvalidOperationException("no board");
 		}
-		scene.manager.input.click(new PointPtr(x, y));
+		touch(scene, x1, y1);
+		call(scene.user_input, "OnPress", true);
+		if (x2 != x1 || y2 != y1)
+		{
+			touch(scene, x2, y2);
+			call(scene.user_input, "OnDrag", Vector2.zero);
+		}
+		call(scene.user_input, "OnPress", false);
+	}
+
+	static void touch(LevelScene scene, int x, int y)
+	{
+		BasicAnimation board = scene._animation;
+		Vector2 node = board.table_info.direction_modifier(new Vector2(x, y));
+		Vector3 local = new Vector3((node.x + 0.5f) * board.cell_size, (node.y + 0.5f) * board.cell_size, 0);
+		UICamera.lastWorldPosition = scene.user_input.transform.TransformPoint(local);
 	}
 
 	public static string screen()

@@ -110,8 +110,7 @@ static class Program
 			Device.tap(int.Parse(words[1]), int.Parse(words[2]));
 			break;
 		case "drag":
-			Device.tap(int.Parse(words[1]), int.Parse(words[2]));
-			Device.tap(int.Parse(words[3]), int.Parse(words[4]));
+			Device.drag(int.Parse(words[1]), int.Parse(words[2]), int.Parse(words[3]), int.Parse(words[4]));
 			break;
 		case "wait":
 			Device.runSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));

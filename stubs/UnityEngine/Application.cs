@@ -1,8 +1,7 @@
 // Stand-in for UnityEngine's Application, SystemInfo and NetworkReachability. persistentDataPath is a writable
-// folder ($GAME_DATA_PATH, else "game-data" under the temp folder); OpenURL opens nothing and records the URL;
-// the device id is $GAME_DEVICE_ID or a fixed string. internetReachability can be set by tests.
+// folder ($GAME_DATA_PATH, else "game-data" under the temp folder); OpenURL opens nothing and logs the URL;
+// the device id is $GAME_DEVICE_ID or a fixed string. The network is always reachable (the game finds out itself).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -16,10 +15,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		// Every URL passed to OpenURL since the last EngineLoop.Reset.
-		public static readonly List<string> openedUrls = new List<string>();
-
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		public static string bundleIdentifier { get { return "com.headless.zoo"; } }
 
@@ -37,14 +33,7 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			openedUrls.Add(url);
 			Debug.Log("OpenURL " + url);
-		}
-
-		internal static void reset()
-		{
-			openedUrls.Clear();
-			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 

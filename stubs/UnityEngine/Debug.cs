@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Debug: messages go to standard error with a "[unity ...]" prefix (so the host's
-// screen output on standard output stays clean) and are kept for tests: errors/warnings lists and the onLog
-// event. isDebugBuild is false (a release build).
+// screen output on standard output stays clean); errors are kept for tests. isDebugBuild is false (a release
+// build).
 using System;
 using System.Collections.Generic;
 
@@ -17,12 +17,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		// Errors and exceptions (message text), and warnings, since the last EngineLoop.Reset.
+		// Errors and exceptions (message text) since the last EngineLoop.Reset.
 		public static readonly List<string> errors = new List<string>();
-		public static readonly List<string> warnings = new List<string>();
-
-		// Every message, as it is logged.
-		public static event Action<LogType, string> onLog;
 
 		// Echo to standard error (on by default).
 		public static bool echo = true;
@@ -48,7 +44,6 @@ namespace UnityEngine
 		internal static void clear()
 		{
 			errors.Clear();
-			warnings.Clear();
 		}
 
 		static void write(LogType type, object message, Object context)
@@ -56,10 +51,7 @@ namespace UnityEngine
 			string text = message == null ? "Null" : message.ToString();
 			if (!ReferenceEquals(context, null)) text += " [" + context.name + "]";
 			if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) errors.Add(text);
-			else if (type == LogType.Warning) warnings.Add(text);
 			if (echo) Console.Error.WriteLine("[unity " + type.ToString().ToLowerInvariant() + "] " + text);
-			Action<LogType, string> h = onLog;
-			if (h != null) h(type, text);
 		}
 	}
 }

@@ -1,8 +1,8 @@
 // The Unity player's frame loop, for the UnityEngine stand-in (not a Unity type). One RunFrame:
 //   1. scenes asked for before this frame are built (SceneManager.cs), async operations from earlier frames finish;
 //   2. Start for every active, enabled component not yet started (also ones added during this pass);
-//   3. Update; 4. the onFrame hooks; 5. coroutine steps; 6. LateUpdate;
-//   7. the destroy queue (OnDisable, then OnDestroy, children too); 8. Time advances by frameStep (1/30 s).
+//   3. Update; 4. coroutine steps; 5. LateUpdate;
+//   6. the destroy queue (OnDisable, then OnDestroy, children too); 7. Time advances by frameStep (1/30 s).
 // An exception in any callback or coroutine step is logged with Debug.LogException and the loop goes on.
 // Reset() destroys everything and clears the stand-in's static state (for tests).
 using System;
@@ -15,12 +15,6 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		public const float frameStep = 1f / 30f;
-
-		// Called once a frame, after Update (add to it; Reset clears it).
-		public static readonly List<Action> onFrame = new List<Action>();
-
-		// Called at the end of Reset so other stand-ins can clear their statics (Reset does not clear it).
-		public static readonly List<Action> onReset = new List<Action>();
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
@@ -59,11 +53,6 @@ namespace UnityEngine
 				if (routine != null && c is MonoBehaviour mb) mb.StartCoroutine(routine);
 			}
 			callAll(m => m.update);
-			foreach (Action a in onFrame.ToArray())
-			{
-				try { a(); }
-				catch (Exception e) { Debug.LogException(e); }
-			}
 			foreach (Coroutine co in coroutines.ToArray()) co.tick();
 			coroutines.RemoveAll(co => co.done);
 			callAll(m => m.lateUpdate);
@@ -92,17 +81,10 @@ namespace UnityEngine
 			coroutines.Clear();
 			_destroy_queue.Clear();
 			sceneQueue.Clear();
-			onFrame.Clear();
 			time = 0;
 			frameCount = 0;
 			Debug.clear();
-			Application.reset();
 			InspectorFiller.reset();
-			foreach (Action a in onReset.ToArray())
-			{
-				try { a(); }
-				catch (Exception e) { Debug.LogException(e); }
-			}
 		}
 
 		static void callAll(Func<Messages, MethodInfo> pick)
