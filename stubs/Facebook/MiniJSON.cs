@@ -1,4 +1,4 @@
-// Stand-in for Facebook SDK's Facebook.MiniJSON.Json: a small, complete JSON reader and writer.
+// Stand-in for Facebook SDK's Facebook.MiniJSON.Json, over .NET's System.Text.Json.
 // Deserialize gives Dictionary<string, object> for objects, List<object> for arrays, long for integers,
 // double for other numbers, string, bool and null; it returns null for malformed input.
 // Serialize writes dictionaries, lists and other enumerables, strings, chars, bools, numbers (invariant
@@ -7,7 +7,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 
 namespace Facebook.MiniJSON
 {
@@ -19,504 +22,111 @@ namespace Facebook.MiniJSON
 			{
 				return null;
 			}
-			Parser parser = new Parser(json);
 			try
 			{
-				object value;
-				parser.skipSpace();
-				if (!parser.readValue(out value))
+				using (JsonDocument doc = JsonDocument.Parse(json))
 				{
-					return null;
+					return plain(doc.RootElement);
 				}
-				parser.skipSpace();
-				if (!parser.atEnd)
-				{
-					return null;
-				}
-				return value;
 			}
-			catch (FormatException)
+			catch (JsonException)
 			{
+				return null;
+			}
+		}
+
+		static object plain(JsonElement e)
+		{
+			switch (e.ValueKind)
+			{
+			case JsonValueKind.Object:
+				Dictionary<string, object> obj = new Dictionary<string, object>();
+				foreach (JsonProperty p in e.EnumerateObject())
+				{
+					obj[p.Name] = plain(p.Value);
+				}
+				return obj;
+			case JsonValueKind.Array:
+				List<object> list = new List<object>();
+				foreach (JsonElement item in e.EnumerateArray())
+				{
+					list.Add(plain(item));
+				}
+				return list;
+			case JsonValueKind.String:
+				return e.GetString();
+			case JsonValueKind.Number:
+				long n;
+				return e.TryGetInt64(out n) ? (object)n : e.GetDouble();
+			case JsonValueKind.True:
+				return true;
+			case JsonValueKind.False:
+				return false;
+			default:
 				return null;
 			}
 		}
 
 		public static string Serialize(object obj)
 		{
-			StringBuilder builder = new StringBuilder();
-			writeValue(builder, obj);
-			return builder.ToString();
+			MemoryStream stream = new MemoryStream();
+			using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
+			{
+				write(writer, obj);
+			}
+			return Encoding.UTF8.GetString(stream.ToArray());
 		}
 
-		sealed class Parser
-		{
-			// Deeper nesting than this is treated as malformed rather than risking the stack.
-			const int MaxDepth = 512;
-
-			readonly string _json;
-			int _pos;
-			int _depth;
-
-			public Parser(string json)
-			{
-				_json = json;
-			}
-
-			public bool atEnd
-			{
-				get { return _pos >= _json.Length; }
-			}
-
-			public void skipSpace()
-			{
-				while (_pos < _json.Length)
-				{
-					char c = _json[_pos];
-					if (c == ' ' || c == '\t' || c == '\n' || c == '\r' || c == '\uFEFF')
-					{
-						_pos++;
-					}
-					else
-					{
-						break;
-					}
-				}
-			}
-
-			public bool readValue(out object value)
-			{
-				value = null;
-				if (atEnd)
-				{
-					return false;
-				}
-				char c = _json[_pos];
-				switch (c)
-				{
-					case '{':
-						return readObject(out value);
-					case '[':
-						return readArray(out value);
-					case '"':
-						string s;
-						if (!readString(out s))
-						{
-							return false;
-						}
-						value = s;
-						return true;
-					case 't':
-						value = true;
-						return readWord("true");
-					case 'f':
-						value = false;
-						return readWord("false");
-					case 'n':
-						value = null;
-						return readWord("null");
-					default:
-						if (c == '-' || (c >= '0' && c <= '9'))
-						{
-							return readNumber(out value);
-						}
-						return false;
-				}
-			}
-
-			bool readWord(string word)
-			{
-				if (string.CompareOrdinal(_json, _pos, word, 0, word.Length) != 0)
-				{
-					return false;
-				}
-				_pos += word.Length;
-				return true;
-			}
-
-			bool readObject(out object value)
-			{
-				value = null;
-				if (++_depth > MaxDepth)
-				{
-					return false;
-				}
-				Dictionary<string, object> table = new Dictionary<string, object>();
-				_pos++; // '{'
-				skipSpace();
-				if (!atEnd && _json[_pos] == '}')
-				{
-					_pos++;
-					_depth--;
-					value = table;
-					return true;
-				}
-				while (true)
-				{
-					skipSpace();
-					if (atEnd || _json[_pos] != '"')
-					{
-						return false;
-					}
-					string key;
-					if (!readString(out key))
-					{
-						return false;
-					}
-					skipSpace();
-					if (atEnd || _json[_pos] != ':')
-					{
-						return false;
-					}
-					_pos++;
-					skipSpace();
-					object item;
-					if (!readValue(out item))
-					{
-						return false;
-					}
-					table[key] = item;
-					skipSpace();
-					if (atEnd)
-					{
-						return false;
-					}
-					char c = _json[_pos++];
-					if (c == '}')
-					{
-						break;
-					}
-					if (c != ',')
-					{
-						return false;
-					}
-				}
-				_depth--;
-				value = table;
-				return true;
-			}
-
-			bool readArray(out object value)
-			{
-				value = null;
-				if (++_depth > MaxDepth)
-				{
-					return false;
-				}
-				List<object> list = new List<object>();
-				_pos++; // '['
-				skipSpace();
-				if (!atEnd && _json[_pos] == ']')
-				{
-					_pos++;
-					_depth--;
-					value = list;
-					return true;
-				}
-				while (true)
-				{
-					skipSpace();
-					object item;
-					if (!readValue(out item))
-					{
-						return false;
-					}
-					list.Add(item);
-					skipSpace();
-					if (atEnd)
-					{
-						return false;
-					}
-					char c = _json[_pos++];
-					if (c == ']')
-					{
-						break;
-					}
-					if (c != ',')
-					{
-						return false;
-					}
-				}
-				_depth--;
-				value = list;
-				return true;
-			}
-
-			bool readString(out string value)
-			{
-				value = null;
-				_pos++; // opening quote
-				StringBuilder builder = new StringBuilder();
-				while (true)
-				{
-					if (atEnd)
-					{
-						return false;
-					}
-					char c = _json[_pos++];
-					if (c == '"')
-					{
-						break;
-					}
-					if (c < ' ')
-					{
-						return false;
-					}
-					if (c != '\\')
-					{
-						builder.Append(c);
-						continue;
-					}
-					if (atEnd)
-					{
-						return false;
-					}
-					char e = _json[_pos++];
-					switch (e)
-					{
-						case '"': builder.Append('"'); break;
-						case '\\': builder.Append('\\'); break;
-						case '/': builder.Append('/'); break;
-						case 'b': builder.Append('\b'); break;
-						case 'f': builder.Append('\f'); break;
-						case 'n': builder.Append('\n'); break;
-						case 'r': builder.Append('\r'); break;
-						case 't': builder.Append('\t'); break;
-						case 'u':
-							if (_pos + 4 > _json.Length)
-							{
-								return false;
-							}
-							int code;
-							if (!int.TryParse(_json.Substring(_pos, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code))
-							{
-								return false;
-							}
-							builder.Append((char)code);
-							_pos += 4;
-							break;
-						default:
-							return false;
-					}
-				}
-				value = builder.ToString();
-				return true;
-			}
-
-			bool readNumber(out object value)
-			{
-				value = null;
-				int start = _pos;
-				bool isInteger = true;
-				if (_json[_pos] == '-')
-				{
-					_pos++;
-				}
-				if (!readDigits())
-				{
-					return false;
-				}
-				if (!atEnd && _json[_pos] == '.')
-				{
-					isInteger = false;
-					_pos++;
-					if (!readDigits())
-					{
-						return false;
-					}
-				}
-				if (!atEnd && (_json[_pos] == 'e' || _json[_pos] == 'E'))
-				{
-					isInteger = false;
-					_pos++;
-					if (!atEnd && (_json[_pos] == '+' || _json[_pos] == '-'))
-					{
-						_pos++;
-					}
-					if (!readDigits())
-					{
-						return false;
-					}
-				}
-				string text = _json.Substring(start, _pos - start);
-				if (isInteger)
-				{
-					long l;
-					if (long.TryParse(text, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out l))
-					{
-						value = l;
-						return true;
-					}
-				}
-				double d;
-				if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
-				{
-					return false;
-				}
-				value = d;
-				return true;
-			}
-
-			bool readDigits()
-			{
-				int start = _pos;
-				while (!atEnd && _json[_pos] >= '0' && _json[_pos] <= '9')
-				{
-					_pos++;
-				}
-				return _pos > start;
-			}
-		}
-
-		static void writeValue(StringBuilder builder, object value)
+		static void write(Utf8JsonWriter writer, object value)
 		{
 			if (value == null)
 			{
-				builder.Append("null");
+				writer.WriteNullValue();
 			}
-			else if (value is string)
+			else if (value is string || value is char)
 			{
-				writeString(builder, (string)value);
+				writer.WriteStringValue(value.ToString());
 			}
-			else if (value is bool)
+			else if (value is bool b)
 			{
-				builder.Append((bool)value ? "true" : "false");
-			}
-			else if (value is char)
-			{
-				writeString(builder, value.ToString());
+				writer.WriteBooleanValue(b);
 			}
 			else if (value is Enum)
 			{
-				builder.Append(Convert.ToInt64(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
+				writer.WriteRawValue(Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture));
 			}
-			else if (value is float)
+			else if (value is float || value is double)
 			{
-				writeReal(builder, (float)value, ((float)value).ToString("R", CultureInfo.InvariantCulture));
+				double d = Convert.ToDouble(value);
+				writer.WriteRawValue(double.IsNaN(d) || double.IsInfinity(d) ? "null" : ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture));
 			}
-			else if (value is double)
+			else if (value is IConvertible && value.GetType().IsPrimitive || value is decimal)
 			{
-				writeReal(builder, (double)value, ((double)value).ToString("R", CultureInfo.InvariantCulture));
+				writer.WriteRawValue(((IFormattable)value).ToString(null, CultureInfo.InvariantCulture));
 			}
-			else if (value is decimal)
+			else if (value is IDictionary dict)
 			{
-				builder.Append(((decimal)value).ToString(CultureInfo.InvariantCulture));
+				writer.WriteStartObject();
+				foreach (DictionaryEntry entry in dict)
+				{
+					writer.WritePropertyName(entry.Key.ToString());
+					write(writer, entry.Value);
+				}
+				writer.WriteEndObject();
 			}
-			else if (value is int || value is long || value is short || value is sbyte
-				|| value is uint || value is ulong || value is ushort || value is byte)
+			else if (value is IEnumerable items)
 			{
-				builder.Append(((IFormattable)value).ToString(null, CultureInfo.InvariantCulture));
-			}
-			else if (value is IDictionary)
-			{
-				writeObject(builder, (IDictionary)value);
-			}
-			else if (value is IDictionary<string, object>)
-			{
-				writeObject(builder, (IDictionary<string, object>)value);
-			}
-			else if (value is IEnumerable)
-			{
-				writeArray(builder, (IEnumerable)value);
+				writer.WriteStartArray();
+				foreach (object item in items)
+				{
+					write(writer, item);
+				}
+				writer.WriteEndArray();
 			}
 			else
 			{
-				writeString(builder, value.ToString());
+				writer.WriteStringValue(value.ToString());
 			}
-		}
-
-		static void writeReal(StringBuilder builder, double number, string text)
-		{
-			// JSON has no NaN or infinities.
-			if (double.IsNaN(number) || double.IsInfinity(number))
-			{
-				builder.Append("null");
-			}
-			else
-			{
-				builder.Append(text);
-			}
-		}
-
-		static void writeObject(StringBuilder builder, IDictionary table)
-		{
-			builder.Append('{');
-			bool first = true;
-			foreach (DictionaryEntry entry in table)
-			{
-				if (!first)
-				{
-					builder.Append(',');
-				}
-				first = false;
-				writeString(builder, entry.Key.ToString());
-				builder.Append(':');
-				writeValue(builder, entry.Value);
-			}
-			builder.Append('}');
-		}
-
-		static void writeObject(StringBuilder builder, IDictionary<string, object> table)
-		{
-			builder.Append('{');
-			bool first = true;
-			foreach (KeyValuePair<string, object> entry in table)
-			{
-				if (!first)
-				{
-					builder.Append(',');
-				}
-				first = false;
-				writeString(builder, entry.Key);
-				builder.Append(':');
-				writeValue(builder, entry.Value);
-			}
-			builder.Append('}');
-		}
-
-		static void writeArray(StringBuilder builder, IEnumerable list)
-		{
-			builder.Append('[');
-			bool first = true;
-			foreach (object item in list)
-			{
-				if (!first)
-				{
-					builder.Append(',');
-				}
-				first = false;
-				writeValue(builder, item);
-			}
-			builder.Append(']');
-		}
-
-		static void writeString(StringBuilder builder, string text)
-		{
-			builder.Append('"');
-			foreach (char c in text)
-			{
-				switch (c)
-				{
-					case '"': builder.Append("\\\""); break;
-					case '\\': builder.Append("\\\\"); break;
-					case '\b': builder.Append("\\b"); break;
-					case '\f': builder.Append("\\f"); break;
-					case '\n': builder.Append("\\n"); break;
-					case '\r': builder.Append("\\r"); break;
-					case '\t': builder.Append("\\t"); break;
-					default:
-						if (c < ' ')
-						{
-							builder.Append("\\u");
-							builder.Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
-						}
-						else
-						{
-							builder.Append(c);
-						}
-						break;
-				}
-			}
-			builder.Append('"');
 		}
 	}
 }

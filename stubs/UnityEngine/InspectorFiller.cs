@@ -20,7 +20,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -403,9 +402,7 @@ namespace UnityEngine
 			if (!File.Exists(file)) return;
 			try
 			{
-				Dictionary<string, object> root;
-				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
-					root = plain(doc.RootElement) as Dictionary<string, object>;
+				Dictionary<string, object> root = Facebook.MiniJSON.Json.Deserialize(File.ReadAllText(file)) as Dictionary<string, object>;
 				object section;
 				if (root.TryGetValue("scenes", out section) && section is Dictionary<string, object> scenes)
 					foreach (KeyValuePair<string, object> kv in scenes)
@@ -422,28 +419,6 @@ namespace UnityEngine
 					}
 			}
 			catch (Exception e) { Debug.LogException(e); }
-		}
-
-		static object plain(JsonElement e)
-		{
-			switch (e.ValueKind)
-			{
-				case JsonValueKind.Object:
-					Dictionary<string, object> d = new Dictionary<string, object>();
-					foreach (JsonProperty p in e.EnumerateObject()) d[p.Name] = plain(p.Value);
-					return d;
-				case JsonValueKind.Array:
-					List<object> l = new List<object>();
-					foreach (JsonElement x in e.EnumerateArray()) l.Add(plain(x));
-					return l;
-				case JsonValueKind.String: return e.GetString();
-				case JsonValueKind.Number:
-					long n;
-					return e.TryGetInt64(out n) ? (object)n : e.GetDouble();
-				case JsonValueKind.True: return true;
-				case JsonValueKind.False: return false;
-				default: return null;
-			}
 		}
 	}
 }

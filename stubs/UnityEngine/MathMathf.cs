@@ -43,30 +43,12 @@ namespace UnityEngine
 			return d;
 		}
 
+		// Eases towards target: each frame closes the share deltaTime/smoothTime of the gap, so it never overshoots.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
-		}
-
-		// A critically damped spring towards target that never overshoots it.
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float k = omega * deltaTime;
-			float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-			float maxChange = maxSpeed * smoothTime;
-			float change = Clamp(current - target, -maxChange, maxChange);
-			float goal = target;
-			target = current - change;
-			float step = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * step) * decay;
-			float result = target + (change + step) * decay;
-			if ((goal - current > 0f) == (result > goal)) {
-				result = goal;
-				currentVelocity = 0f;
-			}
-			return result;
+			float next = current + (target - current) * Math.Min(1f, Time.deltaTime / Math.Max(smoothTime, 0.0001f));
+			currentVelocity = (next - current) / Time.deltaTime;
+			return next;
 		}
 	}
 

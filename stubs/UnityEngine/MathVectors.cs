@@ -89,32 +89,12 @@ namespace UnityEngine
 		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
+		// As Mathf.SmoothDamp, on the whole vector.
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
-		}
-
-		// The critically damped spring of Mathf.SmoothDamp, on the whole vector (speed limited by length).
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float k = omega * deltaTime;
-			float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-			Vector3 change = current - target;
-			Vector3 goal = target;
-			float maxChange = maxSpeed * smoothTime;
-			if (change.sqrMagnitude > maxChange * maxChange)
-				change = change.normalized * maxChange;
-			target = current - change;
-			Vector3 step = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * step) * decay;
-			Vector3 result = target + (change + step) * decay;
-			if (Dot(goal - current, result - goal) > 0f) {
-				result = goal;
-				currentVelocity = zero;
-			}
-			return result;
+			Vector3 next = current + (target - current) * Math.Min(1f, Time.deltaTime / Math.Max(smoothTime, 0.0001f));
+			currentVelocity = (next - current) / Time.deltaTime;
+			return next;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
