@@ -116,6 +116,12 @@ public static class Device
 		}
 	}
 
+	// Text typed on the device's keyboard into a text field.
+	public static void type(string name, string text)
+	{
+		first<UIInput>(find(name)).value = text;
+	}
+
 	// A touch on the board: NGUI hands MouseInput the touch's world point and OnPress/OnDrag, as a
 	// finger's press on a cell and its release on the same cell (a tap) or on another (a swipe).
 	public static void tap(int x, int y)

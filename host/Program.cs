@@ -4,6 +4,7 @@
  *   click NAME     taps the last active object named NAME (a placeholder is named after its field);
  *                  NAME may end a path ("playButton/button") and pick the Nth match ("button#2")
  *   tap X Y        taps the board cell X,Y; drag X1 Y1 X2 Y2 swipes between two cells
+ *   type NAME TEXT types the text into the text field NAME
  *   wait S         runs S seconds of frames
  *   screen         prints the active scenes: labels' text, [buttons] and sprites
  *   solver open LEVEL / show LEVEL / table / unlock / collection / init
@@ -111,6 +112,9 @@ static class Program
 			break;
 		case "drag":
 			Device.drag(int.Parse(words[1]), int.Parse(words[2]), int.Parse(words[3]), int.Parse(words[4]));
+			break;
+		case "type":
+			Device.type(words[1], string.Join(" ", words, 2, words.Length - 2));
 			break;
 		case "wait":
 			Device.runSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
