@@ -36,13 +36,13 @@ public class LevelTests
 			if (idle && scene.manager.game_status.moves > 0 && !scene.manager.game_status.isTaskDone())
 			{
 				seen.Add(scene.panel.labelMoves.text + "/" + scene.panel.aims.aimPlace.GetComponentInChildren<ScoreAim>().labelQuantity.text);
-				GameMove move = redMost(scene);
+				GameMove move = aimMost(scene);
 				Device.tap(move.swipe.x, move.swipe.y);
 				Device.tap(move.to.x, move.to.y);
 			}
 			Device.runSeconds(0.1f);
 		}
-		// the moves and the red fruits still wanted, as the panel shows them before each swipe
+		// the moves and the green fruits still wanted, as the panel shows them before each swipe
 		Assert.Equal("20/10", seen[0]);
 		Assert.StartsWith("19/", seen[1]);
 		Assert.Contains(seen, s => !s.EndsWith("/10"));
@@ -70,18 +70,18 @@ public class LevelTests
 		return true;
 	}
 
-	// The move that takes the most fruits of level 1's aim colour (red).
-	static GameMove redMost(LevelScene scene)
+	// The move that takes the most fruits of level 1's aim colour (green).
+	static GameMove aimMost(LevelScene scene)
 	{
 		GameMove best = null;
 		int most = -1;
 		foreach (GameMove move in scene.manager.findMoves.moves)
 		{
-			int red = move.detonate.FindAll(p => scene.manager.algorithm.table.getCell(p).fruit.color == StandartFruitColor.Red).Count;
-			if (red > most)
+			int aim = move.detonate.FindAll(p => scene.manager.algorithm.table.getCell(p).fruit.color == StandartFruitColor.Green).Count;
+			if (aim > most)
 			{
 				best = move;
-				most = red;
+				most = aim;
 			}
 		}
 		return best;
