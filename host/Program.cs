@@ -7,6 +7,7 @@
  *   type NAME TEXT types the text into the text field NAME
  *   wait S         runs S seconds of frames
  *   screen         prints the active scenes: labels' text, [buttons] and sprites
+ *   mouse X Y      presses and releases the mouse's left button at the screen point X,Y
  *   solver open LEVEL / show LEVEL / table / unlock / collection / init
  *                  the solver's calls (SolverApi): open the level, let the solver play it on screen
  *                  (a move every 1.5 s), print the open level's board, open every collection, open the map,
@@ -18,6 +19,8 @@
  * `solve LEVEL [TIMES]` as the program's arguments plays the level with the solver (TIMES times) and
  * prints the result as JSON, without starting the game. LEVEL is a file holding one level's JSON, or
  * FILE#N: level N of a collection file (src/Resources/levels/collection_1.json#3).
+ * `scene NAME` as the program's arguments plays that scene in place of the launch scene, as the
+ * editor plays an open scene (TasksEditor, WorldDebug).
  */
 using System;
 using System.Collections.Generic;
@@ -41,7 +44,7 @@ static class Program
 			url = server.url;
 		}
 		GameConfig.ApiUrl = url ?? "http://127.0.0.1:4545/g/zoogame";
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Launch");
+		UnityEngine.SceneManagement.SceneManager.LoadScene(args.Length > 1 && args[0] == "scene" ? args[1] : "Launch");
 		Device.runSeconds(1f);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -121,6 +124,9 @@ static class Program
 			break;
 		case "screen":
 			Console.Write(Device.screen());
+			break;
+		case "mouse":
+			Input.press(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
 			break;
 		case "solver":
 			solver(words);

@@ -24,6 +24,25 @@ public class WorldTests
 		Isolated.run(typeof(WorldTests), nameof(speedUpTheKiosk), data);
 	}
 
+	[Fact]
+	public void a_walk_debugger_click_in_the_debug_scene_walks_the_hero()
+	{
+		Isolated.run(typeof(WorldTests), nameof(clickToWalk));
+	}
+
+	static void clickToWalk()
+	{
+		Device.realTime = false;
+		UnityEngine.SceneManagement.SceneManager.LoadScene("WorldDebug");
+		Device.runSeconds(1);
+		Hero3D hero = Game.find<Hero3D>();
+		Input.press(100, 100);
+		Device.runSeconds(1);
+		Assert.True(hero.walkContorller.isWalking);
+		Assert.NotEqual(Vector3.zero, hero.walkContorller.isoTr.Position);
+		Assert.Empty(Debug.errors);
+	}
+
 	static void toMap()
 	{
 		Game.launch();

@@ -7,13 +7,13 @@
 //     another scene class (ISceneLayer) stays null, and a type being filled higher up gets that component;
 //   a GameObject -> a blank placeholder child; art (Sprite, Texture2D, AudioClip...) -> a blank named asset.
 // Depth is limited (maxDepth). Then the inspector.json "fields" entries for the class ("Class.field": value;
-// number, string, bool or a list; a number for a list gives that many blank entries; a string for a
-// component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
+// number, string, bool, a list or a Vector3's {x, y, z}; a number for a list gives that many blank entries; a string
+// for a component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
 // {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
 // field path from the scene root, filled first if still unset: one object shared by two fields) are applied, and
 // OnAfterDeserialize is called.
-// Entry points: the scene builder (SceneManager.cs), placeholder GetComponent (GameObject.cs), and
-// fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
+// Entry points: the scene builder (SceneManager.cs; also the scene's child objects), placeholder GetComponent
+// (GameObject.cs), and fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		static readonly object Skip = new object();
 		static readonly Dictionary<Type, FieldInfo[]> _serialized = new Dictionary<Type, FieldInfo[]>();
-		static Dictionary<string, List<string>> _scenes;
+		static Dictionary<string, List<object>> _scenes;
 		static Dictionary<string, List<KeyValuePair<string, object>>> _fields;
 		static Type _scene_layer;
 
@@ -256,7 +256,7 @@ namespace UnityEngine
 					return fromRoot(path.Substring(1), ctx, ft);
 				if (json is string n2 && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)))
 					return blank(ft, n2, owner, ctx, depth);
-				if (json is Dictionary<string, object> d && isPlainSerializable(ft))
+				if (json is Dictionary<string, object> d && (isPlainSerializable(ft) || ft == typeof(Vector3)))
 				{
 					object o = Activator.CreateInstance(ft, true);
 					if (!apply(o, d, owner, ctx, depth)) return Skip;
@@ -344,11 +344,13 @@ namespace UnityEngine
 		{
 			load();
 			List<Type> res = new List<Type>();
-			List<string> classes;
+			List<object> classes;
 			if (_scenes.TryGetValue(name, out classes))
 			{
-				foreach (string cls in classes)
+				foreach (object entry in classes)
 				{
+					string cls = entry as string;
+					if (cls == null) continue;
 					Type t = findType(cls);
 					if (t != null) res.Add(t);
 					else Debug.LogError("inspector.json: no class " + cls + " for scene " + name);
@@ -366,6 +368,20 @@ namespace UnityEngine
 				}
 			}
 			return res;
+		}
+
+		// The scene's child objects: entries {name: {class: {field: value} or null, ...}} of its table list, made as a
+		// prefab is (below) but live, under the root.
+		internal static void addSceneChildren(GameObject root)
+		{
+			foreach (object entry in _scenes.TryGetValue(root.name, out List<object> entries) ? entries : new List<object>())
+				if (entry is Dictionary<string, object> children)
+					foreach (KeyValuePair<string, object> kv in children)
+					{
+						GameObject go = asset((Dictionary<string, object>)kv.Value, kv.Key, root, new Ctx(), 0);
+						go.isAsset = false;
+						go.SetActive(true);
+					}
 		}
 
 		static Type findType(string name)
@@ -396,7 +412,7 @@ namespace UnityEngine
 		static void load()
 		{
 			if (_scenes != null) return;
-			_scenes = new Dictionary<string, List<string>>();
+			_scenes = new Dictionary<string, List<object>>();
 			_fields = new Dictionary<string, List<KeyValuePair<string, object>>>();
 			string file = Path.Combine(Resources.folder, "inspector.json");
 			if (!File.Exists(file)) return;
@@ -406,7 +422,7 @@ namespace UnityEngine
 				object section;
 				if (root.TryGetValue("scenes", out section) && section is Dictionary<string, object> scenes)
 					foreach (KeyValuePair<string, object> kv in scenes)
-						_scenes[kv.Key] = kv.Value is List<object> l ? l.ConvertAll(x => x as string) : new List<string> { kv.Value as string };
+						_scenes[kv.Key] = kv.Value is List<object> l ? l : new List<object> { kv.Value };
 				if (root.TryGetValue("fields", out section) && section is Dictionary<string, object> fields)
 					foreach (KeyValuePair<string, object> kv in fields)
 					{

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine's Input, Touch, TouchPhase and KeyCode: nothing is ever pressed (the host's taps come
-// through NGUI's messages, see host/Device.cs).
+// Stand-in for UnityEngine's Input, Touch, TouchPhase and KeyCode: no touch or key is ever pressed (the host's taps
+// come through NGUI's messages, see host/Device.cs); the mouse's left button is pressed only by press (the host's
+// `mouse X Y`): down on the next frame, up on the one after, at that screen point.
 namespace UnityEngine
 {
 	public enum KeyCode
@@ -25,14 +26,23 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		static Vector3 _mouse_position = Vector3.zero;
+		static int _press_frame = -2;
+
+		public static Vector3 mousePosition { get { return _mouse_position; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 
 		public static Touch GetTouch(int index) { return touches[index]; }
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static void press(float x, float y)
+		{
+			_mouse_position = new Vector3(x, y, 0f);
+			_press_frame = EngineLoop.frameCount + 1;
+		}
+
+		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && EngineLoop.frameCount == _press_frame; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && EngineLoop.frameCount == _press_frame + 1; }
 
 		public static bool GetKeyDown(KeyCode key) { return false; }
 

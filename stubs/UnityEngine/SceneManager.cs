@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement: no scene files. LoadScene/LoadSceneAsync only queue the name; at the
 // start of the next EngineLoop.RunFrame a root GameObject named after the scene is built with a UIPanel and the
 // scene's root classes (InspectorFiller.sceneRootTypes: the inspector.json table, else the class `name`,
-// `name`Scene or `name`PopUp); each class's inspector fields are filled before its Awake. Nothing is unloaded,
-// whatever the mode.
+// `name`Scene or `name`PopUp), then the table's child objects; each class's inspector fields are filled before its
+// Awake. Nothing is unloaded, whatever the mode.
 using UnityEngine;
 
 namespace UnityEngine.SceneManagement
@@ -41,6 +41,7 @@ namespace UnityEngine.SceneManagement
 			root.AddComponent<UIPanel>();
 			foreach (System.Type type in types)
 				root.addComponent(type, c => InspectorFiller.fill(c, c));
+			InspectorFiller.addSceneChildren(root);
 		}
 	}
 }
