@@ -8,8 +8,8 @@
 //   a GameObject -> a blank placeholder child; art (Sprite, Texture2D, AudioClip...) -> a blank named asset.
 // Depth is limited (maxDepth). Then the inspector.json "fields" entries for the class ("Class.field": value;
 // number, string, bool, a list or a Vector3's {x, y, z}; a number for a list gives that many blank entries; a string
-// for a component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
-// {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
+// for a component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an
+// object {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
 // field path from the scene root, filled first if still unset: one object shared by two fields) are applied, and
 // OnAfterDeserialize is called.
 // Entry points: the scene builder (SceneManager.cs; also the scene's child objects), placeholder GetComponent
