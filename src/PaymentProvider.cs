@@ -2,16 +2,16 @@
  * The game's side of the app store. It registers the real-money products (ProductId.initInApps,
  * when the provider is created) and buys them, passing the server's payment id with the
  * purchase. Whether a purchase counts is decided by the server afterwards (ApiPayments); here a
- * purchase only succeeds when the store says it was paid, which the store stand-in never does.
- * The store's pending purchases (paid earlier but never finished) would go to the pending
- * callback; the store stand-in has none.
+ * purchase only succeeds when the store reports it paid (ProcessPurchase), which the store
+ * stand-in never does. The store's pending purchases (paid earlier but never finished) would go
+ * to the pending callback; the store stand-in has none.
  */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
-public class PaymentProvider
+public class PaymentProvider : IStoreListener
 {
 	public class PurchaseResult
 	{
@@ -25,7 +25,9 @@ public class PaymentProvider
 	private Dictionary<string, InAppProduct> _products = new Dictionary<string, InAppProduct>();
 	private Action<InAppProduct> _pending_callback = null;
 	private bool _purchase_in_progress = false;
-	private HashSet<Product> _unfinished = new HashSet<Product>();
+	private IStoreController _store = null;
+	private InAppProduct _purchase_product = null;
+	private Action<PurchaseResult> _purchase_callback = null;
 
 	private PaymentProvider()
 	{
@@ -60,19 +62,43 @@ public class PaymentProvider
 		}
 
 		_purchase_in_progress = true;
-		StoreStandIn.purchase(product.id, payment_id, delegate(Product store_product) {
-			_purchase_in_progress = false;
-			PurchaseResult result = new PurchaseResult();
-			result.success = store_product != null && store_product.transactionID != null;
-			if (result.success) {
-				product.storeProduct = store_product;
-				result.storeProduct = store_product;
-				result.transactionId = store_product.transactionID;
-				_unfinished.Add(store_product);
-			}
-			Debug.Log("[PAYMENT] " + product.id + " paid=" + result.success);
-			callback(result);
-		});
+		_purchase_product = product;
+		_purchase_callback = callback;
+		_store.InitiatePurchase(product.id, payment_id);
+	}
+
+	public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
+	{
+		_store = controller;
+	}
+
+	/// <summary>
+	/// The store reports the purchase paid; it stays pending until confirmPayment.
+	/// </summary>
+	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
+	{
+		finishPurchase(e.purchasedProduct);
+		return PurchaseProcessingResult.Pending;
+	}
+
+	public void OnPurchaseFailed(Product store_product, PurchaseFailureReason reason)
+	{
+		finishPurchase(null);
+	}
+
+	private void finishPurchase(Product store_product)
+	{
+		InAppProduct product = _purchase_product;
+		_purchase_in_progress = false;
+		PurchaseResult result = new PurchaseResult();
+		result.success = store_product != null && store_product.transactionID != null;
+		if (result.success) {
+			product.storeProduct = store_product;
+			result.storeProduct = store_product;
+			result.transactionId = store_product.transactionID;
+		}
+		Debug.Log("[PAYMENT] " + product.id + " paid=" + result.success);
+		_purchase_callback(result);
 	}
 
 	/// <summary>
@@ -81,7 +107,7 @@ public class PaymentProvider
 	/// </summary>
 	public void confirmPayment(Product store_product)
 	{
-		_unfinished.Remove(store_product);
+		_store.ConfirmPendingPurchase(store_product);
 	}
 
 	public string getTransactionId(Product store_product)
@@ -103,6 +129,11 @@ public class PaymentProvider
 			if (_instance == null) {
 				_instance = new PaymentProvider();
 				ProductId.initInApps(_instance);
+				ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+				foreach (string id in _instance._products.Keys) {
+					builder.AddProduct(id, ProductType.Consumable);
+				}
+				UnityPurchasing.Initialize(_instance, builder);
 			}
 			return _instance;
 		}

@@ -145,7 +145,10 @@ public class ShopTests
 		{
 			toMap(0, server.url);
 			Assert.True(ApiOnline.isOnline);
-			StoreStandIn.paid = paid;
+			if (paid)
+			{
+				PaymentProvider.Instance.OnInitialized(new PaidStore(), null);
+			}
 			click("coinsButton", () => Game.find<CoinsPopUp>() != null);
 			click("rows0/priceButton", () => Game.find<PurchasePopUp>() != null);
 			Assert.Equal("Purchase failed!", text("PurchasePopUp/popUpBackground/popUpTitle"));
@@ -156,6 +159,19 @@ public class ShopTests
 		finally
 		{
 			server.stop();
+		}
+	}
+
+	// A store that takes the money: only a test answers paid.
+	class PaidStore : UnityEngine.Purchasing.IStoreController
+	{
+		public void InitiatePurchase(string productId, string payload)
+		{
+			PaymentProvider.Instance.ProcessPurchase(new UnityEngine.Purchasing.PurchaseEventArgs(new UnityEngine.Purchasing.Product { transactionID = "paid-" + payload }));
+		}
+
+		public void ConfirmPendingPurchase(UnityEngine.Purchasing.Product product)
+		{
 		}
 	}
 
