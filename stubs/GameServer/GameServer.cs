@@ -153,8 +153,13 @@ public class GameServer
 				context.Response.ContentLength64 = bytes.Length;
 				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			} catch (Exception e) {
-				Console.Error.WriteLine("[game server] " + e);
-				context.Response.StatusCode = 500;
+				if (_listener.IsListening) {
+					Console.Error.WriteLine("[game server] " + e);
+				}
+				try {
+					context.Response.StatusCode = 500;
+				} catch (Exception) {
+				}
 			}
 			try {
 				context.Response.Close();
