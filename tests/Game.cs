@@ -44,6 +44,24 @@ static class Game
 		}
 	}
 
+	// Starts the game and skips the sign-in to the map; the first levels won, when asked, as the level results do it.
+	public static void toMap(int wonLevels = 0, string server = null)
+	{
+		launch();
+		if (server != null)
+		{
+			GameConfig.ApiUrl = server;
+		}
+		until(() => find<SocialLogInPopUp>() != null);
+		Device.click("skipButton");
+		until(() => find<ChooseLevelScene>() != null && find<LoadingScene>() == null);
+		for (int level = 1; level <= wonLevels; level++)
+		{
+			LevelManager.Instance.setLevelScore(level, ApiLevel.MaxCoinsPerLevel);
+		}
+		Device.runSeconds(1);
+	}
+
 	public static T find<T>() where T : Object
 	{
 		return Object.FindObjectOfType<T>();

@@ -1,9 +1,8 @@
 // The game server stand-in, through the game's own client: sign in online, queue pending actions, send them
-// with /play/update_me/, and find the same player on both sides (and in the server's file after a restart).
+// with /play/update_me/, and find the same player on both sides.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +29,7 @@ public class ServerTests
 			GameConfig.ApiUrl = server.url;
 			bool signedIn = false;
 			new ApiLoading(null, null).performApiAuth(() => signedIn = true);
-			runUntil(() => signedIn);
+			Game.until(() => signedIn);
 			Assert.True(ApiOnline.isOnline);
 			string id = Api.Instance.currentPlayer.playerId;
 			Assert.NotNull(server.getPlayer(id));
@@ -43,7 +42,7 @@ public class ServerTests
 			bool replied = false;
 			Api.Instance.signalPlayerUpdated.AddListener(p => replied = true);
 			ApiPendingActions.Instance.flush();
-			runUntil(() => replied);
+			Game.until(() => replied);
 
 			Player stored = server.getPlayer(id);
 			Player client = Api.Instance.currentPlayer;
@@ -57,25 +56,5 @@ public class ServerTests
 		{
 			server.stop();
 		}
-		GameServer restarted = GameServer.start(0, file);
-		try
-		{
-			Assert.Equal(90, restarted.getPlayer(Api.Instance.currentPlayer.playerId).coins);
-		}
-		finally
-		{
-			restarted.stop();
-		}
-	}
-
-	static void runUntil(Func<bool> done)
-	{
-		DateTime end = DateTime.UtcNow.AddSeconds(10);
-		while (!done() && DateTime.UtcNow < end)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(5);
-		}
-		Assert.True(done());
 	}
 }

@@ -59,23 +59,6 @@ public class ShopTests
 		Assert.False((bool)Isolated.run(typeof(ShopTests), nameof(soundOn), data));
 	}
 
-	static void toMap(int wonLevels = 0, string server = null)
-	{
-		Game.launch();
-		if (server != null)
-		{
-			GameConfig.ApiUrl = server;
-		}
-		Game.until(() => Game.find<SocialLogInPopUp>() != null);
-		Device.click("skipButton");
-		Game.until(() => Game.find<ChooseLevelScene>() != null && Game.find<LoadingScene>() == null);
-		for (int level = 1; level <= wonLevels; level++)
-		{
-			LevelManager.Instance.setLevelScore(level, ApiLevel.MaxCoinsPerLevel);
-		}
-		Device.runSeconds(1);
-	}
-
 	static string text(string name)
 	{
 		return Device.find(name).GetComponent<UILabel>().text;
@@ -90,7 +73,7 @@ public class ShopTests
 
 	static void winFourAndStartLevelFive()
 	{
-		toMap(4);
+		Game.toMap(4);
 		click("playButton/button", () => Game.find<LevelPopUp>() != null);
 		click("LevelPopUp/playButton", () => Game.find<LevelScene>() != null);
 		Assert.Equal(4, LifeManager.Instance.lifeQuantity);
@@ -101,13 +84,13 @@ public class ShopTests
 	static string livesHalfAnHourLater()
 	{
 		KeyValue.writeLong("live_add", KeyValue.readLong("live_add", 0) - 30 * 60 * 1000);
-		toMap();
+		Game.toMap();
 		return text("countLabel");
 	}
 
 	static void refillLives()
 	{
-		toMap();
+		Game.toMap();
 		Assert.Equal("4", text("countLabel"));
 		click("livesButton", () => Game.find<LivesPopUp>() != null);
 		click("refillButtons0", () => Game.find<LivesPopUp>() == null);
@@ -117,7 +100,7 @@ public class ShopTests
 
 	static void buyBooster()
 	{
-		toMap(7);
+		Game.toMap(7);
 		click("prefabLevel(Clone)/button#1", () => Game.find<LevelPopUp>() != null);
 		click("startBombStripe/button", () => Game.find<BuyBoosterPopUp>() != null);
 		click("rows0/priceButton", () => Game.find<PurchasePopUp>() != null);
@@ -143,7 +126,7 @@ public class ShopTests
 		GameServer server = GameServer.start(0, System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("GAME_DATA_PATH"), "server.json"));
 		try
 		{
-			toMap(0, server.url);
+			Game.toMap(0, server.url);
 			Assert.True(ApiOnline.isOnline);
 			if (paid)
 			{
@@ -177,7 +160,7 @@ public class ShopTests
 
 	static void chooseGerman()
 	{
-		toMap();
+		Game.toMap();
 		Assert.Equal("Full", text("timerLabel"));
 		ChooseLevelScene map = Game.find<ChooseLevelScene>();
 		Device.click("settingsButton");
@@ -189,7 +172,7 @@ public class ShopTests
 
 	static void turnSoundOff()
 	{
-		toMap();
+		Game.toMap();
 		Device.click("ChooseLevelScene/button");
 		Assert.Equal("spriteOff", Game.find<SettingsButton>().icon.sprite2D.name);
 		EngineLoop.SendApplicationPause(true);
@@ -197,7 +180,7 @@ public class ShopTests
 
 	static bool soundOn()
 	{
-		toMap();
+		Game.toMap();
 		Assert.Equal("spriteOff", Game.find<SettingsButton>().icon.sprite2D.name);
 		return SoundManager.isSoundOn;
 	}

@@ -19,11 +19,7 @@ public class StartTests
 
 	static string startToMap()
 	{
-		Game.launch();
-		Game.until(() => Game.find<SocialLogInPopUp>() != null);
-		Device.click("skipButton");
-		Game.until(() => Game.find<ChooseLevelScene>() != null && Game.find<LoadingScene>() == null);
-		Device.runSeconds(1);
+		Game.toMap();
 		Assert.Equal("1", Device.find("playButton/labelLevelNumber").GetComponent<UILabel>().text);
 		Assert.Empty(Debug.errors);
 		EngineLoop.SendApplicationPause(true);

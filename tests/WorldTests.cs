@@ -24,19 +24,10 @@ public class WorldTests
 		Isolated.run(typeof(WorldTests), nameof(speedUpTheKiosk), data);
 	}
 
-	static void toMap()
-	{
-		Game.launch();
-		Game.until(() => Game.find<SocialLogInPopUp>() != null);
-		Device.click("skipButton");
-		Game.until(() => Game.find<ChooseLevelScene>() != null && Game.find<LoadingScene>() == null);
-		Device.runSeconds(1);
-	}
-
 	// Three levels won with three stars each, through the game's own level results.
 	static void winThreeLevels()
 	{
-		toMap();
+		Game.toMap();
 		for (int level = 1; level <= 3; level++)
 		{
 			LevelManager.Instance.setLevelScore(level, 150);
@@ -46,7 +37,7 @@ public class WorldTests
 
 	static void sweepTheTicketOffice()
 	{
-		toMap();
+		Game.toMap();
 		Assert.Equal(9, TaskManager.Instance.getStarsQuantity());
 		Assert.Contains("iso_0 <ticketoffice_leaves>", Device.screen());
 		Device.click("taskIcon");
@@ -75,7 +66,7 @@ public class WorldTests
 
 	static void speedUpTheKiosk()
 	{
-		toMap();
+		Game.toMap();
 		Player player = Api.Instance.currentPlayer;
 		int coins = player.coins;
 		Device.click("timerBtn");
