@@ -1,8 +1,8 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the calls the client in
 // src/Api*.cs makes (POSTs of JSON under GameConfig.ApiUrl). It keeps each player's record, applies the
 // pending actions sent under "pa" with the game's own PendingAction classes (so client and server agree
-// on coins, boosters, levels and tasks), gives payment ids but never confirms a payment nor invents a
-// pending one. Requests are handled one at a time on a background thread, under a lock, touching only
+// on coins, boosters, levels and tasks), hands out the promo object its data file holds (if any), gives
+// payment ids but never confirms a payment nor invents a pending one. Requests are handled one at a time on a background thread, under a lock, touching only
 // plain Player / PendingAction / JSON objects (never Api.Instance or the engine's objects).
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ public class GameServer
 	Thread _thread;
 	string _file;
 	Dictionary<string, ServerRecord> _records;
+	JSONObject _promo;
 
 	public int port { get; private set; }
 
@@ -64,7 +65,7 @@ public class GameServer
 		registerActions();
 		GameServer server = new GameServer();
 		server._file = data_file ?? defaultDataFile;
-		server._records = ServerRecord.load(server._file);
+		server._records = ServerRecord.load(server._file, out server._promo);
 		for (int attempt = 0; ; attempt++) {
 			server.port = port != 0 ? port : freePort();
 			server._listener = new HttpListener();
@@ -184,7 +185,7 @@ public class GameServer
 		}
 		if (path == "/auth/") {
 			JSONObject reply_obj = auth(request);
-			ServerRecord.save(_file, _records);
+			ServerRecord.save(_file, _records, _promo);
 			return reply_obj;
 		}
 		if (!isPlayCall(path)) {
@@ -235,7 +236,7 @@ public class GameServer
 		} else if (path == "/play/reset-progress/") {
 			resetProgress(record.player);
 		}
-		ServerRecord.save(_file, _records);
+		ServerRecord.save(_file, _records, _promo);
 		JSONObject result = reply(success, data_out);
 		if (had_actions) {
 			result.set("pa", true);
@@ -347,6 +348,9 @@ public class GameServer
 		data.set("a_token", record.authToken);
 		data.set("serverTime", now);
 		data.set("player", ServerRecord.playerJSON(record.player));
+		if (_promo != null) {
+			data.set("promo", _promo);
+		}
 		return reply(true, data.root);
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the game server's storage: one record per player (the game's own Player, the sign-in
 // entries that lead to it, the session and remembered tokens, the ids of the pending actions already
 // applied). All records go to one JSON file, rewritten after every change, so a restarted host gets the
-// same players back.
+// same players back; the file's "promo" object (the studio's games to promote, none unless written there) is kept.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,13 +57,16 @@ class ServerRecord
 		return record;
 	}
 
-	public static Dictionary<string, ServerRecord> load(string file)
+	public static Dictionary<string, ServerRecord> load(string file, out JSONObject promo)
 	{
 		Dictionary<string, ServerRecord> records = new Dictionary<string, ServerRecord>();
+		promo = null;
 		if (file == null || !File.Exists(file)) {
 			return records;
 		}
-		JSONArray list = new JSONObject(File.ReadAllText(file)).getArray("players");
+		JSONObject root = new JSONObject(File.ReadAllText(file));
+		promo = root.getObject("promo");
+		JSONArray list = root.getArray("players");
 		for (int i = 0; list != null && i < list.Count; i++) {
 			ServerRecord record = fromJSON(list.getObject(i));
 			if (record.player.playerId != null) {
@@ -73,7 +76,7 @@ class ServerRecord
 		return records;
 	}
 
-	public static void save(string file, Dictionary<string, ServerRecord> records)
+	public static void save(string file, Dictionary<string, ServerRecord> records, JSONObject promo)
 	{
 		if (file == null) {
 			return;
@@ -84,6 +87,9 @@ class ServerRecord
 		}
 		JSONObject obj = new JSONObject();
 		obj.set("players", list);
+		if (promo != null) {
+			obj.set("promo", promo);
+		}
 		string folder = Path.GetDirectoryName(Path.GetFullPath(file));
 		Directory.CreateDirectory(folder);
 		string temp = file + ".tmp";
