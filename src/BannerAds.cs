@@ -1,10 +1,14 @@
 /*
  * Native ad banners by placement. A Provider loads banners for its placement and registers the
  * ones that arrived with an ad; the placement's icon (DiscoverNativeAd) takes the ready banner.
- * No ad network is part of this build, so no provider runs and no banner is ever ready.
+ * Each placement's provider is created and started with the instance.
  */
+using System.Collections.Generic;
+
 public class BannerAds
 {
+	private const string FacebookNativePlacementId = "YOUR_FACEBOOK_NATIVE_PLACEMENT_ID";
+
 	public enum ProviderId
 	{
 		FacebookNative
@@ -21,6 +25,11 @@ public class BannerAds
 		/// The latest banner that arrived with an ad.
 		/// </summary>
 		private object _banner = null;
+
+		public object banner
+		{
+			get { return _banner; }
+		}
 
 		protected void registerBanner(object banner)
 		{
@@ -39,12 +48,22 @@ public class BannerAds
 
 	private static BannerAds _instance = null;
 
+	private Dictionary<ProviderId, Provider> _providers = new Dictionary<ProviderId, Provider>();
+
+	private BannerAds()
+	{
+		_providers[ProviderId.FacebookNative] = new FacebookNativeProvider(FacebookNativePlacementId);
+		foreach (Provider provider in _providers.Values) {
+			provider.start();
+		}
+	}
+
 	/// <summary>
-	/// The ready banner of the placement, or null. No provider runs in this build, so it is null.
+	/// The ready banner of the placement, or null.
 	/// </summary>
 	public object getBanner(ProviderId id)
 	{
-		return null;
+		return _providers[id].banner;
 	}
 
 	public static BannerAds Instance

@@ -17,6 +17,20 @@ public class StartTests
 		Assert.Equal(first, second);
 	}
 
+	// No ad network answers: the map's ad icon asks for its banner, gets none and hides.
+	[Fact]
+	public void the_maps_ad_icon_hides_when_no_ad_loads()
+	{
+		Isolated.run(typeof(StartTests), nameof(adIconOnTheMap));
+	}
+
+	static void adIconOnTheMap()
+	{
+		Game.toMap();
+		Assert.False(Game.find<ChooseLevelScene>().gameObject.GetComponentInChildren<DiscoverNativeAd>(true).gameObject.activeSelf);
+		Assert.Empty(Debug.errors);
+	}
+
 	static string startToMap()
 	{
 		Game.toMap();

@@ -337,20 +337,22 @@ namespace UnityEngine
 			return res;
 		}
 
-		// The classes on a scene's root: the inspector.json scene table (a class name, or a list of them), else the
+		// The classes on a scene's root: the inspector.json scene table (a class name, or a list of them; "child/Class"
+		// puts the class on a child object of the root, the key being the child's name, null for the root), else the
 		// class `name`, `name`Scene or `name`PopUp deriving from ISceneLayer (any MonoBehaviour when there is no
 		// ISceneLayer). Empty if none.
-		internal static List<Type> sceneRootTypes(string name)
+		internal static List<KeyValuePair<string, Type>> sceneRootTypes(string name)
 		{
 			load();
-			List<Type> res = new List<Type>();
+			List<KeyValuePair<string, Type>> res = new List<KeyValuePair<string, Type>>();
 			List<string> classes;
 			if (_scenes.TryGetValue(name, out classes))
 			{
 				foreach (string cls in classes)
 				{
-					Type t = findType(cls);
-					if (t != null) res.Add(t);
+					int slash = cls.IndexOf('/');
+					Type t = findType(cls.Substring(slash + 1));
+					if (t != null) res.Add(new KeyValuePair<string, Type>(slash < 0 ? null : cls.Substring(0, slash), t));
 					else Debug.LogError("inspector.json: no class " + cls + " for scene " + name);
 				}
 				return res;
@@ -361,7 +363,7 @@ namespace UnityEngine
 				Type t = findType(n);
 				if (t != null && !t.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(t) && (layer == null || layer.IsAssignableFrom(t)))
 				{
-					res.Add(t);
+					res.Add(new KeyValuePair<string, Type>(null, t));
 					break;
 				}
 			}

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement: no scene files. LoadScene/LoadSceneAsync only queue the name; at the
 // start of the next EngineLoop.RunFrame a root GameObject named after the scene is built with a UIPanel and the
 // scene's root classes (InspectorFiller.sceneRootTypes: the inspector.json table, else the class `name`,
-// `name`Scene or `name`PopUp); each class's inspector fields are filled before its Awake. Nothing is unloaded,
-// whatever the mode.
+// `name`Scene or `name`PopUp; a "child/Class" entry goes on a child object of the root); each class's inspector
+// fields are filled before its Awake. Nothing is unloaded, whatever the mode.
 using UnityEngine;
 
 namespace UnityEngine.SceneManagement
@@ -31,7 +31,7 @@ namespace UnityEngine.SceneManagement
 
 		internal static void build(string sceneName)
 		{
-			System.Collections.Generic.List<System.Type> types = InspectorFiller.sceneRootTypes(sceneName);
+			System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, System.Type>> types = InspectorFiller.sceneRootTypes(sceneName);
 			if (types.Count == 0)
 			{
 				Debug.LogError("No root class for scene '" + sceneName + "'");
@@ -39,8 +39,17 @@ namespace UnityEngine.SceneManagement
 			}
 			GameObject root = new GameObject(sceneName);
 			root.AddComponent<UIPanel>();
-			foreach (System.Type type in types)
-				root.addComponent(type, c => InspectorFiller.fill(c, c));
+			foreach (System.Collections.Generic.KeyValuePair<string, System.Type> type in types)
+			{
+				if (type.Key == null)
+				{
+					root.addComponent(type.Value, c => InspectorFiller.fill(c, c));
+					continue;
+				}
+				GameObject child = new GameObject(type.Key);
+				child.transform.SetParent(root.transform, false);
+				child.addComponent(type.Value, c => InspectorFiller.fillInspectorFields(c));
+			}
 		}
 	}
 }
