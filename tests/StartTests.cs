@@ -17,13 +17,23 @@ public class StartTests
 		Assert.Equal(first, second);
 	}
 
+	// No ad network answers: the map's ad icon asks for its banner, gets none and hides.
+	[Fact]
+	public void the_maps_ad_icon_hides_when_no_ad_loads()
+	{
+		Isolated.run(typeof(StartTests), nameof(adIconOnTheMap));
+	}
+
+	static void adIconOnTheMap()
+	{
+		Game.toMap();
+		Assert.False(Game.find<ChooseLevelScene>().gameObject.GetComponentInChildren<DiscoverNativeAd>(true).gameObject.activeSelf);
+		Assert.Empty(Debug.errors);
+	}
+
 	static string startToMap()
 	{
-		Game.launch();
-		Game.until(() => Game.find<SocialLogInPopUp>() != null);
-		Device.click("skipButton");
-		Game.until(() => Game.find<ChooseLevelScene>() != null && Game.find<LoadingScene>() == null);
-		Device.runSeconds(1);
+		Game.toMap();
 		Assert.Equal("1", Device.find("playButton/labelLevelNumber").GetComponent<UILabel>().text);
 		Assert.Empty(Debug.errors);
 		EngineLoop.SendApplicationPause(true);
