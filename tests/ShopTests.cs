@@ -110,9 +110,11 @@ public class ShopTests
 		toMap();
 		Assert.Equal("4", text("countLabel"));
 		click("livesButton", () => Game.find<LivesPopUp>() != null);
-		click("refillButtons0", () => Game.find<LivesPopUp>() == null);
+		click("refillButton", () => Game.find<LivesPopUp>() == null);
 		Assert.Equal("5", text("countLabel"));
 		Assert.Equal("100", text("coinsLabel"));
+		click("livesButton", () => Game.find<LivesPopUp>() != null);
+		Assert.Throws<System.ArgumentException>(() => Device.find("refillButton"));
 	}
 
 	static void buyBooster()

@@ -10,7 +10,8 @@
 // number, string, bool or a list; a number for a list gives that many blank entries; a string for a
 // component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
 // {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
-// field path from the scene root, filled first if still unset: one object shared by two fields) are applied, and
+// field path from the scene root, filled first if still unset: one object shared by two fields; a step naming no
+// field is the child object of that name) are applied, and
 // OnAfterDeserialize is called.
 // Entry points: the scene builder (SceneManager.cs), placeholder GetComponent (GameObject.cs), and
 // fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
@@ -268,7 +269,8 @@ namespace UnityEngine
 			return Skip;
 		}
 
-		// The object at a field path from the scene root ("panel.aims"), each unset step filled as the root's own fill would.
+		// The object at a field path from the scene root ("panel.aims"), each unset step filled as the root's own fill would;
+		// a step naming no field is the child object of that name (a blank placeholder if there is none).
 		// A first step the root lacks is a field of the nearest component being filled (a prefab's own parts); a
 		// component of another type on the object found is taken through GetComponent ("@" alone: on its own object).
 		static object fromRoot(string path, Ctx ctx, Type ft)
@@ -282,13 +284,19 @@ namespace UnityEngine
 			foreach (string step in steps)
 			{
 				Component c = o as Component;
+				GameObject go = c != null ? c.gameObject : o as GameObject;
 				FieldInfo f = c == null ? null : findField(c.GetType(), step);
-				if (f == null) return Skip;
-				o = f.GetValue(c);
-				if (o == null) f.SetValue(c, o = blank(f.FieldType, step, c.gameObject, ctx, depth));
+				if (f == null && go == null) return Skip;
+				if (f == null) o = go.transform.Find(step) is Transform child ? child.gameObject : placeholder(step, go, ctx, depth);
+				else
+				{
+					o = f.GetValue(c);
+					if (o == null) f.SetValue(c, o = blank(f.FieldType, step, c.gameObject, ctx, depth));
+				}
 				depth++;
 			}
 			if (o is Component found && !ft.IsInstanceOfType(found) && typeof(Component).IsAssignableFrom(ft)) return found.gameObject.GetComponent(ft);
+			if (o is GameObject g && typeof(Component).IsAssignableFrom(ft)) return g.GetComponent(ft);
 			return o;
 		}
 
