@@ -30,7 +30,7 @@ public class OneLanguageButton : MonoBehaviour {
 
 	void onChooseLanguage()
 	{
-		if (currentLanguage != null) currentLanguage.hideChechMark();
+		currentLanguage.hideChechMark();
 		showChechMark ();
 		string language = languageToSet.ToString ();
 		Translation.saveLanguage (language);

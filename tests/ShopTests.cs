@@ -168,8 +168,13 @@ public class ShopTests
 		ChooseLevelScene map = Game.find<ChooseLevelScene>();
 		Device.click("settingsButton");
 		click("languageSettingsButton", () => Game.find<LanguageSettingPopUp>() != null);
-		click("defaultLanguage", () => Game.find<ChooseLevelScene>() != map);
+		click("de", () => Game.find<ChooseLevelScene>() != map);
 		Assert.Equal("Voll", text("timerLabel"));
+		map = Game.find<ChooseLevelScene>();
+		Device.click("settingsButton");
+		click("languageSettingsButton", () => Game.find<LanguageSettingPopUp>() != null);
+		click("en", () => Game.find<ChooseLevelScene>() != map);
+		Assert.Equal("Full", text("timerLabel"));
 		Assert.Empty(Debug.errors);
 	}
 

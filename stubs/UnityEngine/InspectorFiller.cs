@@ -11,8 +11,8 @@
 // component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an object
 // {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
 // field path from the scene root, filled first if still unset: one object shared by two fields; a step naming no
-// field is the child object of that name) are applied, and
-// OnAfterDeserialize is called.
+// field is the child object of that name) are applied, then a scene root's own values from the scene table (its
+// fields named there are never blank-filled, so null stays null), and OnAfterDeserialize is called.
 // Entry points: the scene builder (SceneManager.cs), placeholder GetComponent (GameObject.cs), and
 // fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
 using System;
@@ -32,6 +32,7 @@ namespace UnityEngine
 		sealed class Ctx
 		{
 			public Component root;
+			public Dictionary<string, object> values;
 			public readonly List<Component> chain = new List<Component>();
 			public readonly HashSet<object> visited = new HashSet<object>(ReferenceEqualityComparer.Instance);
 			public int created;
@@ -40,6 +41,7 @@ namespace UnityEngine
 		static readonly object Skip = new object();
 		static readonly Dictionary<Type, FieldInfo[]> _serialized = new Dictionary<Type, FieldInfo[]>();
 		static Dictionary<string, List<string>> _scenes;
+		static Dictionary<string, Dictionary<string, object>> _scene_parts;
 		static Dictionary<string, List<KeyValuePair<string, object>>> _fields;
 		static Type _scene_layer;
 
@@ -54,7 +56,31 @@ namespace UnityEngine
 		{
 			Ctx ctx = new Ctx();
 			ctx.root = root;
+			if (c == root) ctx.values = sceneValues(c);
 			fillObject(c, c.gameObject, ctx, 0, !c._awoken);
+		}
+
+		// The scene's own values for a root class ({class: {field: value}} in the scene table), or null.
+		static Dictionary<string, object> sceneValues(Component root)
+		{
+			load();
+			Dictionary<string, object> parts;
+			object v = null;
+			if (_scene_parts.TryGetValue(root.gameObject.name, out parts) && !parts.TryGetValue(root.GetType().FullName, out v)) parts.TryGetValue(root.GetType().Name, out v);
+			return v as Dictionary<string, object>;
+		}
+
+		// The scene table's children of a scene root (keys naming no class: {child: {class: {field: value} or null}}),
+		// built under the root before its classes.
+		internal static void addChildren(GameObject root)
+		{
+			load();
+			Dictionary<string, object> parts;
+			if (!_scene_parts.TryGetValue(root.name, out parts)) return;
+			Ctx ctx = new Ctx();
+			foreach (KeyValuePair<string, object> kv in parts)
+				if (findType(kv.Key) == null && kv.Value is Dictionary<string, object> components && !addComponents(components, placeholder(kv.Key, root, ctx, 0), ctx, 0))
+					Debug.LogWarning("inspector.json: can't build " + root.name + "." + kv.Key);
 		}
 
 		// A placeholder's GetComponent of a missing type.
@@ -66,6 +92,7 @@ namespace UnityEngine
 		internal static void reset()
 		{
 			_scenes = null;
+			_scene_parts = null;
 			_fields = null;
 		}
 
@@ -87,13 +114,15 @@ namespace UnityEngine
 				object v = f.GetValue(target);
 				if (v == null)
 				{
-					if (isReference(target.GetType(), f.Name)) continue;
+					if (isReference(target.GetType(), f.Name) || target == ctx.root && ctx.values != null && ctx.values.ContainsKey(f.Name)) continue;
 					v = blank(f.FieldType, f.Name, owner, ctx, depth);
 					if (v != null) f.SetValue(target, v);
 				}
 				else if (isPlainSerializable(v.GetType())) fillObject(v, owner, ctx, depth + 1, fresh);
 			}
 			applyEntries(target, owner, ctx, depth);
+			if (target == ctx.root && ctx.values != null && !apply(target, ctx.values, owner, ctx, depth))
+				Debug.LogWarning("inspector.json: can't set the fields of " + owner.name + "." + target.GetType().Name);
 			if (fresh && target is ISerializationCallbackReceiver r)
 			{
 				try { r.OnAfterDeserialize(); }
@@ -148,17 +177,22 @@ namespace UnityEngine
 			if (go == null) return null;
 			go._activeSelf = false;
 			go.isAsset = true;
+			return addComponents(components, go, ctx, depth) ? go : null;
+		}
+
+		static bool addComponents(Dictionary<string, object> components, GameObject go, Ctx ctx, int depth)
+		{
 			foreach (KeyValuePair<string, object> kv in components)
 			{
 				Type type = findType(kv.Key);
 				Dictionary<string, object> values = kv.Value as Dictionary<string, object>;
-				if (type == null || !typeof(Component).IsAssignableFrom(type)) return null;
+				if (type == null || !typeof(Component).IsAssignableFrom(type)) return false;
 				go.addComponent(type, c => {
 					if (values != null) apply(c, values, go, ctx, depth);
 					fillObject(c, go, ctx, depth + 1, true);
 				});
 			}
-			return go;
+			return true;
 		}
 
 		static bool specific(Type t) { return t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); }
@@ -345,7 +379,8 @@ namespace UnityEngine
 			return res;
 		}
 
-		// The classes on a scene's root: the inspector.json scene table (a class name, or a list of them), else the
+		// The classes on a scene's root: the inspector.json scene table (a class name, a list of them, or an object
+		// {class: {field: value} or null, child: {class: {field: value} or null}}: the scene's own values), else the
 		// class `name`, `name`Scene or `name`PopUp deriving from ISceneLayer (any MonoBehaviour when there is no
 		// ISceneLayer). Empty if none.
 		internal static List<Type> sceneRootTypes(string name)
@@ -405,6 +440,7 @@ namespace UnityEngine
 		{
 			if (_scenes != null) return;
 			_scenes = new Dictionary<string, List<string>>();
+			_scene_parts = new Dictionary<string, Dictionary<string, object>>();
 			_fields = new Dictionary<string, List<KeyValuePair<string, object>>>();
 			string file = Path.Combine(Resources.folder, "inspector.json");
 			if (!File.Exists(file)) return;
@@ -414,7 +450,16 @@ namespace UnityEngine
 				object section;
 				if (root.TryGetValue("scenes", out section) && section is Dictionary<string, object> scenes)
 					foreach (KeyValuePair<string, object> kv in scenes)
-						_scenes[kv.Key] = kv.Value is List<object> l ? l.ConvertAll(x => x as string) : new List<string> { kv.Value as string };
+					{
+						if (kv.Value is Dictionary<string, object> parts)
+						{
+							_scene_parts[kv.Key] = parts;
+							_scenes[kv.Key] = new List<string>();
+							foreach (string key in parts.Keys)
+								if (findType(key) != null) _scenes[kv.Key].Add(key);
+						}
+						else _scenes[kv.Key] = kv.Value is List<object> l ? l.ConvertAll(x => x as string) : new List<string> { kv.Value as string };
+					}
 				if (root.TryGetValue("fields", out section) && section is Dictionary<string, object> fields)
 					foreach (KeyValuePair<string, object> kv in fields)
 					{

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement: no scene files. LoadScene/LoadSceneAsync only queue the name; at the
 // start of the next EngineLoop.RunFrame a root GameObject named after the scene is built with a UIPanel and the
 // scene's root classes (InspectorFiller.sceneRootTypes: the inspector.json table, else the class `name`,
-// `name`Scene or `name`PopUp); each class's inspector fields are filled before its Awake. Nothing is unloaded,
-// whatever the mode.
+// `name`Scene or `name`PopUp); each class's inspector fields are filled before its Awake, after the children the
+// table names (InspectorFiller.addChildren). Nothing is unloaded, whatever the mode.
 using UnityEngine;
 
 namespace UnityEngine.SceneManagement
@@ -39,6 +39,7 @@ namespace UnityEngine.SceneManagement
 			}
 			GameObject root = new GameObject(sceneName);
 			root.AddComponent<UIPanel>();
+			InspectorFiller.addChildren(root);
 			foreach (System.Type type in types)
 				root.addComponent(type, c => InspectorFiller.fill(c, c));
 		}
