@@ -52,6 +52,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void the_free_unlimited_lives_pop_up_gives_its_gift()
+	{
+		Isolated.run(typeof(ShopTests), nameof(freeUnlimitedLives));
+	}
+
+	[Fact]
+	public void a_jackpot_spin_shows_its_prizes()
+	{
+		Isolated.run(typeof(ShopTests), nameof(spinJackpot));
+	}
+
+	[Fact]
 	public void sound_off_stays_off_after_a_restart()
 	{
 		string data = Isolated.newDataPath();
@@ -176,6 +188,35 @@ public class ShopTests
 		click("en", () => Game.find<ChooseLevelScene>() != map);
 		Assert.Equal("Full", text("timerLabel"));
 		Assert.Empty(Debug.errors);
+	}
+
+	static void freeUnlimitedLives()
+	{
+		toMap();
+		FreeULivesRoute.startULivesRoute(Game.find<ChooseLevelScene>(), () => { });
+		Game.until(() => Game.find<MessagePopUp>() != null);
+		Device.runSeconds(1);
+		Assert.Throws<System.ArgumentException>(() => Device.find("yesButton"));
+		click("continueButton", () => Game.find<MessagePopUp>() == null);
+		Assert.True(LifeManager.Instance.isUnlimitedLives());
+	}
+
+	static void spinJackpot()
+	{
+		GameServer server = GameServer.start(0, System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("GAME_DATA_PATH"), "server.json"));
+		try
+		{
+			toMap(0, server.url);
+			Random.InitState(14);
+			click("wheelButton", () => Game.find<DailyBonusPopUp>() != null);
+			click("startButton", () => Device.screen().Contains("Get reward"));
+			Assert.Equal("x1000", text("jackpotZone/coins/quantity/label"));
+			Assert.Empty(Debug.errors);
+		}
+		finally
+		{
+			server.stop();
+		}
 	}
 
 	static void turnSoundOff()
