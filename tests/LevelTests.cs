@@ -58,6 +58,54 @@ public class LevelTests
 		return Game.find<LevelScene>().panel.labelLevelId.text + " " + LifeManager.Instance.lifeQuantity;
 	}
 
+	[Fact]
+	public void a_level_with_several_features_opens_in_the_level_screen_and_a_move_plays()
+	{
+		int[] result = (int[])Isolated.run(typeof(LevelTests), nameof(playFeatureLevel));
+		Assert.Equal(19, result[0]);
+		Assert.InRange(result[1], 0, 11);
+		Assert.Equal(result[1], result[2]);
+	}
+
+	// Opened as `solver open` opens a level; one swipe on the jelly. The moves left, the jelly left, the jelly sprites left.
+	static int[] playFeatureLevel()
+	{
+		Random.InitState(5);
+		Game.launch();
+		Game.until(() => Game.find<SocialLogInPopUp>() != null);
+		LevelManager.Instance.loadCommonResources().start(p => { }, () => { });
+		SolverApi.openLevel(Game.board(6, 6, 20, "{\"maxActive\":2,\"list\":[{\"task\":\"Jelly\",\"quantity\":12},{\"task\":\"Honey\",\"quantity\":6}]}",
+			",\"jelly\":" + rows(0, 1) + ",\"honey\":" + rows(2, 2) + ",\"rock\":[[[0,5],2]],\"chocolate\":[[[1,5],1]],\"plate\":[[[[2,4],[3,4],[2,5],[3,5]],1]]" +
+			",\"positiveFlying\":[[[4,4],1]],\"fruitCreator5\":[[[5,5],1]],\"collect1\":{\"probability\":1}"));
+		Game.until(() => Game.find<LevelScene>() != null);
+		LevelScene scene = Game.find<LevelScene>();
+		Device.runSeconds(3);
+		GameMove move = scene.manager.findMoves.moves.Find(m => m.detonate.Exists(p => p.y < 2));
+		Device.drag(move.swipe.x, move.swipe.y, move.to.x, move.to.y);
+		Device.runSeconds(5);
+		Assert.Empty(Debug.errors);
+		int sprites = 0;
+		foreach (Transform t in scene._animation.fruitZone.transform)
+		{
+			sprites += t.name.StartsWith("Jelly") ? 1 : 0;
+		}
+		return new[] { scene.manager.game_status.moves, scene.manager.game_status.tasks.aimParts[0].remaining, sprites };
+	}
+
+	// A layer of one on each cell of rows from..to: [[[0,from],1],...].
+	static string rows(int from, int to)
+	{
+		var cells = new List<string>();
+		for (int y = from; y <= to; y++)
+		{
+			for (int x = 0; x < 6; x++)
+			{
+				cells.Add("[[" + x + "," + y + "],1]");
+			}
+		}
+		return "[" + string.Join(",", cells) + "]";
+	}
+
 	static bool clickIfShown(string name)
 	{
 		try
