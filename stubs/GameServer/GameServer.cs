@@ -2,8 +2,9 @@
 // src/Api*.cs makes (POSTs of JSON under GameConfig.ApiUrl). It keeps each player's record, applies the
 // pending actions sent under "pa" with the game's own PendingAction classes (so client and server agree
 // on coins, boosters, levels and tasks), hands out the promo object its data file holds (if any), gives
-// payment ids but never confirms a payment nor invents a pending one. Requests are handled one at a time on a background thread, under a lock, touching only
-// plain Player / PendingAction / JSON objects (never Api.Instance or the engine's objects).
+// payment ids but never confirms a payment nor invents a pending one. Requests are handled one at a time on a
+// background thread, under a lock, touching only plain Player / PendingAction / JSON objects (never Api.Instance
+// or the engine's objects).
 using System;
 using System.Collections.Generic;
 using System.IO;

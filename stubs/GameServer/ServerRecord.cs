@@ -1,7 +1,7 @@
 // Stand-in for the game server's storage: one record per player (the game's own Player, the sign-in
 // entries that lead to it, the session and remembered tokens, the ids of the pending actions already
 // applied). All records go to one JSON file, rewritten after every change, so a restarted host gets the
-// same players back; the file's "promo" object (the studio's games to promote, none unless written there) is kept.
+// same players back; the file's "promo" object (the games to promote, none unless written there) is kept.
 using System;
 using System.Collections.Generic;
 using System.IO;
