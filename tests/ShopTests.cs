@@ -179,14 +179,23 @@ public class ShopTests
 		ChooseLevelScene map = Game.find<ChooseLevelScene>();
 		Device.click("settingsButton");
 		click("languageSettingsButton", () => Game.find<LanguageSettingPopUp>() != null);
+		Assert.Equal(new[] { "en" }, checkedLanguages());
 		click("de", () => Game.find<ChooseLevelScene>() != map);
 		Assert.Equal("Voll", text("timerLabel"));
 		map = Game.find<ChooseLevelScene>();
 		Device.click("settingsButton");
 		click("languageSettingsButton", () => Game.find<LanguageSettingPopUp>() != null);
+		Assert.Equal(new[] { "de" }, checkedLanguages());
 		click("en", () => Game.find<ChooseLevelScene>() != map);
 		Assert.Equal("Full", text("timerLabel"));
 		Assert.Empty(Debug.errors);
+	}
+
+	// The language pop-up's buttons that show their check mark.
+	static string[] checkedLanguages()
+	{
+		OneLanguageButton[] shown = System.Array.FindAll(Object.FindObjectsOfType<OneLanguageButton>(), b => b.checkMark.gameObject.activeInHierarchy);
+		return System.Array.ConvertAll(shown, b => b.name);
 	}
 
 	static void freeUnlimitedLives()
