@@ -6,13 +6,14 @@
 //     type (abstract types stay null) - except that a type the scene root is an instance of gets the root,
 //     another scene class (ISceneLayer) stays null, and a type being filled higher up gets that component;
 //   a GameObject -> a blank placeholder child; art (Sprite, Texture2D, AudioClip...) -> a blank named asset.
-// Depth is limited (maxDepth). Then the inspector.json "fields" entries for the class ("Class.field": value; number,
-// string, bool, a list or a Vector3's {x, y, z}; a number for a list gives that many blank entries; a string for a
-// component/GameObject gives a placeholder of that name, false one that starts hidden; for a GameObject, a component
-// class's name, or an object {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is
-// the object at that field path from the scene root, filled first if still unset: one object shared by two fields; a
-// step naming no field is the child object of that name) are applied, then a scene root's own values from the scene
-// table (its fields named there are never blank-filled, so null stays null), and OnAfterDeserialize is called.
+// Depth is limited (maxDepth). Then the inspector.json "fields" entries for the class ("Class.field": value;
+// number, string, bool, a list or a Vector3's {x, y, z}; a number for a list gives that many blank entries; a string
+// for a component/GameObject gives a placeholder of that name; for a GameObject, a component class's name, or an
+// object {class: {field: value} or null, ...}, gives a prefab carrying those components; "@a.b" is the object at that
+// field path from the scene root, filled first if still unset: one object shared by two fields; a step naming no
+// field is the child object of that name) are applied, then a scene root's own values from the scene table (its
+// fields named there are never blank-filled, so null stays null), and OnAfterDeserialize is called.
+// A false for a component/GameObject field gives a placeholder of the field's name that starts hidden.
 // Entry points: the scene builder (SceneManager.cs), placeholder GetComponent (GameObject.cs), and
 // fillInspectorFields(c) for anyone else (e.g. NGUITools clones).
 using System;
