@@ -267,6 +267,7 @@ public class Api {
                     result = new JSONType(response.root);
                 }
             }
+            request.Dispose();
         } while(!netword_success && repeat_on_fail);
         // The callback never receives null: failures and empty replies get an empty object.
         if(result == null) {

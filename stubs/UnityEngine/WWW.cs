@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's WWW: a real HTTP request through HttpClient (3 s timeout), run in the background.
 // Yielding it waits until isDone. error is null on success, else the failure or "<code> <reason>"; texture is
-// a blank Texture2D (images are never decoded).
+// a blank Texture2D (images are never decoded). Dispose has nothing to release.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
@@ -82,6 +82,8 @@ namespace UnityEngine
 		}
 
 		public override bool keepWaiting { get { return !_done; } }
+
+		public void Dispose() { }
 
 	}
 }
