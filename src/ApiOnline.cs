@@ -51,7 +51,7 @@ public class ApiOnline
 			return extneded_check_online;
 		}
 		planNetworkCheck ();
-		return true;
+		return !extended_check_done || extneded_check_online;
 	}
 
 	private static void planNetworkCheck()
