@@ -121,6 +121,8 @@ public class ApiPendingActions
 		if(isRequestInProcess)
 		{
 			Debug.LogWarning("The pending actions is being delivered now");
+			send_is_planned = false;
+			sendToServerLater ();
 			return;
 		}
 		if (last_player.hasPendingActions ()) {
