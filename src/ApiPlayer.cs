@@ -94,8 +94,7 @@ public class Player: PlayerShort
 
 	public override JSONObject toJSON()
 	{
-		// Keys match those read in fromJSON, except that dailybonusDay is read but not written and
-		// createdLocal is neither read nor written.
+		// Keys match those read in fromJSON, except that createdLocal is neither read nor written.
 		JSONObject obj = base.toJSON ();
 		obj.set ("launch", launch);
 		obj.set ("booster", JSONArray.toArray (boosters));
@@ -105,6 +104,7 @@ public class Player: PlayerShort
 		obj.set ("ulives", unlimitedLifesDuration);
 		obj.set ("created", created);
 		obj.set ("prev_launch", previousLaunch);
+		obj.set ("dailybonusDay", dailybonusDay);
 		obj.set ("referral", JSONArray.toArray (referral));
 		obj.set ("tasks", CompletedTask.toArray(completedTasks));
 		obj.set ("nick", nickname);

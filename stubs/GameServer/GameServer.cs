@@ -102,7 +102,7 @@ public class GameServer
 			if (player_id == null || !_records.TryGetValue(player_id, out record)) {
 				return null;
 			}
-			return JSONObject.read<Player>(ServerRecord.playerJSON(record.player));
+			return JSONObject.read<Player>(record.player.toJSON());
 		}
 	}
 
@@ -232,7 +232,7 @@ public class GameServer
 				record.player.coins += ReferralCoins;
 			}
 			JSONObject data = new JSONObject();
-			data.set("player", ServerRecord.playerJSON(record.player));
+			data.set("player", record.player.toJSON());
 			data_out = data.root;
 		} else if (path == "/play/reset-progress/") {
 			resetProgress(record.player);
@@ -242,7 +242,7 @@ public class GameServer
 		if (had_actions) {
 			result.set("pa", true);
 		}
-		result.set("player", ServerRecord.playerJSON(record.player));
+		result.set("player", record.player.toJSON());
 		return result;
 	}
 
@@ -348,7 +348,7 @@ public class GameServer
 		data.set("token", record.session);
 		data.set("a_token", record.authToken);
 		data.set("serverTime", now);
-		data.set("player", ServerRecord.playerJSON(record.player));
+		data.set("player", record.player.toJSON());
 		if (_promo != null) {
 			data.set("promo", _promo);
 		}

@@ -16,18 +16,10 @@ class ServerRecord
 	public string authToken = string.Empty;
 	public long lastLaunch;
 
-	// Player.toJSON leaves dailybonusDay out; the server's copy and its replies must keep it.
-	public static JSONObject playerJSON(Player player)
-	{
-		JSONObject obj = player.toJSON();
-		obj.set("dailybonusDay", player.dailybonusDay);
-		return obj;
-	}
-
 	public JSONObject toJSON()
 	{
 		JSONObject obj = new JSONObject();
-		obj.set("player", playerJSON(player));
+		obj.set("player", player.toJSON());
 		JSONObject auth_obj = new JSONObject();
 		foreach (var item in auth) {
 			auth_obj.set(item.Key, item.Value);
