@@ -507,7 +507,7 @@ public class BasicAnimation : AnimationInterface {
 
     public void removeHintArrow() {
         if(hint_arrow != null) {
-            NGUITools.Destroy(hint_arrow.sprite);
+            NGUITools.Destroy(hint_arrow.gameObject);
             hint_arrow = null;
         }
     }
