@@ -106,6 +106,8 @@ public class BeatFriendPopUp : PopUp
 
         meScore.text = getNormalizedScore(LevelManager.Instance.getPlayerScore(player, level_id));
         meNumber.text = "#" + me_place;
+
+        meName.text = player.name;
     }
 
     private void addBeatedFriend()
