@@ -62,7 +62,7 @@ public class Default_BonusScore {
 
       int colors_count = comboUtils.core.fruitSpawn.getColorsCount();
       int addAfterIterations = addColorsOnIteration[colors_count];
-      if (addAfterIterations >= detonateIteration) {
+      if (detonateIteration >= addAfterIterations) {
         comboUtils.core.fruitSpawn.addFruitColor(StandartCombinations.allowedColors);
       }
       detonateIteration++;

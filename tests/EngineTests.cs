@@ -54,6 +54,19 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void the_win_bonus_spawns_the_levels_colours_in_its_first_passes()
+	{
+		Game.reset();
+		var run = new Run(Game.level(Game.board(6, 6, 12, "{\"maxActive\":1,\"list\":[{\"task\":\"AimFruits\",\"quantity\":6,\"taskTag\":\"Red\"}]}")));
+		while (!run.won)
+		{
+			run.play();
+		}
+		run.core.gameRunner.addBonusScore();
+		Assert.Equal(5, run.core.fruitSpawn.getColorsCount());
+	}
+
+	[Fact]
 	public void moves_run_out_without_a_win()
 	{
 		Game.reset();
