@@ -90,7 +90,9 @@ public class DialogOverlay : MonoBehaviour {
         activeWidget.continueButton.signalOnClick.AddListener(showNextScene);
 
         activeWidget.heroSprite.flip = UIBasicSprite.Flip.Nothing;
-        activeWidget.heroSprite.flip = UIBasicSprite.Flip.Horizontally;
+        if (image_layer != null && image_layer.flip_x) {
+            activeWidget.heroSprite.flip = UIBasicSprite.Flip.Horizontally;
+        }
 
         if (image_layer != null) {
             if (image_layer.sprite == "dialog-hero-positive") {
