@@ -74,9 +74,22 @@ public class DiscoverNativeAd : MonoBehaviour {
 		}
 	}
 
+	void OnEnable() {
+		if(banner != null) return;
+		if(canShowAds()) {
+			banner = BannerAds.Instance.getBanner(zone) as FacebookNativeBanner;
+		}
+		if(banner != null) {
+			banner.retain();
+			adIcon.sprite2D = banner.nativeAd.IconImage;
+		} else {
+			hideAds();
+		}
+	}
+
 	void OnDisable() {
 		if(banner != null) {
-			// Clearing the field means each retain from showIcon is released once. When hideAds
+			// Clearing the field means each retain from showIcon or OnEnable is released once. When hideAds
 			// runs from Awake, banner is still null, so nothing is released.
 			banner.release();
 			banner = null;
