@@ -83,6 +83,14 @@ public class FriendsManager
 
 		ApiFriends.Instance.getFriendsInfoByServiceIds(ids, (bool success, List<PlayerShort> players) =>
 		{
+			if (!success) {
+				if (_game_friends == null) {
+					_game_friends = ApiOnline.offlineFriends ?? new List<PlayerShort>();
+				}
+				callback();
+				return;
+			}
+
 			foreach (PlayerShort player in players)
 			{
 				appendSocialFriendToPlayer(player);
