@@ -34,7 +34,7 @@ public class IsoBacking : MonoBehaviour {
 
     static Comparison<BackingNode> comparison = (x, y) =>
     {
-        return (int)((y.z - x.z) * 10000.0f);
+        return y.z.CompareTo(x.z);
     };
     
 
@@ -112,6 +112,8 @@ public class IsoBacking : MonoBehaviour {
             node.vertices = null;
         }
 
+        if (vertices_len > 65535)
+            mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
         mesh.vertices = vertices_arr;
         mesh.uv = uv_arr;
         mesh.triangles = tris_arr;

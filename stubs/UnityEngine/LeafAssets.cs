@@ -92,6 +92,7 @@ namespace UnityEngine
 		public int[] triangles { get; set; } = new int[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public Bounds bounds { get; set; }
+		public UnityEngine.Rendering.IndexFormat indexFormat { get; set; }
 
 		public void RecalculateBounds()
 		{

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Android bridge (AndroidJavaObject, AndroidJavaProxy: no Java here, calls do nothing and
 // return defaults), the UnityEngine.AI namespace (only imported), UnityEngine.Purchasing.Product (a store product
-// reference) and UnityEngine.Rendering.SplashScreen (headless there is no splash: always finished).
+// reference), UnityEngine.Rendering.SplashScreen (headless there is no splash: always finished) and IndexFormat (a
+// mesh's index size, only stored).
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -42,4 +43,6 @@ namespace UnityEngine.Rendering
 	{
 		public static bool isFinished { get { return true; } }
 	}
+
+	public enum IndexFormat { UInt16, UInt32 }
 }
