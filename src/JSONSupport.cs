@@ -317,6 +317,10 @@ public class JSONArray
 	public JSONArray(string json)
 	{
 		_root = Json.Deserialize(json) as List<object>;
+		if (_root == null)
+		{
+			_root = new List<object>();
+		}
 	}
 	
 	public List<object> root
