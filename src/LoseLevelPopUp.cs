@@ -114,8 +114,9 @@ public class LoseLevelPopUp : PopUp
 			transformButtonPlayDiscount.gameObject.SetActive(false);
 			buttonPlayOn.setCoinsQuantity (_params.moves_product.coinsPrice);
 		} else {
-			transformButtonPlay.gameObject.SetActive(true);
+			transformButtonPlay.gameObject.SetActive(false);
 			transformButtonPlayDiscount.gameObject.SetActive(false);
+			transformButtonClose.gameObject.SetActive(true);
 		}
 
 

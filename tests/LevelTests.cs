@@ -92,6 +92,23 @@ public class LevelTests
 		return new[] { scene.manager.game_status.moves, scene.manager.game_status.tasks.aimParts[0].remaining, sprites };
 	}
 
+	[Fact]
+	public void a_board_without_moves_ends_through_the_lose_pop_ups_close_button()
+	{
+		Isolated.run(typeof(LevelTests), nameof(loseWithoutMoves));
+	}
+
+	static void loseWithoutMoves()
+	{
+		Game.toMap();
+		SolverApi.openLevel(Game.board(2, 2, 10, "{\"maxActive\":1,\"list\":[{\"task\":\"AimFruits\",\"quantity\":5,\"taskTag\":\"Red\"}]}"));
+		Game.until(() => Game.find<LoseLevelPopUp>() != null);
+		Device.runSeconds(1);
+		Device.click("buttonClose");
+		Game.until(() => Game.find<EndLevelScene>() != null);
+		Assert.Empty(Debug.errors);
+	}
+
 	// A layer of one on each cell of rows from..to: [[[0,from],1],...].
 	static string rows(int from, int to)
 	{
