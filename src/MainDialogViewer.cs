@@ -254,8 +254,9 @@ public class MainDialogViewer : MonoBehaviour {
 	private void callCallback() {
 		if( dialogCallback != null ) {
 			activeDialog = null;		//block reentrance
-			dialogCallback(true);
+			var callback = dialogCallback;
 			dialogCallback = null;
+			callback(true);
 		}
 	}
 
