@@ -72,8 +72,8 @@ public class MapSpriteStates : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Stops running scale, position and tagged tweens first so changes do not stack, then returns
-	/// early if the target sprite is already shown.
+	/// Stops running scale, position and tagged tweens first so changes do not stack. If the target
+	/// sprite is already shown, it eases the node back to rest and returns early.
 	/// </summary>
 	private void changeTextureAnimated(MapSpriteStates.State state) {
 		if (!state.animateChange) {
@@ -87,6 +87,10 @@ public class MapSpriteStates : MonoBehaviour {
 		manager.stopAllActionsByTag(my_node, DefaultActionTag);
 		
 		if (myIso.sprite.sprite == state.texture) {
+			changeTextureSimple(state);
+			Vector3 rest_pos = Isometry.Isometric.IsoToScreen(myIso.Position);
+			manager.runAction(my_node, UTweenAction.ScaleTo(0.2f, Vector2.one), DefaultActionTag);
+			manager.runAction(my_node, UTweenAction.MoveTo(0.2f, new Vector2(rest_pos.x, rest_pos.y)), DefaultActionTag);
 			return;
 		}
 		// Scales to (1.15, 0.95) over 0.3 s, swaps the sprite, then scales back over 0.2 s.
