@@ -80,6 +80,5 @@ public class RightSettingsPanel : MonoBehaviour
         helpButton.signalOnClick.AddListener( onHelpClick );
         rateButton.signalOnClick.AddListener( onRateClick );
         changeNameButton.signalOnClick.AddListener( onChangeNameClick );
-        languageSettingsButton.signalOnClick.AddListener( onLanguageClick );
 	}
 }
