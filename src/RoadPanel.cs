@@ -36,6 +36,13 @@ public class RoadPanel : MonoBehaviour
                 }
             }
             itemList.Reposition();
+        } else {
+            RoadOneCollection[] existing = itemList.GetComponentsInChildren<RoadOneCollection>();
+            for (int i = 0; i < existing.Length; i++) {
+                if (existing[i].is_opened) {
+                    actual_collection = existing[i];
+                }
+            }
         }
 
         if (actual_collection != null) {
