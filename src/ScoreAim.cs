@@ -72,7 +72,7 @@ public class ScoreAim : MonoBehaviour
 
 	private void hitAnimation()
 	{
-		if (!this.hide_started && this.animator.GetCurrentAnimatorStateInfo(0).fullPathHash != ScoreAim.AimPart_Hit)
+		if (!this.hide_started && this.animator.GetCurrentAnimatorStateInfo(0).shortNameHash != ScoreAim.AimPart_Hit)
 		{
 			this.animator.Play(ScoreAim.AimPart_Hit);
 		}

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Animator, AnimatorStateInfo and StateMachineBehaviour: no animation runs. The Animator
-// remembers the state last played (its hash is what GetCurrentAnimatorStateInfo reports) and the parameters set;
-// state-machine behaviours are made on request and never receive callbacks.
+// remembers the state last played (GetCurrentAnimatorStateInfo reports its hash as both the full-path and the
+// short-name hash: there are no layers) and the parameters set; state-machine behaviours are made on request and
+// never receive callbacks.
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int fullPathHash { get; set; }
+		public int shortNameHash { get; set; }
 
 	}
 
@@ -40,7 +42,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { fullPathHash = _state };
+			return new AnimatorStateInfo { fullPathHash = _state, shortNameHash = _state };
 		}
 
 		// The first behaviour of type T, made (and kept) when there is none.
