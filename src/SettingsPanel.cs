@@ -36,7 +36,7 @@ public class SettingsPanel : MonoBehaviour
 			this.openButton.isEnabled = false;
 			this.tween.runAction(this.openButtonTweenable, UTweenAction.DelayTime(0.3f).then(UTweenAction.Ease(Easing.EaseOutBack, UTweenAction.ScaleTo(0.4f, 1f))).then(UTweenAction.CallFunc(delegate
 			{
-				this.openButton.isEnabled = true;
+				this.openButton.isEnabled = this.blocked == 0;
 			})), 0);
 			this.tween.runAction(this.hiddenPart, UTweenAction.Ease(Easing.EaseInBack, UTweenAction.ScaleTo(0.4f, 0f)), 0);
 		}
