@@ -49,7 +49,7 @@ public class SolverAlgorithm
 
 		moves.Sort(delegate(GameMove x, GameMove y)
 			{
-				return (int)((x.scoreFloat - y.scoreFloat) * 100000);
+				return x.scoreFloat.CompareTo(y.scoreFloat);
 			});
 
 		var best = moves [0];
