@@ -7,8 +7,13 @@ public class StartingBoosters_Tutorial {
     CallbackVoid callback;
     Tutorial tutorial;
     BlockGUI blockGUI;
+    bool ended;
 
     void onEnd() {
+        if (ended)
+            return;
+        ended = true;
+
         if (tutorial != null)
             tutorial.hide();
 
