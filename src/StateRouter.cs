@@ -71,7 +71,7 @@ public class StateRouter
         // State 20305 goes to zone 2, tag 3; a state with no registered listeners is dropped
         // without notice.
         int tag = (state % 10000) / 100;
-        if (zone < list.Count) {
+        if (zone < list.Count && list[zone] != null) {
             if (tag < list[zone].Count) {
                 var listeners = list[zone][tag];
                 if (listeners != null) {

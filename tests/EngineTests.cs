@@ -88,4 +88,15 @@ public class EngineTests
 		Assert.True(run.noMoves);
 		Assert.False(run.won);
 	}
+
+	[Fact]
+	public void a_state_for_a_zone_without_listeners_is_dropped()
+	{
+		var router = new StateRouter();
+		int heard = 0;
+		router.registerNewStateListener(2, 1, change => heard++);
+		router.route(StateChange.createNoPoint(10101));
+		router.route(StateChange.createNoPoint(20101));
+		Assert.Equal(1, heard);
+	}
 }
