@@ -47,9 +47,10 @@ public class TasksActionViewer : MonoBehaviour
 
         if (callback != null)
         {
+            CallbackVoid finished_callback = callback;
+            callback = null;
             onTasksFinished();
-            callback();
-            callback = null;    
+            finished_callback();
         }
 
         if (prev_task != null && hookOnTaskFinished != null && !was_edit_mode)
