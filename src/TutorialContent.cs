@@ -70,7 +70,7 @@ public class TutorialContent : MonoBehaviour
 	{
 		girl.hide();
 
-		girl.tween.runAction(skipNode, UTweenAction.ScaleTo(0.2f, 1)
+		girl.tween.runAction(skipNode, UTweenAction.ScaleTo(0.2f, 0.02f)
 		                     .then(UTweenAction.CallFunc(callback)));
 	}
 	
