@@ -15,6 +15,7 @@ public class Tutorial_LevelClick {
         clearOverlays();
         if (scene != null) {
             scene.taskIcon.hookOnClick = null;
+            scene.playButton.hookOnClick = null;
         }
         scene = null;
     }
