@@ -15,6 +15,11 @@ public class Tutorial_StarterPack {
         if (blockGUI != null)
             blockGUI.unblockGUI();
 
+        if (scene != null && scene.saleButton != null)
+            scene.saleButton.signalSaleClick.RemoveListener(onEnd);
+
+        tutorial = null;
+        blockGUI = null;
         callback = null;
         scene = null;
 
