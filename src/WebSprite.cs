@@ -155,7 +155,7 @@ public class WebSprite : MonoBehaviour {
                 }
                 pointer.retain(
                     delegate {
-                        if (pointer.texture != null && showSpriteAt != null)
+                        if (_url == value && pointer.texture != null && showSpriteAt != null)
                         {
                             showSpriteAt.sprite2D = pointer.texture;
                             if (button != null)
