@@ -301,10 +301,11 @@ public class Wheel : MonoBehaviour {
 		
 		// A 1890-degree turn takes 1890 * 5 / 1200 = 7.875 s.
 		float deltaTime = Mathf.Abs(turnDelta + delta) * 5 / 1200;
-		float deltaAngle = _current_angle + turnDelta + delta;
+		float deltaAngle = current_angle + turnDelta + delta;
 		
 		animation_running = true;
 		AnimationCurve easeCurve = Easing.createSimpleCurve(2.971129f, 0f); 
+		tween.stopAllActions(wheelBackground);
 		tween.runAction(wheelBackground,
 			UTweenAction.Ease(easeCurve, UTweenAction.RotateTo(deltaTime, deltaAngle)).then(
 			UTweenAction.CallFunc(onWheelStop))
