@@ -86,8 +86,8 @@ public class WorldRenderer : MonoBehaviour {
 
 
 	/// <summary>
-	/// Counters for the generated names "group_N" and "iso_N", reset on each draw; day_id starts at
-	/// -1 so the first setDayId with any other value always applies.
+	/// Counters for the generated names "group_N" and "iso_N", reset on each draw; day_id is reset to
+	/// -1 with them so the first setDayId with any other value always applies.
 	/// </summary>
 	private int group_id = 0;
 	private int day_id = -1;
@@ -95,6 +95,7 @@ public class WorldRenderer : MonoBehaviour {
 	private void drawWorld(SerWorld in_world, List<CompletedTask> tasks) {
 		group_id = 0;
 		object_id = 0;
+		day_id = -1;
 		
 		world = in_world;
 		world.worldTransform = this.transform;
@@ -132,12 +133,12 @@ public class WorldRenderer : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Acts only when the day changes, and pushes it to every group under the root and to the
-	/// input.
+	/// Acts only when a world is drawn and the day changes, and pushes it to every group under the
+	/// root and to the input.
 	/// </summary>
 	public void setDayId(int day_id) {
 		
-		if (this.day_id != day_id) {
+		if (world != null && this.day_id != day_id) {
 			this.day_id = day_id;
 			
 			world.root.setDayId(this.day_id);
