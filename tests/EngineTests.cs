@@ -54,6 +54,19 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void the_win_bonus_spawns_the_levels_colours_in_its_first_passes()
+	{
+		Game.reset();
+		var run = new Run(Game.level(Game.board(6, 6, 12, "{\"maxActive\":1,\"list\":[{\"task\":\"AimFruits\",\"quantity\":6,\"taskTag\":\"Red\"}]}")));
+		while (!run.won)
+		{
+			run.play();
+		}
+		run.core.gameRunner.addBonusScore();
+		Assert.Equal(5, run.core.fruitSpawn.getColorsCount());
+	}
+
+	[Fact]
 	public void moves_run_out_without_a_win()
 	{
 		Game.reset();
@@ -74,5 +87,16 @@ public class EngineTests
 		var run = new Run(Game.level(Game.board(2, 2, 10, "{\"maxActive\":1,\"list\":[{\"task\":\"AimFruits\",\"quantity\":5,\"taskTag\":\"Red\"}]}")));
 		Assert.True(run.noMoves);
 		Assert.False(run.won);
+	}
+
+	[Fact]
+	public void a_state_for_a_zone_without_listeners_is_dropped()
+	{
+		var router = new StateRouter();
+		int heard = 0;
+		router.registerNewStateListener(2, 1, change => heard++);
+		router.route(StateChange.createNoPoint(10101));
+		router.route(StateChange.createNoPoint(20101));
+		Assert.Equal(1, heard);
 	}
 }
