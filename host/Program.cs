@@ -43,7 +43,7 @@ static class Program
 			server = GameServer.start();
 			url = server.url;
 		}
-		GameConfig.ApiUrl = url ?? "http://127.0.0.1:4545/g/zoogame";
+		GameConfig.ApiUrl = url ?? "http://127.0.0.1:4545" + GameConfig.ProductionEndpoint;
 		UnityEngine.SceneManagement.SceneManager.LoadScene(args.Length > 1 && args[0] == "scene" ? args[1] : "Launch");
 		Device.runSeconds(1f);
 		string line;

@@ -41,12 +41,12 @@ public class Core_Aims {
 
   private void hideAimInSlot(int id) {
     this.tasks.removeFromSlot(id);
-    this.aimDelays[id] += this.delay_destruction * 150;
+    this.aimDelays[id] += this.delay_destruction * AimDelay;
     this.delay_destruction++;
     int start = this.aimDelays[id];
-    this.aimDelays[id] += 600;
+    this.aimDelays[id] += AimDisappearTime;
     AimsTaskInfo info = new AimsTaskInfo(id, null);
-    StateChange task = StateChange.createNoPoint(CoreStates.AimHide, 600, 0, 0, info, true);
+    StateChange task = StateChange.createNoPoint(CoreStates.AimHide, AimDisappearTime, 0, 0, info, true);
     this.core.algorithm.taskPlanner.addTasksWithDelayAsLastTimeframe(start, new List<StateChange> {
             task
         });
@@ -55,12 +55,12 @@ public class Core_Aims {
   private void assignNewAimIntoSlot(int id) {
     AimPart task_part = this.tasks.assignNextPartIntoSlot(id);
     if (task_part != null) {
-      this.aimDelays[id] += this.delay_creation * 150;
+      this.aimDelays[id] += this.delay_creation * AimDelay;
       this.delay_creation++;
       int start = this.aimDelays[id];
-      this.aimDelays[id] += 600;
+      this.aimDelays[id] += AimAppearTime;
       AimsTaskInfo info = new AimsTaskInfo(id, task_part);
-      StateChange task = StateChange.createNoPoint(CoreStates.AimShow, 600, 0, 0, info, true);
+      StateChange task = StateChange.createNoPoint(CoreStates.AimShow, AimAppearTime, 0, 0, info, true);
       this.core.algorithm.taskPlanner.addTasksWithDelayAsLastTimeframe(start, new List<StateChange> {
                 task
             });
@@ -100,7 +100,7 @@ public class Core_Aims {
   private int getFlyDuration(Point p) {
     Point dist = new Point(this.arrive_point.x - p.x, this.arrive_point.y - p.y);
     int maxDist = Math.Max(Math.Abs(dist.x), Math.Abs(dist.y));
-    return 300 + maxDist * 100;
+    return FlyDuration_Base + maxDist * FlyDuration_OneY;
   }
 
   public void onAimIsCollected(int delay, FigureDetonation info, Point p, int task_id, int task_tag = 0) {

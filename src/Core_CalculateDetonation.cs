@@ -116,8 +116,8 @@ public class Core_CalculateDetonation {
           List<StateChange> lst = info.animationActions[point];
           if (lst.Count > 0) {
             StateChange change = lst[0];
-            int start = change.startTime + 40;
-            StateChange st = StateChange.create(CoreStates.ShowScore, point, 1300, start, 0, score, false);
+            int start = change.startTime + ScoreDelay;
+            StateChange st = StateChange.create(CoreStates.ShowScore, point, ScoreDuration, start, 0, score, false);
             info.addAnimationAction(point, st);
             this.algorithm.animation.addScoreSolver(score.score);
           }

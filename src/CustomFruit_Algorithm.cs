@@ -5,7 +5,7 @@ using SimpleJSON;
 public class CustomFruit_Config
 {
     public bool removeBottomLayers = true;
-    public int fruitType, zindex = 300;
+    public int fruitType, zindex = BasicAnimation.ZOrder.FruitLayer;
     public string featureName;
     public bool allowDetonation;
     public bool detonateAsNeigboor;

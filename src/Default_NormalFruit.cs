@@ -35,7 +35,7 @@ public class Default_NormalFruit
 		if (is_neighboor) return null;
 
 		var fruit = cell.fruit;
-        if (fruit.type == 1)
+        if (fruit.type == FruitType.Normal)
         {
 			cell.fruit = null;
 

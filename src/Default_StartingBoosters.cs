@@ -80,7 +80,7 @@ public class Default_StartingBoosters
 				if (cell != null && cell.showable && !cell.blockMovement && cell.fruit == null) {
 					candidates_later.Add(point);
 				}
-				if (Cell.canSwipeCell(cell) && cell.fruit.type == 1) {
+				if (Cell.canSwipeCell(cell) && cell.fruit.type == StandartFruitType.Normal) {
 					candidates_now.Add(cell);
 				}
 			});

@@ -45,7 +45,7 @@ public class FindUnder_AlgorithmExtension : AlgorithmExtension
             return false;
         }
 
-        if (cell.fruit != null && cell.fruit.type != 1)
+        if (cell.fruit != null && cell.fruit.type != FruitType.Normal)
         {
             return false;
         }

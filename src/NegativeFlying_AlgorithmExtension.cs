@@ -24,7 +24,7 @@ public class NegativeFlying_AlgorithmExtension : FlyingLayer_AlgorithmExtension
 	
 	protected override bool canFlyToCell(Cell cell)
 	{
-		return (Cell.hasFruit(cell) && cell.fruit.type == 1);		
+		return (Cell.hasFruit(cell) && cell.fruit.type == FruitType.Normal);		
 	}
 	
 	protected override void onLayerStartingFlying(int delay, FigureDetonation info, Point point, Cell cell)

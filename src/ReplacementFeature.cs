@@ -15,23 +15,23 @@ public class ReplacementFeature
         
         if (type == Replacement.Chocolate)
         {
-            FeatureManager.Instance.enableFeature(self, "Chocolate");
+            FeatureManager.Instance.enableFeature(self, ChocolateFeature.FeatureName);
         }
         else if (type == Replacement.Gum)
         {
-            FeatureManager.Instance.enableFeature(self, "Gum");
+            FeatureManager.Instance.enableFeature(self, GumFeature.FeatureName);
         }
         else if (type == Replacement.Beton)
         {
-            FeatureManager.Instance.enableFeature(self, "Beton"); 
+            FeatureManager.Instance.enableFeature(self, BetonFeature.FeatureName); 
         }
         else if (type == Replacement.Grate)
         {
-            FeatureManager.Instance.enableFeature(self, "Grate"); 
+            FeatureManager.Instance.enableFeature(self, GrateFeature.FeatureName); 
         }
         else if (type == Replacement.Spiral)
         {
-            FeatureManager.Instance.enableFeature(self, "Spiral"); 
+            FeatureManager.Instance.enableFeature(self, SpiralFeature.FeatureName); 
         }
     }
 

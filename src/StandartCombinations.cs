@@ -45,7 +45,7 @@ public class StandartCombinations : Feature
         StandartFruitLineDirection.Horizontal = FruitLineDirection.getId();
         StandartFruitLineDirection.Both = FruitLineDirection.getId();
 
-        Fruit.registerColorFruitType( 1 );
+        Fruit.registerColorFruitType( StandartFruitType.Normal );
         Fruit.registerColorFruitType( StandartFruitType.Bomb );
         Fruit.registerColorFruitType( StandartFruitType.Line );
     }
@@ -78,7 +78,7 @@ public class StandartCombinations : Feature
     public override Dictionary<string, int> getFruitTypeMap(){
         Dictionary<string,int> result = new Dictionary<string,int>();
 
-        result["Normal"] = 1;
+        result["Normal"] = StandartFruitType.Normal;
         result["Line"] = StandartFruitType.Line;
         result["Super"] = StandartFruitType.Super;
         result["Bomb"] = StandartFruitType.Bomb;
@@ -117,7 +117,7 @@ public class StandartCombinations : Feature
                 JSONArray point_location = predefined_fruit.getArray(0);
                 JSONArray fruit_description = predefined_fruit.getArray(1);
                 Point location = new Point(point_location.getInt(0), point_location.getInt(1));
-                Fruit fruit = new Fruit(self.getNextTextureId(), Fruit.colorFromString(fruit_description.getString(0)), 1, 0);
+                Fruit fruit = new Fruit(self.getNextTextureId(), Fruit.colorFromString(fruit_description.getString(0)), StandartFruitType.Normal, 0);
 
                 if (fruit_description.Count >= 2) {
                     fruit.type = Fruit.typeFromString(fruit_description.getString(1));

@@ -51,7 +51,7 @@ public class TableRenderer : TableRendererBase {
 		// Width of a single cell in LOCAL space
 		float cell = cell_width;
 		// Width of a pixel in LOCAL space
-		float pixel = cell / 100f;
+		float pixel = cell / TableTextures.Cell;
 		// X,y are the dimensions of the final drawn rect for the sprite in pixels.
 		float x = Mathf.Round(cell_width * p.x + img.cellRect.x * pixel);
 		// cellRect is in 100-unit cell space and is scaled by pixel. Example: cell_width 80 gives
@@ -67,14 +67,11 @@ public class TableRenderer : TableRendererBase {
 		return new Vector4(x, y, x2, y2);
 	}
 
-	// Texture size as represented in file on disk
-	const float t = 500;
-
 	// Calculates the texture rect of the sprite being drawn.
 	Vector4 spriteDrawingUVs(TableTextures.TablePiece img) {
 		// textureRect holds pixel corners in the 500-pixel texture, so this scales them into 0..1
 		// UVs; for example 200 becomes 0.4.
-		float onePixelSize = 1f / t;
+		float onePixelSize = 1f / TableTextures.TextureSize;
 		return img.textureRect * onePixelSize;
 	}
 

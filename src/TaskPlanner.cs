@@ -68,7 +68,7 @@ public class TaskPlanner
     public void startAnimation()
     {
         int end_frame	= lastTaskEndFrame + animationEndAfterLast;
-        algorithm.animation.addStateChange( StateChange.createNoPoint( 1, 0, end_frame, 0, null, true));
+        algorithm.animation.addStateChange( StateChange.createNoPoint( SystemStates.AnimationEnd, 0, end_frame, 0, null, true));
         algorithm.animation.startAnimation();
         algorithm.onAnimationCalculationEnded ();
 

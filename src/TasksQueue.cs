@@ -47,7 +47,7 @@ public class TasksQueue
 				// The end marker clears pending changes and fires the end callback; changes after
 				// it in the same list still run. onStateChangeStart must be set before any other
 				// change fires.
-				if(state.newState == 1) taskHasEnded();
+				if(state.newState == SystemStates.AnimationEnd) taskHasEnded();
 				else onStateChangeStart(state);
 			}
 		};

@@ -58,8 +58,7 @@ public class WorldHolder
 	/// </summary>
 	private T readResouceFromFile<T>(string file_name) where T : JSONSupport, new() {	
 		TextAsset loader = Resources.Load<TextAsset>(file_name);
-		string text = loader.text;
-		JSONObject json = new JSONObject(text);
+		JSONObject json = new JSONObject(loader.text);
 		return JSONObject.read<T>(json);
 	}
 
@@ -119,7 +118,7 @@ public class WorldHolder
 		foreach(CompletedTask item in list) {
 			SerTask task_info = tasks.getTaskById(item.taskId);
 			// Only entries with serverId 1 give a timer, one per group, and the last one wins.
-			if (task_info != null && task_info.groupId != null && item.serverId == 1) {
+			if (task_info != null && task_info.groupId != null && item.serverId == TaskManager.TimerServerId) {
 				TimerInfo info = TaskManager.Instance.getTaskTimer(task_info);
 				if (info != null) {
 					result[task_info.groupId] = info;

@@ -24,7 +24,7 @@ static class Game
 		Device.realTime = false;
 		var socket = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		socket.Start();
-		GameConfig.ApiUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)socket.LocalEndpoint).Port + "/g/zoogame";
+		GameConfig.ApiUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)socket.LocalEndpoint).Port + GameConfig.ProductionEndpoint;
 		socket.Stop();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Launch");
 	}

@@ -49,7 +49,7 @@ public class WorldTests
 		Game.toMap();
 		for (int level = 1; level <= 3; level++)
 		{
-			LevelManager.Instance.setLevelScore(level, 150);
+			LevelManager.Instance.setLevelScore(level, ApiLevel.MaxCoinsPerLevel);
 		}
 		EngineLoop.SendApplicationPause(true);
 	}
