@@ -81,8 +81,7 @@ public class ApiPendingActions
 
 	public void init ()
 	{
-		Player current_player = Api.Instance.currentPlayer;
-		setPlayerId(current_player.playerId);
+		setPlayerId(Api.Instance.currentPlayer.playerId);
 
 		EachSecond.Instance.signalOnPause.AddListener (flush);
 		EachSecond.Instance.signalOnResume.AddListener (flush);

@@ -126,9 +126,8 @@ public class FallDownAnimation : BasicAnimationExtension
             buildFallAction = action.then(playSound);
         }
 
-        var r = buildFallAction;
-        r.tag = MoveDownTag;
-        return r;
+        buildFallAction.tag = MoveDownTag;
+        return buildFallAction;
     }
 
     private void onAction (StateChange change)

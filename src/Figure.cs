@@ -22,11 +22,9 @@ public class Figure
         Assert.assert(Line.isLine(line));
         // The new line is tested against every earlier line before it is appended, so it is never
         // tested against itself.
-        var oldLines = lines;
-        for(int i=0;i< oldLines.Count;i++)
+        for(int i=0;i< lines.Count;i++)
         {
-            var one = oldLines[i];
-            PointPtr ptr = Line.getIntersection(one, line);
+            PointPtr ptr = Line.getIntersection(lines[i], line);
             if (ptr != null)
             {
                 intersections.Add(ptr);

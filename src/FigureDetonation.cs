@@ -56,9 +56,7 @@ public class FigureDetonation
 
     public static FigureDetonation createFromPoint(Point p)
     {
-        var res = new FigureDetonation(Figure.createFromPoint(p));
-        
-        return res;
+        return new FigureDetonation(Figure.createFromPoint(p));
     }
 
     public static FigureDetonation createEmpty()

@@ -211,12 +211,11 @@ public class FindMoves
                 var cell = table.getCell(mode(new Point(x, y)));
                 if (cell != null && cell.fruit != null)
                 {
-                    int color = cell.fruit.color;
                     process.x = x;
                     process.y = y;
                     process.fruit = cell.fruit;
                     process.cell = cell;
-                    process.color = color;
+                    process.color = cell.fruit.color;
                     process.process();
                 }
             }

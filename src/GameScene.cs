@@ -115,8 +115,7 @@ public class GameScene : ISceneLayer
 
 		EventDelegate ev = new EventDelegate(delegate () {
 			old_scene.onBeforeDestroy();
-			List<GameObject> _children = old_scene._children;
-			foreach (GameObject obj in _children)
+			foreach (GameObject obj in old_scene._children)
 			{
 				GameObject.Destroy(obj);
 			}

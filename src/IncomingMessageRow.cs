@@ -23,8 +23,7 @@ public class IncomingMessageRow : MonoBehaviour {
 			string name = "" + list[0].friend.firstName;
 			if (list.Count > 1) {
 				multiplyRequests = true;
-				string names_string_singular = "{name} and {others_count} others";
-				name = Translation._(names_string_singular, new Dictionary<string, string>(){
+				name = Translation._("{name} and {others_count} others", new Dictionary<string, string>(){
 					{"name", name},
 					{"others_count", (list.Count - 1).ToString()}
 				});

@@ -76,11 +76,10 @@ public class LevelInfo
     {
         // Rebuilds the level from its JSON and then copies only moves; extension objects and other
         // changes made since loading are not carried over.
-        LevelInfo n_info = new LevelInfo(this.collection, this.levelId)
+        return new LevelInfo(this.collection, this.levelId)
         {
             moves = this.moves
         };
-        return n_info;
     }
 
     delegate void CellIterator(Cell cell, JSONArray arg_arr, Point point);

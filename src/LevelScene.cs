@@ -498,8 +498,7 @@ public class LevelScene : GameScene
 	
 	private static void loadSceneSync(Params args)
 	{
-		LevelInfo l = args.level;
-		l.collection.levelResources.loadSync();
+		args.level.collection.levelResources.loadSync();
 	}
 	
 	public static void openSceneSync(Params args, GameScene.Callback<LevelScene> callback)

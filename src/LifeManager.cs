@@ -203,8 +203,7 @@ public class LifeManager {
 
 	public bool canStartLevel()
 	{
-		bool result = lifeQuantity > 0 || isUnlimitedLives();
-		return result;
+		return lifeQuantity > 0 || isUnlimitedLives();
 	}
 
     void onPlayeUpdate(Player player){

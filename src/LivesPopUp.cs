@@ -47,8 +47,7 @@ public class LivesPopUp: PopUp
 			b.signalOnClick.AddListener (onAskFriendsClick);
 		}
 		foreach (CandyButton b in refillButtons) {
-			InnerProduct producto = LifeManager.Instance.refillLivesProduct;
-			b.setCoinsQuantity(producto.coinsPrice);
+			b.setCoinsQuantity(LifeManager.Instance.refillLivesProduct.coinsPrice);
 			b.signalOnClick.AddListener (onRefillClick);
 		}
 		foreach (CandyButton b in rewardButtons) {

@@ -100,10 +100,9 @@ public class LoseLevelPopUp : PopUp
 				
 				buttonPlayOn.setCoinsQuantity (_params.moves_product.coinsPrice);
 
-				var text = Translation._("{hours}h", new Dictionary<string, string>() {
+				uLivesLabel.text = Translation._("{hours}h", new Dictionary<string, string>() {
 					{ "hours", "1" },
 				});
-				uLivesLabel.text = text;
 				lastLifeSticker.gameObject.SetActive (true);
 			} else {
 				transformButtonPlay.gameObject.SetActive(false);

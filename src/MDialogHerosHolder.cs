@@ -14,8 +14,7 @@ public class MDialogHerosHolder : MonoBehaviour {
 		if( heroes.ContainsKey(id) == false ) {
 			MDialogHero	found_hero = null;
 			if( cache.ContainsKey(id) ) {
-				var	hero_prefab = cache[id];
-				found_hero = hero_prefab.GetComponent<MDialogHero>();
+				found_hero = cache[id].GetComponent<MDialogHero>();
 			}
 
 			heroes[id] = found_hero;

@@ -48,9 +48,7 @@ public class MultiLayer
         Dictionary<int, MultiLayer> res = new Dictionary<int, MultiLayer>();
         foreach (KeyValuePair<int, MultiLayer> a in orig)
         {
-            var key = a.Key;
-            var value = a.Value;
-            res[key] = value.clone();
+            res[a.Key] = a.Value.clone();
         }
 
         return res;

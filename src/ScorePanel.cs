@@ -22,7 +22,7 @@ public class ScorePanel : MonoBehaviour
 
 	public void init(GameStatus game_status, LevelInfo level_info)
 	{
-		((Component)this.plus5).gameObject.SetActive(false);
+		this.plus5.gameObject.SetActive(false);
 		this.game_status = game_status;
 		this.level_info = level_info;
 		this.initDesign();
@@ -61,9 +61,9 @@ public class ScorePanel : MonoBehaviour
 	public void showLevelEndCoins()
 	{
 		this.aims.hideAimsDownParts();
-		((Component)this.labelScore).gameObject.SetActive(true);
-		((Component)this.coinsSprite).gameObject.SetActive(true);
-		((Component)this.coinsBackgroundSprite).gameObject.SetActive(true);
+		this.labelScore.gameObject.SetActive(true);
+		this.coinsSprite.gameObject.SetActive(true);
+		this.coinsBackgroundSprite.gameObject.SetActive(true);
 	}
 
 	private void initAims()
@@ -83,6 +83,6 @@ public class ScorePanel : MonoBehaviour
 
 	public void addAdditionalMovesLabel()
 	{
-		((Component)this.plus5).gameObject.SetActive(true);
+		this.plus5.gameObject.SetActive(true);
 	}
 }

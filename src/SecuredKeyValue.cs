@@ -71,8 +71,7 @@ public class SecuredKeyValue
         if (path == null) return KeyValue.readString(name, null);
         if (File.Exists(path))
         {
-            string data = File.ReadAllText(path);
-            return data;
+            return File.ReadAllText(path);
         }
         return null;
     }
@@ -88,8 +87,7 @@ public class SecuredKeyValue
 		if (!PersistantPath.isAllowedEqualSign) {
 			name = name.Replace ("=", "EQL");
 		}
-        string path = folder + "/" + name;
-        return path;
+        return folder + "/" + name;
     }
 
     static void saveFile(string name, string content)

@@ -54,7 +54,7 @@ public class SettingsPanel : MonoBehaviour
 			{
 				this.closeButton.isEnabled = true;
 			})), 0);
-			((Component)this.hiddenPart).gameObject.SetActive(true);
+			this.hiddenPart.gameObject.SetActive(true);
 			this.tween.runAction(this.openButtonTweenable, UTweenAction.Ease(Easing.EaseInBack, UTweenAction.ScaleTo(0.4f, 0f)), 0);
 		}
 	}

@@ -54,7 +54,7 @@ public class ShuffleAnimation : BasicAnimationExtension
     {
         var texture = parent.createSpriteOptimised (assets.ShuffleTitle, DrawZone.FruitZone, 650);
         texture.sprite.keepAspectRatio = UIWidget.AspectRatioSource.Free;
-        texture.sprite.width = (int)parent.cell_size * 4;
+        texture.sprite.width = parent.cell_size * 4;
         var sprite_info = texture.sprite.sprite2D;
         texture.sprite.height = Mathf.RoundToInt (texture.sprite.width / sprite_info.rect.width * sprite_info.rect.height);
         texture.node.setPosition (parent.pointToPoint (parent.getTableCenterPoint ()));

@@ -216,7 +216,7 @@ public class UTweenAction
         UTweenAction action = createImmediateAction();
 		// The delegate captures action, so it reads the _node that the manager assigns when the
 		// action runs.
-		action._callback = (CallbackVoid)delegate() {
+		action._callback = delegate() {
 			if (action._node != null) {
 				Object.Destroy(action._node.gameObject);
 			}

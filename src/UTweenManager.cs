@@ -22,7 +22,7 @@ public class UTweenManager : MonoBehaviour
         // Sets percent 1 directly, without the ease, so the field ends exactly on its end value.
         if (action._tween) action.tweenActionSet(1.0f);
         var node = action._node;
-        if ((Object)node != null)
+        if (node != null)
         {
             node.onActionDetachFromNode(action);
         }
@@ -64,8 +64,8 @@ public class UTweenManager : MonoBehaviour
 
     public void runAction(UTweenable node, UTweenAction action, int tag = 0)
     {
-        // The cast uses Unity's null check, so a destroyed node counts as null and nothing runs.
-        if ((Object)node == null || action == null) return;
+        // Unity's null check treats a destroyed node as null, so nothing runs.
+        if (node == null || action == null) return;
         if (tag != 0) action.tag = tag;
         if (action._immediate)
         {
@@ -95,7 +95,7 @@ public class UTweenManager : MonoBehaviour
     public void stopAction(UTweenAction action, UTweenable node)
     {
         _running.Remove(action);
-        if ((Object)node != null)
+        if (node != null)
         {
             node.onActionDetachFromNode(action);
         }
@@ -103,7 +103,7 @@ public class UTweenManager : MonoBehaviour
 
     public void stopAllActions(UTweenable node)
     {
-        if ((Object)node == null) return;
+        if (node == null) return;
         int count = node._actions.Count;
         // Walks from the end, which keeps the indices still to visit valid if detaching removes
         // entries from node._actions.
@@ -115,7 +115,7 @@ public class UTweenManager : MonoBehaviour
 
     public void stopAllActionsByTag(UTweenable node, int tag)
     {
-        if ((Object)node == null) return;
+        if (node == null) return;
         int count = node._actions.Count;
         for (int i = count - 1; i >= 0; i--)
         {
@@ -126,7 +126,7 @@ public class UTweenManager : MonoBehaviour
 
     public void stopAllActionsByField(UTweenable node, UTweenAction.Field field)
     {
-        if ((Object)node == null) return;
+        if (node == null) return;
         int count = node._actions.Count;
         for (int i = count - 1; i >= 0; i--)
         {

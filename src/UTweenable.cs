@@ -141,8 +141,7 @@ public class UTweenable : MonoBehaviour
         if (!_has_virtual_rotation)
         {
             Vector3 vec = cachedTransform.localRotation.eulerAngles;
-            float rotation = vec.z;
-            _virtual_rotation = rotation;
+            _virtual_rotation = vec.z;
             _has_virtual_rotation = true;
         }
         return _virtual_rotation;

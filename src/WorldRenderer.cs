@@ -351,14 +351,12 @@ public class WorldRenderer : MonoBehaviour {
 	}
 	
 	public SerObject getIsoById(string id) {
-		SerObject isoInfo = getIsoInfoById(id);
-		return isoInfo;
+		return getIsoInfoById(id);
 	}
 	
 	public SerObject getIsoInfoById(string id) {
 		if (world.idObjects.ContainsKey(id)) {
-			SerObject iso = world.idObjects[id];
-			return iso;
+			return world.idObjects[id];
 		}
 		return null;
 	}

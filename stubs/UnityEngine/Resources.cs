@@ -44,7 +44,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			TextAsset text = loadText(path);
-			return text != null ? (Object)text : makeAsset(typeof(Texture2D), Path.GetFileName(path));
+			return text != null ? text : makeAsset(typeof(Texture2D), Path.GetFileName(path));
 		}
 
 		public static Object Load(string path, Type type)
