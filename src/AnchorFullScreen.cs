@@ -14,12 +14,12 @@ public class AnchorFullScreen : MonoBehaviour {
 	public void AttachTo(GameObject root) {
 		Transform rootTransform = root.GetComponent<Transform>();
 		
-		UIRect uriRec = GetComponent<UIRect>();
-		uriRec.updateAnchors = UIRect.AnchorUpdate.OnStart;
-		uriRec.rightAnchor.Set(rootTransform, 1, 0);
-		uriRec.leftAnchor.Set(rootTransform, 0, 0);
-		uriRec.bottomAnchor.Set(rootTransform, 0, 0);
-		uriRec.topAnchor.Set(rootTransform, 1, 0);
-		uriRec.ResetAnchors();
+		UIRect rect = GetComponent<UIRect>();
+		rect.updateAnchors = UIRect.AnchorUpdate.OnStart;
+		rect.rightAnchor.Set(rootTransform, 1, 0);
+		rect.leftAnchor.Set(rootTransform, 0, 0);
+		rect.bottomAnchor.Set(rootTransform, 0, 0);
+		rect.topAnchor.Set(rootTransform, 1, 0);
+		rect.ResetAnchors();
 	}
 }

@@ -50,9 +50,9 @@ public class ApiLoading
 		}
 		// This path runs only when the device gives no identifier, and produces "mb-" plus a
 		// random number plus the current milliseconds.
-		float dev1 = Random.Range (10000000, 90000000);
-		long dev2 = TimeUtilsMS.Now;
-		res = "mb-" + System.Math.Round (dev1) + "-" + dev2;
+		float random_part = Random.Range (10000000, 90000000);
+		long now_ms = TimeUtilsMS.Now;
+		res = "mb-" + System.Math.Round (random_part) + "-" + now_ms;
 		KeyValue.writeString(UserIDKey, res);
 		KeyValue.flush();
 		return res;

@@ -5,7 +5,7 @@ using Isometry;
 
 public class BirdHero3D : Hero3D
 {
-    static List<ClickActionCategory> lionActions = new List<ClickActionCategory>
+    static List<ClickActionCategory> birdActions = new List<ClickActionCategory>
     {
         ClickActionCategory.Self_Relax,
         ClickActionCategory.Self_Relax
@@ -101,6 +101,6 @@ public class BirdHero3D : Hero3D
 
     public override List<ClickActionCategory> getSelfPerformingActions()
     {
-        return lionActions;
+        return birdActions;
     }
 }

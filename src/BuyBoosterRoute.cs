@@ -11,7 +11,7 @@ public class BuyBoosterRoute
 	
 	private GameScene _scene;
 	private CallbackSuccess _last_callback;
-	private Booster _params;
+	private Booster _booster;
 	
 	public BuyBoosterRoute(GameScene scene)
 	{
@@ -27,14 +27,14 @@ public class BuyBoosterRoute
 		}
 		
 		_last_callback = callback;
-		_params = booster;
+		_booster = booster;
 		
 		showBoosterPopUp ();
 	}
 	
 	private void showBoosterPopUp()
 	{
-		BuyBoosterPopUp.createPopUp(_scene, _params, popup => {
+		BuyBoosterPopUp.createPopUp(_scene, _booster, popup => {
 			popup.signalOnClose.AddListener (cancel);
 			popup.signalBoosterClick.AddListener(startTransaction);
 		});

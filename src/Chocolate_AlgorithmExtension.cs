@@ -58,9 +58,9 @@ public class Chocolate_AlgorithmExtension : Layers_AlgorithmExtension
 		}
 	}
 	
-	private bool hook_detonateEverything_finish(bool booh)
+	private bool hook_detonateEverything_finish(bool has_something_detonated)
 	{
-		if (listening_move && booh && !chocolate_detonated) {
+		if (listening_move && has_something_detonated && !chocolate_detonated) {
 			placeNewChocolate();
 		}
 		

@@ -12,18 +12,18 @@ public class CompletedTask
         JSONArray jsonArray = new JSONArray();
         foreach (CompletedTask completedTask in list)
         {
-            JSONArray jsonArray2 = new JSONArray();
-            jsonArray2.root.Add(completedTask.taskId);
-            jsonArray2.root.Add(completedTask.serverId);
+            JSONArray entry = new JSONArray();
+            entry.root.Add(completedTask.taskId);
+            entry.root.Add(completedTask.serverId);
             if (completedTask.endTime != 0L || completedTask.coinsPrize != 0)
             {
-                jsonArray2.root.Add(completedTask.endTime);
+                entry.root.Add(completedTask.endTime);
             }
             if (completedTask.coinsPrize != 0)
             {
-                jsonArray2.root.Add(completedTask.coinsPrize);
+                entry.root.Add(completedTask.coinsPrize);
             }
-            jsonArray.root.Add(jsonArray2.root);
+            jsonArray.root.Add(entry.root);
         }
         return jsonArray;
     }

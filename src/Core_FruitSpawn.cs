@@ -64,11 +64,11 @@ public class Core_FruitSpawn
             return null;
         if (core.solver.isSolverStatisticsMode)
             return new Fruit(algorithm.NextID, 0, 0, 0);
-        Fruit of;
-        of = createOtherFruit(fallingFruitCreators, p);
-        if (of != null)
+        Fruit special_fruit;
+        special_fruit = createOtherFruit(fallingFruitCreators, p);
+        if (special_fruit != null)
         {
-            return of;
+            return special_fruit;
         }   
         return createStandartColorFruit(Fruit.Simple);
     }

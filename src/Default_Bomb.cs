@@ -54,9 +54,9 @@ public class Default_Bomb {
     int bombRadius, int textureId, int state) {
     Default_DetonateInfo detonateInfo = new Default_DetonateInfo();
     detonateInfo.bombRadius = bombRadius;
-    StateChange f1_change = StateChange.create(state, point, DetonationTime, delay, textureId,
+    StateChange detonate_change = StateChange.create(state, point, DetonationTime, delay, textureId,
       detonateInfo);
-    info.addAnimationAction(point, f1_change);
+    info.addAnimationAction(point, detonate_change);
     Dictionary<Point, int> expansion = new Dictionary<Point, int>();
     expandForBomb(point, expansion, delay + DetonationNearDelay, bombRadius);
     comboUtils.core.calculateDetonation.expandDetonation(expansion, info);

@@ -95,10 +95,10 @@ public class Default_BonusScore {
         FigureDetonation info = FigureDetonation.createFromPoint(p);
         Default_DetonateInfo detonateInfo = new Default_DetonateInfo();
         detonateInfo.replacementFruit = replacement;
-        StateChange a13 = StateChange.create(DefaultFruitStates.PlaceBonusFruit, p,
+        StateChange place_change = StateChange.create(DefaultFruitStates.PlaceBonusFruit, p,
           ReplacementTime, detonation_end_time, toReplace.ID, detonateInfo);
         info.addPointScore(p, BonusFruitScore, toReplace);
-        info.addAnimationAction(p, a13);
+        info.addAnimationAction(p, place_change);
         comboUtils.core.calculateDetonation.sendToAnimation(info);
         detonation_end_time += AddBonusFruitInterval;
       }

@@ -49,9 +49,9 @@ public class Default_Lines {
   private void propagateLine(Point.Modifier mode, int delay, Point point, FigureDetonation info,
     Dictionary<Point, int> expansion) {
     Table table = algorithm.table;
-    Point ptr = mode(new Point(table.width, table.height));
+    Point size = mode(new Point(table.width, table.height));
     Point start = point;
-    for (int i = ptr.x, j = 1; j < i; j++) {
+    for (int i = size.x, j = 1; j < i; j++) {
       Point p = mode(new Point(j, 0));
       Point a = new Point(start.x - p.x, start.y - p.y);
       Point b = new Point(start.x + p.x, start.y + p.y);
@@ -67,9 +67,9 @@ public class Default_Lines {
     Default_DetonateInfo detonateInfo = new Default_DetonateInfo();
     detonateInfo.showLineDirection = true;
     detonateInfo.lineDirection = lineDirection;
-    StateChange f1_change = StateChange.create(DefaultFruitStates.DetonateLine, point,
+    StateChange detonate_change = StateChange.create(DefaultFruitStates.DetonateLine, point,
       DetonationTime, delay, textureId, detonateInfo);
-    info.addAnimationAction(point, f1_change);
+    info.addAnimationAction(point, detonate_change);
     Dictionary<Point, int> expansion = new Dictionary<Point, int>();
 
     if (lineDirection == StandartFruitLineDirection.Horizontal ||

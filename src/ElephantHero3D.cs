@@ -5,7 +5,7 @@ using Isometry;
 
 public class ElephantHero3D : Hero3D
 {
-    static List<ClickActionCategory> lionActions = new List<ClickActionCategory>
+    static List<ClickActionCategory> elephantActions = new List<ClickActionCategory>
     {
         ClickActionCategory.Self_Relax,
         ClickActionCategory.Self_Relax
@@ -110,6 +110,6 @@ public class ElephantHero3D : Hero3D
 
     public override List<ClickActionCategory> getSelfPerformingActions()
     {
-        return lionActions;
+        return elephantActions;
     }
 }

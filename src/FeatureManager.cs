@@ -77,9 +77,9 @@ public class FeatureManager
 		List<AlgorithmExtension> result = new List<AlgorithmExtension>();
 		foreach(Feature feature in _features)
 		{
-			List<AlgorithmExtension> a = feature.getAlgorithmExtensions(level);
+			List<AlgorithmExtension> extensions = feature.getAlgorithmExtensions(level);
 			// Features returning null add nothing.
-			if(a != null) result.AddRange(a);
+			if(extensions != null) result.AddRange(extensions);
 		}
 		return result;
 	}

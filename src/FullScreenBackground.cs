@@ -8,13 +8,13 @@ public class FullScreenBackground : MonoBehaviour
 	{
 		if (background != null && sprite != null) {
 			float scene_height = background.height;
-			float scene_width = Screen.width;
+			float screen_width = Screen.width;
 
 			float screen_height = Screen.height;
-			float screen_width = background.height / screen_height * scene_width;
+			float scene_width = background.height / screen_height * screen_width;
 
 			float ky = scene_height / sprite.rect.height;
-			float kx = screen_width / sprite.rect.width;
+			float kx = scene_width / sprite.rect.width;
 
 			float koef = Mathf.Max (ky, kx);
 			background.pixelSize = koef;

@@ -80,8 +80,8 @@ public class LevelTutorial {
     }
 
     protected Vector2 getPointPosition(Point p) {
-        var x = level_scene._animation.tablePointToRealWorldSpace(p);
-        var pos = level_scene.transform.InverseTransformPoint(new Vector3(x.x, x.y, 0f));
+        var world_pos = level_scene._animation.tablePointToRealWorldSpace(p);
+        var pos = level_scene.transform.InverseTransformPoint(new Vector3(world_pos.x, world_pos.y, 0f));
 
         return new Vector2(pos.x, pos.y);
     }

@@ -100,8 +100,8 @@ public class MouseInput : ShuffleMatch3Input
     {
         if (only_swipe_points != null) {
             bool found = false;
-            foreach (var wow in only_swipe_points) {
-                if (wow.x == p.x && wow.y == p.y) {
+            foreach (var allowed_point in only_swipe_points) {
+                if (allowed_point.x == p.x && allowed_point.y == p.y) {
                     found = true;
                 }
             }

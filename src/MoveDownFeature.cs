@@ -49,13 +49,13 @@ public class MoveDownFeature : Feature
     {
         if (level_info.hasKey(config.levelInfoField))
         {
-            var add_yellow_fruits = level_info.getObject(config.levelInfoField);
+            var move_down_info = level_info.getObject(config.levelInfoField);
             var class_info = self.getExtensionInfo<MoveDown_LevelInfo>(config.levelInfoId);
             class_info.hasFeature = true;
 
-            class_info.max_on_level = add_yellow_fruits.getInt("max_on_level");
-            class_info.max_on_table = add_yellow_fruits.getInt("max_on_table");
-            class_info.on_start = add_yellow_fruits.getInt("on_start");
+            class_info.max_on_level = move_down_info.getInt("max_on_level");
+            class_info.max_on_table = move_down_info.getInt("max_on_table");
+            class_info.on_start = move_down_info.getInt("on_start");
         }
     }
 

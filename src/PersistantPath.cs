@@ -28,12 +28,12 @@ public class PersistantPath : MonoBehaviour
 		try {
 			// The probe file's name contains '='. If the file exists after the write, the file
 			// system accepts that character in names.
-			var path2 = Path.Combine(path, "UCore=");
-			if (File.Exists(path2)) {
+			var probe_path = Path.Combine(path, "UCore=");
+			if (File.Exists(probe_path)) {
 				isAllowedEqualSign = true;
 			} else {
-				File.WriteAllText(path2, "1");
-				if (File.Exists(path2)) {
+				File.WriteAllText(probe_path, "1");
+				if (File.Exists(probe_path)) {
 					isAllowedEqualSign = true;
 				} else {
 					isAllowedEqualSign = false;
@@ -50,13 +50,13 @@ public class PersistantPath : MonoBehaviour
             if (!Directory.Exists(path))
                 return false;
             const string filename = "UCore.u";
-            var path2 = Path.Combine(path, filename);
+            var marker_path = Path.Combine(path, filename);
             // A marker left by an earlier run is enough proof, so the write is skipped.
-            if (File.Exists(path2)) {
+            if (File.Exists(marker_path)) {
                 return true;
             }
-            File.WriteAllText(path2, "1");
-            if (File.Exists(path2)) {
+            File.WriteAllText(marker_path, "1");
+            if (File.Exists(marker_path)) {
                 return true;
 			}
 			return false;
@@ -85,11 +85,11 @@ public class PersistantPath : MonoBehaviour
         checkFolder(Application.persistentDataPath);
 		// Every call after a folder is set returns at once, so the order of these lines is the
 		// priority order.
-		GetPersistentDataPath ("storage", "emulated", "0", "Android", "data", Application.bundleIdentifier, "files");
-        GetPersistentDataPath("data", "data", Application.bundleIdentifier, "files");
-        GetPersistentDataPath("storage", "sdcard0", "Android", "data", Application.bundleIdentifier, "files");
-        GetPersistentDataPath("storage", "sdcard1", "Android", "data", Application.bundleIdentifier, "files");
-        GetPersistentDataPath("mnt", "sdcard", "Android", "data", Application.bundleIdentifier, "files");
+		checkFolderFromComponents ("storage", "emulated", "0", "Android", "data", Application.bundleIdentifier, "files");
+        checkFolderFromComponents("data", "data", Application.bundleIdentifier, "files");
+        checkFolderFromComponents("storage", "sdcard0", "Android", "data", Application.bundleIdentifier, "files");
+        checkFolderFromComponents("storage", "sdcard1", "Android", "data", Application.bundleIdentifier, "files");
+        checkFolderFromComponents("mnt", "sdcard", "Android", "data", Application.bundleIdentifier, "files");
     }
 
     static private void checkFolder(string str) {
@@ -100,7 +100,7 @@ public class PersistantPath : MonoBehaviour
         }
     }
 
-    static void GetPersistentDataPath(params string[] components)
+    static void checkFolderFromComponents(params string[] components)
     {
 		if (_persistantFolder != null)
 			return;

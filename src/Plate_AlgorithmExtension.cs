@@ -70,15 +70,15 @@ public class Plate_AlgorithmExtension : Layers_AlgorithmExtension
 		}
 	}
 	
-	protected virtual bool hook_detonateEverything_finish(bool booh)
+	protected virtual bool hook_detonateEverything_finish(bool has_something_detonated)
 	{
-		if (is_going_to_fly && booh)
+		if (is_going_to_fly && has_something_detonated)
 		{
 			is_going_to_fly = false;
-			var _pos = getPlatesPosition();
+			var platesPosition = getPlatesPosition();
 			var state_changes = new List<StateChange>();
 
-			foreach (Point point in _pos.Keys)
+			foreach (Point point in platesPosition.Keys)
 			{
 				RotatePlate_Task task = new RotatePlate_Task();
 				task.platePoint = point;				

@@ -136,9 +136,9 @@ public class PopUp : ISceneLayer
                 _is_scene_pending = false;
                 _next_scene_type = null;
 
-                UIPanel panel_depth = GetComponent<UIPanel>();
-                panel_depth.depth = GameScene.NextDepth;
-                myDepth = panel_depth.depth;
+                UIPanel panel = GetComponent<UIPanel>();
+                panel.depth = GameScene.NextDepth;
+                myDepth = panel.depth;
 
                 _next_parent.registerPopUp(this);
                 _parent_scene = _next_parent;

@@ -39,9 +39,9 @@ public class PromoGamePanel : MonoBehaviour
             List<PromoGame> all_promos = Api.Instance.promoGames.getAllPromos( );
             games = buildGamesList( all_promos );
             foreach (PromoGame p in games) {
-                GameObject newOne = NGUITools.AddChild(itemList.gameObject, oneItemPrefab);
-                CrossPromoViewer go = newOne.GetComponent<CrossPromoViewer>();
-                go.init( p );
+                GameObject item = NGUITools.AddChild(itemList.gameObject, oneItemPrefab);
+                CrossPromoViewer viewer = item.GetComponent<CrossPromoViewer>();
+                viewer.init( p );
 	    }
 		    
 	    itemList.Reposition();

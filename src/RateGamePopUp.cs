@@ -1,7 +1,7 @@
 public class RateGamePopUp
 {
-	const string STORAGE_LIKE_SHOWN = "rate.shown";
-	const string STORAGE_LIKE_LIKED = "rate.liked";
+	const string STORAGE_RATE_SHOWN = "rate.shown";
+	const string STORAGE_RATE_RATED = "rate.liked";
 
 	public static void create (GameScene parent, CallbackVoid on_close, CallbackVoid on_rate_click, PopUp.Callback<MessagePopUp> callback = null)
 	{
@@ -15,18 +15,18 @@ public class RateGamePopUp
 	}
 
 	public static void markRated() {
-		KeyValue.writeInt (STORAGE_LIKE_LIKED, 1);
+		KeyValue.writeInt (STORAGE_RATE_RATED, 1);
 	}
 
 	public static void markShown() {
-		KeyValue.writeInt (STORAGE_LIKE_SHOWN, 1);
+		KeyValue.writeInt (STORAGE_RATE_SHOWN, 1);
 	}
 
 	public static bool isRated() {
-		return KeyValue.readInt (STORAGE_LIKE_LIKED, 0) > 0;
+		return KeyValue.readInt (STORAGE_RATE_RATED, 0) > 0;
 	}
 
 	public static bool isShown() {
-		return KeyValue.readInt (STORAGE_LIKE_SHOWN, 0) > 0;
+		return KeyValue.readInt (STORAGE_RATE_SHOWN, 0) > 0;
 	}
 }

@@ -87,13 +87,13 @@ public class Replacement_AlgorithmExtension : AlgorithmExtension
 
     public void applyReplacement(int delay, FigureDetonation info, Point point, Cell cell)
     {
-        var random = URandom.getArrayRandomElement(replacements);
-        var layers = random.layers;
+        var pair = URandom.getArrayRandomElement(replacements);
+        var layers = pair.layers;
         if (layers > 1)
         {
             layers = UnityEngine.Random.Range(1, layers + 1);
         }
-        applyReplacementPoint(random.type, layers, delay, info, point, cell);
+        applyReplacementPoint(pair.type, layers, delay, info, point, cell);
     }
 
     public override int getId()

@@ -110,9 +110,9 @@ public class RequestsManager
 		string key = prefix + "_" + id;
 		if(requestsCache.ContainsKey(key)) 
 		{
-			long cache_id = requestsCache[key];
+			long accepted_at = requestsCache[key];
 			long now = TimeUtilsMS.Now;
-			if(now - cache_id > REQUESTS_TIMEOUT)
+			if(now - accepted_at > REQUESTS_TIMEOUT)
 				return true;
 		}
 		else return true;
@@ -191,12 +191,12 @@ public class RequestsManager
 	List<SocialRequests.ObjectRequest> getUnique(List<SocialRequests.ObjectRequest> arr)
 	{
 		List<SocialRequests.ObjectRequest> res = new List<SocialRequests.ObjectRequest>();
-		List<string> pRegKeys = new List<string>();
+		List<string> seen_friend_ids = new List<string>();
 		foreach (var item in arr) {
-			string pKey = item.friend.id;
-			if(!pRegKeys.Contains(pKey))
+			string friend_id = item.friend.id;
+			if(!seen_friend_ids.Contains(friend_id))
 			{
-				pRegKeys.Add(pKey);
+				seen_friend_ids.Add(friend_id);
 				res.Add(item);
 			}
 		}

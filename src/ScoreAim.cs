@@ -90,12 +90,12 @@ public class ScoreAim : MonoBehaviour
 
 	private void updateProgressBar()
 	{
-		float num = 100f * (float)this.multitask_collected_score / (float)this.multitask_total_score;
-		if (num > 100f)
+		float collectedPercent = 100f * (float)this.multitask_collected_score / (float)this.multitask_total_score;
+		if (collectedPercent > 100f)
 		{
-			num = 100f;
+			collectedPercent = 100f;
 		}
-		this.parent.setBossProgress(100f - num);
+		this.parent.setBossProgress(100f - collectedPercent);
 	}
 
 	private void onTaskChanged(int part_id, int diff)

@@ -11,11 +11,11 @@ public class ScoreAnimation : BasicAnimationExtension
 
     private void onStart(StateChange state)
     {
-        var a = state.argument as ScorePoint;
+        var scorePoint = state.argument as ScorePoint;
         var duration = state.durationTime;
-        var score = a.score;
-        var fruit = a.colorFromFruit;
-        var fruitScore = createScoreLabel(score, a.point, fruit);
+        var score = scorePoint.score;
+        var fruit = scorePoint.colorFromFruit;
+        var fruitScore = createScoreLabel(score, scorePoint.point, fruit);
 
         float logic_time = 0.8f; //at 0.8t we add points to player
         var where = parent.aimPanel.getScorePosition();

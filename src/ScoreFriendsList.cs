@@ -21,7 +21,7 @@ public class ScoreFriendsList : MonoBehaviour {
 	public void createScrollFriendList(int level_id)
 	{
 		inviteButton.signalOnClick.AddListener (onInviteButtonClick);
-		ScoreOneFriend luckyFriend = null;
+		ScoreOneFriend myRow = null;
 
 		this.level_id = level_id;
 		List<FriendScore> info = LevelManager.Instance.getFriendsScoreListByLevelId (this.level_id);
@@ -34,13 +34,13 @@ public class ScoreFriendsList : MonoBehaviour {
 			row.createRow (fiend, i);
 			if (fiend.is_me)
 			{
-				luckyFriend = row;
+				myRow = row;
 			}
 		}
 
 		itemList.Reposition ();
-		if (luckyFriend != null) {
-			scrollView.GetComponent<UIScrollView> ().centerOn (luckyFriend.transform);
+		if (myRow != null) {
+			scrollView.GetComponent<UIScrollView> ().centerOn (myRow.transform);
 		}
 	}
 }

@@ -37,20 +37,20 @@ public class StartingBoosterPanel : MonoBehaviour
 
 	public void onBoosterClick(Booster booster)
 	{
-		int num = (int)booster;
+		int boosterId = (int)booster;
 		if (this.active_boosters.Contains(booster))
 		{
 			this.active_boosters.Remove(booster);
-			this.signalBoosterDeactivated.Invoke(num);
+			this.signalBoosterDeactivated.Invoke(boosterId);
 		}
 		else if (BoosterManager.Instance.getBoosterQuantity(booster) > 0)
 		{
 			this.active_boosters.Add(booster);
-			this.signalBoosterActivated.Invoke(num);
+			this.signalBoosterActivated.Invoke(boosterId);
 		}
 		else
 		{
-			this.signalBuyBooster.Invoke(num);
+			this.signalBuyBooster.Invoke(boosterId);
 		}
 		this.updateBoosterSelection();
 	}

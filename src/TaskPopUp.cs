@@ -103,11 +103,11 @@ public class TaskPopUp : PopUp {
 
 		var map_id2task = new Dictionary<int, SerTask> ();
 		var task_ids_removed = new List<int>();
-		var task_ids_done = new List<int>();
+		var task_ids_new = new List<int>();
 		foreach (var task in tasks) {
 			map_id2task[task.taskId] = task;
 			if (shown_state.visibleTasks.Contains(task.taskId) == false) {
-				task_ids_done.Add(task.taskId);
+				task_ids_new.Add(task.taskId);
 			}
 		}
 
@@ -122,8 +122,8 @@ public class TaskPopUp : PopUp {
 			}
 		}
 
-		foreach (var task_done in task_ids_done) {
-			all_tasks_with_order.Add(map_id2task[task_done]);
+		foreach (var task_id_new in task_ids_new) {
+			all_tasks_with_order.Add(map_id2task[task_id_new]);
 		}
 		
 		float delayToShowNewTask = 0.3f;
@@ -135,7 +135,7 @@ public class TaskPopUp : PopUp {
 		foreach (var task in all_tasks_with_order) {
 			int id = task.taskId;
 
-			if (task_ids_done.Contains(id)) {
+			if (task_ids_new.Contains(id)) {
 				showOneTaskLater(task, delayToShowNewTask);
 				delayToShowNewTask += delayNewNextTask;
 

@@ -39,11 +39,11 @@ public class WalkDebugger : MonoBehaviour {
 			GraphVertex check = val.Value;
 			Vector3 another = check.screenPosition;
 			another.z = 0;
-			float sqrDistance = Vector3.Distance(another, point);
-			if (sqrDistance < minDistance || selected == null) {
+			float distance = Vector3.Distance(another, point);
+			if (distance < minDistance || selected == null) {
 				selected = check;
-				minDistance = sqrDistance;
-				Debug.Log("Pos: " + another + "/" + point + "/" + sqrDistance);
+				minDistance = distance;
+				Debug.Log("Pos: " + another + "/" + point + "/" + distance);
 			}
 		}
 		point.z = selected.screenPosition.z;

@@ -18,7 +18,7 @@ public class WebSprite : MonoBehaviour {
 		private bool               _is_loading;
 		private bool               _cancel_download;
 		private List<CallbackVoid> _waiting_list = new List<CallbackVoid> ();
-		private Sprite             _texture;
+		private Sprite             _sprite;
 		private bool               _allowNoRefs;
 
 		public Pointer (string url) {
@@ -26,16 +26,16 @@ public class WebSprite : MonoBehaviour {
 			_url = url;
 		}
 
-		public Sprite texture {
+		public Sprite sprite {
 			get {
-				return _texture;
+				return _sprite;
 			}
 		}
 
 		private void cleanUp() {
 
 			_waiting_list.Clear ();
-			_texture = null;
+			_sprite = null;
 			if (_is_loading) {
 				_cancel_download = true;
 			}
@@ -58,7 +58,7 @@ public class WebSprite : MonoBehaviour {
 					Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f,0.5f));
 					if (sprite != null) {
 
-						_texture = sprite;
+						_sprite = sprite;
 						for (int i = 0; i < _waiting_list.Count; i++) {
 							_waiting_list [i] ();
 						}
@@ -101,7 +101,7 @@ public class WebSprite : MonoBehaviour {
 		public void retain(CallbackVoid callback) {
 
 			_refs++;
-			if (_texture != null) {
+			if (_sprite != null) {
 				callback ();
 			} else {
 
@@ -155,12 +155,12 @@ public class WebSprite : MonoBehaviour {
                 }
                 pointer.retain(
                     delegate {
-                        if (_url == value && pointer.texture != null && showSpriteAt != null)
+                        if (_url == value && pointer.sprite != null && showSpriteAt != null)
                         {
-                            showSpriteAt.sprite2D = pointer.texture;
+                            showSpriteAt.sprite2D = pointer.sprite;
                             if (button != null)
                             {
-                                button.normalSprite2D = pointer.texture;
+                                button.normalSprite2D = pointer.sprite;
                             }
                         }
                         pointer.release();

@@ -29,19 +29,19 @@ public class WidgetSizeFitGrid : MonoBehaviour {
 		if (_grid==null) {
 			return;
 		}
-		var _tr = _grid.transform;
+		var gridTransform = _grid.transform;
 		
-		int _cc = (int)(_grid.cellWidth);
-		int _cr = (int)(_grid.cellHeight*_tr.childCount);
+		int contentWidth = (int)(_grid.cellWidth);
+		int contentHeight = (int)(_grid.cellHeight*gridTransform.childCount);
 		
 		UIWidget w = widget;
-		w.width = _cc + paddingLeft + paddingRight;
-		w.height = _cr + paddingTop + paddingBottom;
+		w.width = contentWidth + paddingLeft + paddingRight;
+		w.height = contentHeight + paddingTop + paddingBottom;
 		
-		Vector3 _lp = _tr.localPosition;
-		_lp.x = (paddingLeft-paddingRight)*0.5f;
-		_lp.y = (paddingBottom-paddingTop)*0.5f;
-		_tr.localPosition = _lp;
+		Vector3 gridPosition = gridTransform.localPosition;
+		gridPosition.x = (paddingLeft-paddingRight)*0.5f;
+		gridPosition.y = (paddingBottom-paddingTop)*0.5f;
+		gridTransform.localPosition = gridPosition;
 
 		if (notifyTableOnResize != null) {
 			foreach(UITable t in notifyTableOnResize) {

@@ -5,7 +5,7 @@ using Isometry;
 
 public class ZebraHero3D : Hero3D
 {
-    static List<ClickActionCategory> lionActions = new List<ClickActionCategory>
+    static List<ClickActionCategory> zebraActions = new List<ClickActionCategory>
     {
         ClickActionCategory.Self_Relax,
         ClickActionCategory.Self_Relax
@@ -109,6 +109,6 @@ public class ZebraHero3D : Hero3D
 
     public override List<ClickActionCategory> getSelfPerformingActions()
     {
-        return lionActions;
+        return zebraActions;
     }
 }
