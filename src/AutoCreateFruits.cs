@@ -85,7 +85,7 @@ public class AutoCreateFruitsFeature : Feature
 public class AutoCreateFruits_AlgorithmExtension : AlgorithmExtension {
 
     AutoCreateFruitsFeature.Config        config;
-    AutoCreateFruits_LevelInfo path_info;
+    AutoCreateFruits_LevelInfo auto_create_info;
     ShuffleMatch3Core core;
     float _appear_probability;
 
@@ -102,8 +102,7 @@ public class AutoCreateFruits_AlgorithmExtension : AlgorithmExtension {
         float rand = UnityEngine.Random.value;
         if (rand <= _appear_probability) {
             Fruit template  = config.fruitTemplate;
-            Fruit fruit = new Fruit(algorithm.NextID, template.color, template.type, template.lineDirection);
-            return fruit;
+            return new Fruit(algorithm.NextID, template.color, template.type, template.lineDirection);
         }
 
         return null;
@@ -111,13 +110,13 @@ public class AutoCreateFruits_AlgorithmExtension : AlgorithmExtension {
 
     public override void init() {
 
-        path_info = algorithm.level_info.getExtensionInfo<AutoCreateFruits_LevelInfo>(config.levelInfoId);
-        float probability   = path_info.probability;
+        auto_create_info = algorithm.level_info.getExtensionInfo<AutoCreateFruits_LevelInfo>(config.levelInfoId);
+        float probability   = auto_create_info.probability;
         core   = algorithm.getExtension<ShuffleMatch3Core> (ShuffleMatch3Core.ID);
         int colors_count    = core.fruitSpawn.getColorsCount ();
         _appear_probability = (1.0f / (colors_count + 1)) * probability;
 
-        if(path_info.on_start ) {
+        if(auto_create_info.on_start ) {
              core.fruitSpawn.addStartFruitCreator(new RandomFruitCreator (createFruit));
         }
         

@@ -338,14 +338,14 @@ public class BasicAnimation : AnimationInterface {
     }
 
     //animated creation products
-    public TableSprite createFruitTexture(Sprite name, Point p, Fruit fruit, int zindex, DrawZone zone) {
+    public TableSprite createFruitTexture(Sprite sprite, Point p, Fruit fruit, int zindex, DrawZone zone) {
         if(zone == DrawZone.Default)
         {
             zone = DrawZone.FruitZone;
         }
 
         //create node on default drawzone - fruitzone
-        var image = createSpriteOptimised(name, zone, zindex);
+        var image = createSpriteOptimised(sprite, zone, zindex);
         image.fruit = fruit;
         GameObject nodeObject = image.node.gameObject;
         nodeObject.name = nodeObject.name + "_" + fruit.ID;
@@ -383,8 +383,7 @@ public class BasicAnimation : AnimationInterface {
 
     // real image creation
     public TableSprite createSpriteByTemplate(LayerTexture tempalte, int layers) {
-        TableSprite image = createSpriteOptimised(tempalte.spriteFunction(layers), tempalte.zone, tempalte.order);
-        return image;
+        return createSpriteOptimised(tempalte.spriteFunction(layers), tempalte.zone, tempalte.order);
     }
 
     //draw method
@@ -419,18 +418,18 @@ public class BasicAnimation : AnimationInterface {
     }
 
     // some calculation logic to create sprites from prefab
-    public TableSprite createSpriteOptimised(Sprite sprite_name, DrawZone zone, int zindex) {
+    public TableSprite createSpriteOptimised(Sprite sprite, DrawZone zone, int zindex) {
         // creating an image
-        if(sprite_name == null) {
+        if(sprite == null) {
             return null;
         }
 
         var curZone = getZone(zone);
 
         var image = NGUITools.AddChild(curZone.gameObject, prefabTableSprite);
-        image.name = sprite_name.name;
+        image.name = sprite.name;
         var resultObject = image.GetComponent<TableSprite>();
-        resultObject.sprite.sprite2D = sprite_name;
+        resultObject.sprite.sprite2D = sprite;
         resultObject.sprite.depth = zindex;
         return resultObject;
     }

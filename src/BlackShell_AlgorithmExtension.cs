@@ -10,8 +10,7 @@ public class BlackShell_AlgorithmExtension : Layers_AlgorithmExtension
 	public override void init()
 	{
 		base.init();
-		LevelInfo info = algorithm.level_info;
-		BlackShell_LevelInfo subinfo = info.getExtensionInfo<BlackShell_LevelInfo>(BlackShell_LevelInfo.LevelInfoId);
+		BlackShell_LevelInfo subinfo = algorithm.level_info.getExtensionInfo<BlackShell_LevelInfo>(BlackShell_LevelInfo.LevelInfoId);
 		max_layers = subinfo.maxLayers;
 		
 		blackShell_map = new Dictionary<Point, int>();
@@ -64,9 +63,9 @@ public class BlackShell_AlgorithmExtension : Layers_AlgorithmExtension
 	private Dictionary<Point, int> blackShell_map;
 	private int max_layers;
 	
-	private bool hook_detonateEverything_finish(bool booh)
+	private bool hook_detonateEverything_finish(bool has_something_detonated)
 	{
-		if (listening_move && booh) {
+		if (listening_move && has_something_detonated) {
 			List<Point> not_detonated = getNotDetonate();
 			int layerId = rules.layerId;
 			List<Point> not_maxed = new List<Point>();

@@ -74,11 +74,11 @@ public class Core_Detonation {
     bool has_animations = false;
     bool cond_cells = false;
     bool step_notified = false;
-    bool none_detonated = false;
+    bool some_detonated = false;
     int moved = 0;
     do {
       do {
-        none_detonated = false;
+        some_detonated = false;
 
         // detonate delayed fruits stored by the previous pass
         bool delayed = this.detonateDelayedPoints(delayedPoints);
@@ -88,23 +88,23 @@ public class Core_Detonation {
 
         bool matching = this.detonate(from_swipe);
         from_swipe = false;
-        none_detonated = (none_detonated || matching || delayed);
+        some_detonated = (some_detonated || matching || delayed);
 
         // detonate conditional fruits
         cond_cells = this.detonateConditionalFruits();
-        none_detonated = (none_detonated || cond_cells);
+        some_detonated = (some_detonated || cond_cells);
 
         // if some points were detonated, make callbacks once
-        if (!step_notified && none_detonated) {
+        if (!step_notified && some_detonated) {
           step_notified = true;
-          bool has_animations2 = this.notifyDetonationStep(this.currentIteration);
-          none_detonated = none_detonated || has_animations2;
+          bool step_wants_animations = this.notifyDetonationStep(this.currentIteration);
+          some_detonated = some_detonated || step_wants_animations;
         }
         moved = this.core.fallDown.fallDown();
 
         // store delayed fruits
         delayedPoints = this.getDelayedDetonationPoints();
-        has_animations = (has_animations || none_detonated);
+        has_animations = (has_animations || some_detonated);
       } while (moved > 0);
     } while (delayedPoints != null && delayedPoints.Count != 0);
     return has_animations;
@@ -116,16 +116,16 @@ public class Core_Detonation {
   }
 
   private bool detonateEverything(int start_iteration = 1) {
-    bool iteration = false;
+    bool detonated_any = false;
     if (start_iteration == 1 && this.currentIteration != 1) {
       Debug.LogError("prepareDetonation not called");
       this.currentIteration = 1;
     }
     while (detonateAndFallDown(this.currentIteration == 1)) {
-      iteration = true;
+      detonated_any = true;
       this.currentIteration++;
     }
-    return iteration;
+    return detonated_any;
   }
 
   private void notifyDetonationStart(bool user_initiated) {
@@ -228,9 +228,9 @@ public class Core_Detonation {
     List<Figure> figures = this.core.findFigures.findFigures();
     int start_delay = 0;
     if (from_swipe) {
-      start_delay = 0;
+      start_delay = DetonationStartDelay_Swipe;
     } else {
-      start_delay = 50;
+      start_delay = DetonationStartDelay_Other;
     }
     this.core.calculateDetonation.detonateMultipleFiguresAndAnimate(figures, 0, start_delay);
     return figures.Count > 0;
@@ -238,8 +238,8 @@ public class Core_Detonation {
 
   private bool detonate(bool from_swipe) {
     bool detonated = this.detonateSwipeCombo();
-    bool detonated2 = this.findAndDetonateFigures(from_swipe);
-    detonated = (detonated || detonated2);
+    bool figures_detonated = this.findAndDetonateFigures(from_swipe);
+    detonated = (detonated || figures_detonated);
     this.core.swipe.clearLastSwipeInfo();
     return detonated;
   }

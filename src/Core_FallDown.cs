@@ -234,7 +234,7 @@ public class Core_FallDown
         if (Cell.canFallInto(nextDownCell[p]))
             return Direction_Down;
 
-        int dir = 0;
+        int dir = Direction_None;
         if (Cell.canFallInto(nextLeftCell[p]) && Cell.isBlockingFalling(leftNeighboor[p]))
             dir |= Direction_Left;
         if (Cell.canFallInto(nextRightCell[p]) && Cell.isBlockingFalling(rightNeighboor[p]))
@@ -248,7 +248,7 @@ public class Core_FallDown
         if (Cell.canFallInto(nextDownCell[p]))
             return Direction_Down;
 
-        int dir = 0;
+        int dir = Direction_None;
         if (Cell.canFallInto(nextLeftCell[p]))
             dir |= Direction_Left;
         if (Cell.canFallInto(nextRightCell[p]))
@@ -311,7 +311,7 @@ public class Core_FallDown
 
         Builder builder = new Builder(this, info, p);
 
-        while (possible_directions != 0)
+        while (possible_directions != Direction_None)
         {
             int direction = chooseDirection(possible_directions);
 
@@ -322,7 +322,7 @@ public class Core_FallDown
             }
             else
             {
-                possible_directions = 0;
+                possible_directions = Direction_None;
             }
         }
 
@@ -370,9 +370,9 @@ public class Core_FallDown
 
         time += DelayBeforeNextAnimation;
 
-        Timeframe _ = info.pointDelays[info.finalPoint];
-        _.to = time;
-        info.pointDelays[info.finalPoint] = _;
+        Timeframe final_frame = info.pointDelays[info.finalPoint];
+        final_frame.to = time;
+        info.pointDelays[info.finalPoint] = final_frame;
 
         //add timing for the spawning fruit
         if (info.newFruit != null)
@@ -420,7 +420,7 @@ public class Core_FallDown
                 if (Cell.canFallDown(cell))
                 {
                     int possible_directions = directions(point);
-                    if (possible_directions != 0)
+                    if (possible_directions != Direction_None)
                     {
                         FallDownMovement info = createMovement(point, cell, possible_directions, directions);
                         if (fallPointDown(point, info))
@@ -437,7 +437,7 @@ public class Core_FallDown
         return moved;
     }
 
-    private int fallDown2(PossibleDirection directions, int start_from)
+    private int fallFromLevels(PossibleDirection directions, int start_from)
     {
         int moved = 0;
         for (int y = start_from; y < moveLevels.Count; y++)
@@ -450,14 +450,14 @@ public class Core_FallDown
     public int fallDown()
     {
         int moved = 0;
-        moved += fallDown2(getPossibleDirectionMoveDown, 1);
+        moved += fallFromLevels(getPossibleDirectionMoveDown, 1);
         for (int y = 1; y < moveLevels.Count; y++)
         {
             int diagonal_moved = fallFromLevel(y, getPossibleDirectionDiagonal);
             if (diagonal_moved > 0)
             {
                 moved += diagonal_moved;
-                moved += fallDown2(getPossibleDirectionMoveDown, y);
+                moved += fallFromLevels(getPossibleDirectionMoveDown, y);
             }
         }
         return moved;

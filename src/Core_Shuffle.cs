@@ -33,10 +33,10 @@ public class Core_Shuffle
         List<ShuffleReplacement> replacements = new List<ShuffleReplacement>();
         List<Point> points = new List<Point>();
 
-        algorithm.table.forEach((Table.DelegateForEach)((cell, p) =>
+        algorithm.table.forEach((cell, p) =>
         {
             if (Cell.canSwipeCell(cell) && cell.showable && cell.fruit != null 
-            && cell.fruit.type == 1)
+            && cell.fruit.type == FruitType.Normal)
             {
                 var replacement = new ShuffleReplacement();
                 replacement.fruit = cell.fruit;
@@ -45,7 +45,7 @@ public class Core_Shuffle
                 points.Add(p);
                 cell.fruit = null;
             }
-        }));
+        });
         URandom.shuffleArray(points);
         for (int i = 0; i < points.Count; ++i)
         {

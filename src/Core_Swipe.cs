@@ -61,12 +61,11 @@ public class Core_Swipe
     void planSwipe(int state, Point t1, Point t2, Cell cell1, Cell cell2)
     {
         var states = new List<StateChange>();
-        states.Add(StateChange.create(state, t1, 200, 0, cell1.fruit.ID, new PointPtr(t2)));
-        states.Add(StateChange.create(state, t2, 200, 0, cell2.fruit.ID, new PointPtr(t1)));
+        states.Add(StateChange.create(state, t1, CoreDurations.Swipe, 0, cell1.fruit.ID, new PointPtr(t2)));
+        states.Add(StateChange.create(state, t2, CoreDurations.Swipe, 0, cell2.fruit.ID, new PointPtr(t1)));
 
-        var tasks = states;
-        int delay = algorithm.taskPlanner.getMinStartDelay(tasks);
-        algorithm.taskPlanner.addTasksWithDelayAsLastTimeframe(delay, tasks);
+        int delay = algorithm.taskPlanner.getMinStartDelay(states);
+        algorithm.taskPlanner.addTasksWithDelayAsLastTimeframe(delay, states);
     }
 
     public void swipeBack(Point t1, Point t2)
@@ -87,11 +86,11 @@ public class Core_Swipe
         core.input.setClickPoint(null);
         if (gameEnd == false)
         {
-            bool stop_booster = core.boosters.doesActiveBoosterAllowNotMatchingMoves;
+            bool allow_not_matching = core.boosters.doesActiveBoosterAllowNotMatchingMoves;
             bool no_substract = core.boosters.doesActiveBoosterHasNoMoveSubtracting;
             core.detonation.prepareForDetonation();
             swipeAction(table_first, table_second, true);
-            return core.detonation.startDetonation(stop_booster, no_substract, false, new PointPtr(table_first), new PointPtr(table_second), true);
+            return core.detonation.startDetonation(allow_not_matching, no_substract, false, new PointPtr(table_first), new PointPtr(table_second), true);
         }
 
         return false;

@@ -71,12 +71,11 @@ public class DefaultFruitDetonationAnimation : BasicAnimationExtension {
     float sprite_animation_time = (0.72f);
     float sprite_hide_time = sprite_animation_time * 0.41f;
     ft.node.setAlphaWidget(0f);
-    float f = 1f;
     ft.node.setScale(new Vector2(0.01f, 0.01f));
     tween.stopAllActionsByField(ft.node, UTweenAction.Field.Scale);
 
     tween.runAction(ft.node, UTweenAction.FadeToWidget(sprite_hide_time, 1f));
-    tween.runAction(ft.node, UTweenAction.ScaleTo(sprite_hide_time, f), CREATE_TAG);
+    tween.runAction(ft.node, UTweenAction.ScaleTo(sprite_hide_time, 1f), CREATE_TAG);
   }
 
   private void detonateNormal(StateChange state) {
@@ -237,7 +236,7 @@ public class DefaultFruitDetonationAnimation : BasicAnimationExtension {
      || fruit.type == StandartFruitType.Line
      || fruit.type == StandartFruitType.Bomb
      || fruit.type == StandartFruitType.Super) {
-      int priority = 300;
+      int priority = BasicAnimation.ZOrder.FruitLayer;
       if (fruit.type == StandartFruitType.Super) {
         priority = 500;
       }
@@ -249,7 +248,7 @@ public class DefaultFruitDetonationAnimation : BasicAnimationExtension {
         else if (fruit.lineDirection == StandartFruitLineDirection.Vertical)
           fruit.lineDirection = StandartFruitLineDirection.Horizontal;
       }
-      Sprite fruit_sprite = fruitSprites.getFruitSpriteName(fruit);
+      Sprite fruit_sprite = fruitSprites.getFruitSprite(fruit);
       fruit.lineDirection = currentDirection;
       return parent.createFruitTexture(fruit_sprite, p, fruit, priority, zone);
     }

@@ -223,11 +223,11 @@ public class Default_SuperFruit
 
 	private Dictionary<Point, int> getSuperDetonationDelay(int delay, List<Point> points) {
 		var table = this.algorithm.table;
-		var center = (Vector2)new Vector2 (table.width, table.height) * 0.5f;
+		var center = new Vector2 (table.width, table.height) * 0.5f;
 		Dictionary<Point, int> anim_delay = new Dictionary<Point, int> ();
 		foreach (var p in points) {
-			var p_f = Vector2.Distance (center, (Vector2)p);
-			anim_delay [p] = delay + Mathf.RoundToInt (p_f * SuperPropagationTime);
+			var distance = Vector2.Distance (center, (Vector2)p);
+			anim_delay [p] = delay + Mathf.RoundToInt (distance * SuperPropagationTime);
 		}
 		return anim_delay;
 	}
@@ -250,7 +250,7 @@ public class Default_SuperFruit
 			var action = StateChange.create (DefaultFruitStates.DetonateSuperReplace, p, SuperReplaceTime, delay + anim_delay [p], curr_fruit.ID);
 
 			int detonation_delay = algorithm.table.height - p.y + 1;
-            if (curr_cell.fruit.type == 1)
+            if (curr_cell.fruit.type == StandartFruitType.Normal)
             {
                 var replace_fruit = replacements(detonation_delay);
                 action.argument = replace_fruit;
@@ -277,8 +277,7 @@ public class Default_SuperFruit
         cell.fruit = null;
         comboUtils.core.calculateDetonation.processFigurePoint(info, center, delay, 0);
 
-        var id = magic_fruit.ID;
-        var action = StateChange.create(DefaultFruitStates.DetonateSuperCenter, center, SuperDetonate + SuperFlyTime, delay, id);
+        var action = StateChange.create(DefaultFruitStates.DetonateSuperCenter, center, SuperDetonate + SuperFlyTime, delay, magic_fruit.ID);
         info.addAnimationAction(center, action);
 
         var iteration = comboUtils.getIterationCoeficient();

@@ -43,7 +43,7 @@ public class FruitSprites : MonoBehaviour {
     }
 
     //<name>_{h,v,b}_{0..7}
-    public Sprite getFruitSpriteName(Fruit fruit) {
+    public Sprite getFruitSprite(Fruit fruit) {
         int color = fruit.color;
         int dir = fruit.lineDirection;
         int type = fruit.type;

@@ -36,12 +36,7 @@ public class GenericSolverFunction
 			}
 		}
 
-		var aimScoreAll = aimScore;
-		var finishedOrderScoreAll = finishedOrderScore;
-
-		var finalScore = aimScoreAll * AimsCollectedCoef + finishedOrderScoreAll * AimsCompletedCoef;
-
-		return finalScore;
+		return aimScore * AimsCollectedCoef + finishedOrderScore * AimsCompletedCoef;
 	}
 
 	public static float getCreatedFruitsScore(SolverMoveStatistics stats)
@@ -51,7 +46,7 @@ public class GenericSolverFunction
 		{
 			var type = f.Key;
 			var count = f.Value;
-			if (type == 1)
+			if (type == StandartFruitType.Normal)
 			{
 				summaryScore += count * OtherFruitCreated;
 			} else if (type == StandartFruitType.Bomb)

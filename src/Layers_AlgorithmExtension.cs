@@ -123,12 +123,11 @@ public class Layers_AlgorithmExtension : AlgorithmExtension
             for (int i = 1; i < multilayer.points.Count; i++)
             {
                 var p = multilayer.points[i];
-                var addAction = StateChange.create(config.StateRemoveMultiLayer, p, config.removeDuration, delay, 0, null);
-                info.addAnimationAction(p, addAction);
+                var removeAction = StateChange.create(config.StateRemoveMultiLayer, p, config.removeDuration, delay, 0, null);
+                info.addAnimationAction(p, removeAction);
             }
 
-            var remaining = multilayer.layers;
-            if (remaining == 0)
+            if (multilayer.layers == 0)
             {
                 foreach (var p in multilayer.points)
                 {
