@@ -232,18 +232,17 @@ public class Collection : CollectionShort {
 		this.width = size.getInt("width");
         this.height = size.getInt("height");
 
-		var pieces = obj.getArray("pieces");
-		readPieces(pieces);
+		readPieces(obj.getArray("pieces"));
 
-        var levels = obj.getObject("levels");
+        var levels_json = obj.getObject("levels");
         
         for (var i = firstLevel; i <= lastLevel; i += 1)
         {
             var level_id_str = i.ToString();
 
-            if (levels.hasKey(level_id_str))
+            if (levels_json.hasKey(level_id_str))
             {
-                this.levels[i] = new JSONObject(levels.getString(level_id_str));
+                this.levels[i] = new JSONObject(levels_json.getString(level_id_str));
             }
         }
 

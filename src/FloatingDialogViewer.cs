@@ -152,8 +152,7 @@ public class FloatingDialogViewer : MonoBehaviour {
 			if( follow_pos.y > center.y ) {
 				dialog_angle.y *= -1;
 			}
-			var a			= dialog_angle.normalized;
-			var current_center = getDialogPosition( follow_pos, a );
+			var current_center = getDialogPosition( follow_pos, dialog_angle.normalized );
 			bool set_center = false;
 			if( current_center.x < lt.x ) {
 				current_center.x = lt.x;
@@ -185,10 +184,10 @@ public class FloatingDialogViewer : MonoBehaviour {
 
 	private void onFinishedTyping() {
 		if( activeDialog != null ) {
-			var v = activeDialog;
-			var p = activePhrase;
+			var shown_dialog = activeDialog;
+			var shown_phrase = activePhrase;
 			tween.delayTime( 2, () =>{
-				if( activeDialog == v && activePhrase == p ) {
+				if( activeDialog == shown_dialog && activePhrase == shown_phrase ) {
 					showNextPhrase();
 				}
 			} );

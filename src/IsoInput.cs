@@ -219,14 +219,14 @@ public class IsoInput : MonoBehaviour {
 	}
 
 	bool isTouchClickOccured() {
-		Touch pp;
-		bool is_down = getTouchById(pointA_touchId, out pp);
+		Touch touch;
+		bool is_down = getTouchById(pointA_touchId, out touch);
 		if (is_down) {
-			if (pp.phase == TouchPhase.Ended) {
+			if (touch.phase == TouchPhase.Ended) {
 				handleClick();
 				handleClickFinish();
 				return true;
-			} else if (pp.phase == TouchPhase.Canceled) {
+			} else if (touch.phase == TouchPhase.Canceled) {
 				resetGestures();
 				return true;
 			}
@@ -368,15 +368,15 @@ public class IsoInput : MonoBehaviour {
 	}
 
 	Vector3 fixCameraBounds(Vector3 pos, Vector4 bounds) {
-		float left = bounds.x, up = bounds.y, right = bounds.z, bottom = bounds.w;
+		float left = bounds.x, bottom = bounds.y, right = bounds.z, top = bounds.w;
 		if (pos.x < left)
 			pos.x = left;
 		if (pos.x > right)
 			pos.x = right;
-		if (pos.y < up)
-			pos.y = up;
-		if (pos.y > bottom)
+		if (pos.y < bottom)
 			pos.y = bottom;
+		if (pos.y > top)
+			pos.y = top;
 		return pos;
 	}
 
@@ -386,14 +386,13 @@ public class IsoInput : MonoBehaviour {
 
 		pos = fixCameraBounds(pos, getCameraBounds(w, h));
 
-		float camera_size = h;
-		float over_size = camera_size * CameraOverDrag;
+		float over_size = h * CameraOverDrag;
 
-		Vector3 ol = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x - w, pos.y + h, 0.0f), CameraISO_Top, true), allow_over_zoom);
-		Vector3 tl = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x + w, pos.y - h, 0.0f), CameraISO_Bottom, false), allow_over_zoom);
-		Vector3 ur = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x - w, pos.y - h, 0.0f), CameraISO_Left, false), allow_over_zoom);
-		Vector3 dl = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x + w, pos.y + h, 0.0f), CameraISO_Right, true), allow_over_zoom);
-		Vector3 diff = ol + tl + ur + dl;
+		Vector3 top_diff = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x - w, pos.y + h, 0.0f), CameraISO_Top, true), allow_over_zoom);
+		Vector3 bottom_diff = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x + w, pos.y - h, 0.0f), CameraISO_Bottom, false), allow_over_zoom);
+		Vector3 left_diff = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x - w, pos.y - h, 0.0f), CameraISO_Left, false), allow_over_zoom);
+		Vector3 right_diff = allowOverdrag(over_size, getCornerDiff (new Vector3 (pos.x + w, pos.y + h, 0.0f), CameraISO_Right, true), allow_over_zoom);
+		Vector3 diff = top_diff + bottom_diff + left_diff + right_diff;
 
 		return pos + diff;
 	}
@@ -531,8 +530,7 @@ public class IsoInput : MonoBehaviour {
 		Ray ray = Camera.main.ScreenPointToRay(pointA);
 		RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
 		if (hit.collider != null) {
-			IsoTransform tt = hit.collider.gameObject.GetComponent<IsoTransform>();
-			return tt;
+			return hit.collider.gameObject.GetComponent<IsoTransform>();
 		}
 		return null;
 	}
@@ -609,9 +607,9 @@ public class IsoInput : MonoBehaviour {
     }
 
 	Vector2 createLine(Vector3 cords, float angle) {
-		float rad_ang = Mathf.Tan(angle * Mathf.Deg2Rad);
-		float k = cords.y - rad_ang * cords.x;
-		return new Vector2(rad_ang, k);
+		float slope = Mathf.Tan(angle * Mathf.Deg2Rad);
+		float intercept = cords.y - slope * cords.x;
+		return new Vector2(slope, intercept);
 	}
 
 	Vector2 linesIntersection(Vector2 l1, Vector2 l2) {
@@ -639,13 +637,11 @@ public class IsoInput : MonoBehaviour {
 
 
 		float h2 = getTriangleHeight(Camera_TR, cam_width, 90.0f - Isometric.IsoAngle);
-		float h3 = h2;
-		float h4 = h1;
 
 		return new Vector4(
 			Camera_TL.x + h1 + cam_width,
-			Camera_BL.y + h3 + cam_height,
-			Camera_BR.x - h4 - cam_width,
+			Camera_BL.y + h2 + cam_height,
+			Camera_BR.x - h1 - cam_width,
 			Camera_TR.y - h2 - cam_height
 		);
 	}

@@ -291,9 +291,9 @@ public class JSONObject
 	/// </summary>
 	public static T read<T>(JSONObject obj) where T : JSONSupport, new()
 	{
-		T product = new T();
-		product.fromJSON(obj);
-		return product;
+		T result = new T();
+		result.fromJSON(obj);
+		return result;
 	}
 }
 
@@ -399,8 +399,7 @@ public class JSONArray
 	{
 		if (index < Count)
 		{
-			object obj = _root[index];
-			return JSONType.toArray(obj);
+			return JSONType.toArray(_root[index]);
 		}
 		return null;
 	}
@@ -417,16 +416,16 @@ public class JSONArray
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
 	public static List<T> read<T>(JSONArray arr) where T : JSONSupport, new()
 	{
-		List<T> products = new List<T>();
+		List<T> result = new List<T>();
 		if (arr != null)
 		{
 			var count = arr.Count;
 			for (int i = 0; i < count; i++)
 			{
-				products.Add(JSONObject.read<T>(arr.getObject(i)));
+				result.Add(JSONObject.read<T>(arr.getObject(i)));
 			}
 		}
-		return products;
+		return result;
 	}
 	/// <summary>
 	/// Десериализует массив Инт
@@ -435,16 +434,16 @@ public class JSONArray
 	/// <param name="arr">Arr.</param>
 	public static List<int> readInt(JSONArray arr)
 	{
-		List<int> products = new List<int>();
+		List<int> result = new List<int>();
 		if (arr != null)
 		{
 			var count = arr.Count;
 			for (int i = 0; i < count; i++)
 			{
-				products.Add(arr.getInt(i));
+				result.Add(arr.getInt(i));
 			}
 		}
-		return products;
+		return result;
 	}
 
 	/// <summary>
@@ -454,16 +453,16 @@ public class JSONArray
 	/// <param name="arr">Arr.</param>
 	public static List<string> readString(JSONArray arr)
 	{
-		List<string> products = new List<string>();
+		List<string> result = new List<string>();
 		if (arr != null)
 		{
 			var count = arr.Count;
 			for (int i = 0; i < count; i++)
 			{
-				products.Add(arr.getString(i));
+				result.Add(arr.getString(i));
 			}
 		}
-		return products;
+		return result;
 	}
 	
 	public static JSONArray toArray<T>(List<T> arr) where T : JSONSupport
@@ -471,8 +470,7 @@ public class JSONArray
 		JSONArray res = new JSONArray();
 		foreach (var a in arr)
 		{
-			JSONObject item = a.toJSON();
-			res._root.Add(item.root);
+			res._root.Add(a.toJSON().root);
 		}
 		
 		return res;

@@ -44,24 +44,24 @@ public class ScoreAims : AimPanelProtocol
 		this.labelPendingTasks.text = this.pending_aims.ToString();
 		while (this.slots.Count < this.tasks.maxActive)
 		{
-			this.slots.Add((ScoreAim)null);
+			this.slots.Add(null);
 		}
 		if (this.tasks.maxActive == 1)
 		{
-			((Component)this.aimFences[0]).gameObject.SetActive(false);
-			((Component)this.aimFences[2]).gameObject.SetActive(false);
+			this.aimFences[0].gameObject.SetActive(false);
+			this.aimFences[2].gameObject.SetActive(false);
 		}
 		else if (this.tasks.maxActive == 2)
 		{
-			((Component)this.aimFences[2]).gameObject.SetActive(false);
-			Vector2 position = new Vector2(0f, 33f);
-			Transform upperFence = ((Component)this.aimFences[0]).gameObject.transform;
+			this.aimFences[2].gameObject.SetActive(false);
+			Vector2 position = new Vector2(0f, FenseHeight);
+			Transform upperFence = this.aimFences[0];
 			Vector3 localPosition = upperFence.localPosition;
 			localPosition.x = position.x;
 			localPosition.y = position.y;
 			upperFence.localPosition = localPosition;
 			Vector2 position2 = new Vector2(0f, -87f);
-			Transform lowerFence = ((Component)this.aimFences[1]).gameObject.transform;
+			Transform lowerFence = this.aimFences[1];
 			localPosition = lowerFence.localPosition;
 			localPosition.x = position2.x;
 			localPosition.y = position2.y;
@@ -69,31 +69,31 @@ public class ScoreAims : AimPanelProtocol
 		}
 		if (this.is_bossmode)
 		{
-			((Component)this.pendingAimsCountWidget).gameObject.SetActive(false);
+			this.pendingAimsCountWidget.gameObject.SetActive(false);
 			for (int i = 0; i < this.bossAims.Count; i++)
 			{
-				UI2DSprite uI2DSprite = this.bossAims[i];
+				UI2DSprite aimIcon = this.bossAims[i];
 				if (i < this.tasks.aimParts.Count)
 				{
-					uI2DSprite.sprite2D = GlobalIconStorage.Instance.aimIcons.getIcon(this.tasks.aimParts[i].getIconName());
+					aimIcon.sprite2D = GlobalIconStorage.Instance.aimIcons.getIcon(this.tasks.aimParts[i].getIconName());
 				}
 				else
 				{
-					uI2DSprite.sprite2D = null;
+					aimIcon.sprite2D = null;
 				}
 			}
 		}
 		else
 		{
-			((Component)this.bossGUI).gameObject.SetActive(false);
+			this.bossGUI.gameObject.SetActive(false);
 		}
 	}
 
 	public void hideAimsDownParts()
 	{
-		((Component)this.aimFences[0]).gameObject.SetActive(false);
-		((Component)this.aimFences[1]).gameObject.SetActive(false);
-		((Component)this.aimFences[2]).gameObject.SetActive(false);
+		this.aimFences[0].gameObject.SetActive(false);
+		this.aimFences[1].gameObject.SetActive(false);
+		this.aimFences[2].gameObject.SetActive(false);
 	}
 
 	private Vector2 getPosition(int id)
@@ -105,9 +105,9 @@ public class ScoreAims : AimPanelProtocol
 		}
 		if (maxActive == 2)
 		{
-			return new Vector2(0f, 120f * (float)id - 60f + 33f);
+			return new Vector2(0f, SizeOfAim * (float)id - 60f + FenseHeight);
 		}
-		return new Vector2(0f, 120f * (float)id - 120f);
+		return new Vector2(0f, SizeOfAim * (float)id - SizeOfAim);
 	}
 
 	public void setBossProgress(float percents)
@@ -160,11 +160,11 @@ public class ScoreAims : AimPanelProtocol
 		{
 			prefab = this.prefabBossAim;
 		}
-		GameObject gameObject = NGUITools.AddChild(((Component)this.aimPlace).gameObject, prefab);
-		ScoreAim component = gameObject.GetComponent<ScoreAim>();
-		this.slots[id] = component;
+		GameObject aimObject = NGUITools.AddChild(this.aimPlace.gameObject, prefab);
+		ScoreAim scoreAim = aimObject.GetComponent<ScoreAim>();
+		this.slots[id] = scoreAim;
 		Vector2 position = this.getPosition(id);
-		Transform aimTransform = gameObject.transform;
+		Transform aimTransform = aimObject.transform;
 		Vector3 localPosition = aimTransform.localPosition;
 		localPosition.x = position.x;
 		localPosition.y = position.y;
@@ -173,7 +173,7 @@ public class ScoreAims : AimPanelProtocol
 		{
 			task.helperTextureId = this.tasks.helperTextureId;
 		}
-		component.init(task, this.game_status, this.is_bossmode, this);
+		scoreAim.init(task, this.game_status, this.is_bossmode, this);
 		if (!this.is_bossmode)
 		{
 			this.pending_aims--;

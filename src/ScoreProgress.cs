@@ -52,8 +52,7 @@ public class ScoreProgress : MonoBehaviour
 
 	private float getScoreScale(int score)
 	{
-		float num = (float)score / this.max_score;
-		return Mathf.Min(num, 1f);
+		return Mathf.Min((float)score / this.max_score, 1f);
 	}
 
 	private void initProgress()
@@ -66,19 +65,19 @@ public class ScoreProgress : MonoBehaviour
 	{
 		for (int i = 0; i < 3; i++)
 		{
-			UI2DSprite uI2DSprite = this.stars[i];
-			uI2DSprite.sprite2D = this.spriteStarNotActive;
+			UI2DSprite star = this.stars[i];
+			star.sprite2D = this.spriteStarNotActive;
 			int score = this.stars_scores[i];
 			float scoreScale = this.getScoreScale(score);
-			Vector3 localPosition = uI2DSprite.transform.localPosition;
+			Vector3 localPosition = star.transform.localPosition;
 			if (this.starsOnCircle)
 			{
-				float num = (1f - scoreScale) * 180f;
-				localPosition.y = this.starsPlace.height * Mathf.Sin(num * 0.0174532924f);
-				localPosition.x = this.starsPlace.width * 0.5f * Mathf.Cos(num * 0.0174532924f);
+				float angle = (1f - scoreScale) * 180f;
+				localPosition.y = this.starsPlace.height * Mathf.Sin(angle * Mathf.Deg2Rad);
+				localPosition.x = this.starsPlace.width * 0.5f * Mathf.Cos(angle * Mathf.Deg2Rad);
 				if (this.rotateStars)
 				{
-					uI2DSprite.transform.eulerAngles = new Vector3(0f, 0f, num - 90f);
+					star.transform.eulerAngles = new Vector3(0f, 0f, angle - 90f);
 				}
 			}
 			else
@@ -86,7 +85,7 @@ public class ScoreProgress : MonoBehaviour
 				localPosition.y = 0f;
 				localPosition.x = (float)this.starsPlace.width * scoreScale;
 			}
-			uI2DSprite.transform.localPosition = localPosition;
+			star.transform.localPosition = localPosition;
 		}
 	}
 

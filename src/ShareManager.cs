@@ -52,20 +52,18 @@ public class ShareManager {
 		is_active_checkbox = true;
 	}
 
-	private void getRandomDescription(SocialShare.Share share)
+	private void setDefaultDescription(SocialShare.Share share)
 	{
 		string thanks = "";
-		string descr = null;
-		descr = Translation._("Build the zoo and rescue animals! A lot of unique levels!");
+		share.description = Translation._("Build the zoo and rescue animals! A lot of unique levels!");
 		share.refId += thanks;
-		share.description = descr;
 	}
 
 	private void performShare(SocialShare.Share share, CallbackSuccess callback)
 	{
 		// Only null fields get defaults, so callers can preset any of them.
 		if(share.description == null) {
-			getRandomDescription(share);
+			setDefaultDescription(share);
 		}
 
 		if(share.caption == null)

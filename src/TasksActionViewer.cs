@@ -14,7 +14,7 @@ public class TasksActionViewer : MonoBehaviour
     public bool sendToServer = true;
 	private SerTask current_task;
     private bool current_edit_mode;
-	private int next_task_id;
+	private int next_action_index;
     private CallbackVoid callback;
     private bool follow_camera_on;
 
@@ -83,13 +83,13 @@ public class TasksActionViewer : MonoBehaviour
         onTasksStarted();
 
         current_task = task;
-        next_task_id = 0;
+        next_action_index = 0;
         this.callback = callback;
         uipanel.gameObject.SetActive(true);
-        showNextTask();
+        showNextAction();
     }
 
-    private int getContinueTimerNextTaskId(SerTask task)
+    private int getActionIndexAfterTimer(SerTask task)
     {
         for (int i = 0; i < task.actions.Count; ++i)
         {
@@ -113,13 +113,13 @@ public class TasksActionViewer : MonoBehaviour
         onTasksStarted();
 
         current_task = task;
-        next_task_id = getContinueTimerNextTaskId(task);
+        next_action_index = getActionIndexAfterTimer(task);
         this.callback = callback;
 
         hideTimer();
 
         uipanel.gameObject.SetActive(true);
-        centerCameraOnCurrentGroup(() => showNextTask());
+        centerCameraOnCurrentGroup(() => showNextAction());
     }
 
     public void showChangeVariationForTask(SerTask task, CallbackVoid callback)
@@ -134,14 +134,14 @@ public class TasksActionViewer : MonoBehaviour
 
         current_task = task;
         current_edit_mode = true;
-        next_task_id = task.actions.Count; // after all actions
+        next_action_index = task.actions.Count; // after all actions
         this.callback = callback;
 
         uipanel.gameObject.SetActive(true);
 
         centerCameraOnCurrentGroup(() =>
         {
-            showOneAction(task.getVariationTask(), true, showNextTask);
+            showOneAction(task.getVariationTask(), true, showNextAction);
         });
     }
 
@@ -155,18 +155,18 @@ public class TasksActionViewer : MonoBehaviour
         }
     }
 
-	private void showNextTask()
+	private void showNextAction()
 	{
-		if (next_task_id >= current_task.actions.Count)
+		if (next_action_index >= current_task.actions.Count)
 		{
             callCallback();
 			return;
 		}
 
-		var action = current_task.actions[next_task_id];
-		next_task_id++;
+		var action = current_task.actions[next_action_index];
+		next_action_index++;
 
-        showOneAction(action, false, showNextTask);
+        showOneAction(action, false, showNextAction);
     }
 
     private void showOneAction(SerTaskAction action, bool edit_mode, CallbackVoid callback)
@@ -364,8 +364,7 @@ public class TasksActionViewer : MonoBehaviour
 
     private void markTaskDone(CallbackVoid callback)
     {
-        int state_id = 10; // It is hardcoded here for all users as 10
-        saveStateChange(state_id);
+        saveStateChange(TaskManager.DoneServerId);
         callback();
     }
 
@@ -446,7 +445,7 @@ public class TasksActionViewer : MonoBehaviour
     private void changeStateWithTimer(SerTaskAction action)
     {
         string group_id = current_task.groupId;
-        int server_id = 1; // State is hardcoded here for all users as 1
+        int server_id = TaskManager.TimerServerId;
         string state = current_task.getStateByServerId(server_id);
         long end_time = saveStateChangeWithTimer(server_id, action.timerTime);
             
@@ -598,10 +597,10 @@ public class TasksActionViewer : MonoBehaviour
 
     private void showPrizePopUp(SerTaskAction action, CallbackVoid callback)
     {
-        var params0 = new ChestCoinsPopUp.Params();
-        params0.coins_quantity = action.prizeCoins;
+        var args = new ChestCoinsPopUp.Params();
+        args.coins_quantity = action.prizeCoins;
 
-        ChestCoinsPopUp.createPopUp(GameScene.activeScene, params0, 
+        ChestCoinsPopUp.createPopUp(GameScene.activeScene, args, 
                                      popup => popup.signalOnClose.AddListener(() =>
         {
             PrizeForTaskAction prize_action = new PrizeForTaskAction();

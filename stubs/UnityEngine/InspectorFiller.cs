@@ -273,7 +273,7 @@ namespace UnityEngine
 					List<object> items = json as List<object>;
 					if (items == null && json is long n) items = new List<object>(new object[n]);
 					if (items == null) return Skip;
-					IList list = ft.IsArray ? (IList)Array.CreateInstance(elem, items.Count) : (IList)Activator.CreateInstance(ft);
+					IList list = ft.IsArray ? Array.CreateInstance(elem, items.Count) : (IList)Activator.CreateInstance(ft);
 					for (int i = 0; i < items.Count; i++)
 					{
 						object v = items[i] == null ? (elem.IsValueType ? Activator.CreateInstance(elem) : blank(elem, name + i, owner, ctx, depth))
@@ -290,8 +290,8 @@ namespace UnityEngine
 					return asset(prefab, name, owner, ctx, depth);
 				if (json is string path && path.StartsWith("@") && typeof(Object).IsAssignableFrom(ft))
 					return fromRoot(path.Substring(1), ctx, ft);
-				if (json is string n2 && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)))
-					return blank(ft, n2, owner, ctx, depth);
+				if (json is string placeholderName && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)))
+					return blank(ft, placeholderName, owner, ctx, depth);
 				if (json is false && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)))
 				{
 					object o = blank(ft, name, owner, ctx, depth);
