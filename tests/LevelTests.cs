@@ -103,7 +103,6 @@ public class LevelTests
 		Game.toMap();
 		SolverApi.openLevel(Game.board(2, 2, 10, "{\"maxActive\":1,\"list\":[{\"task\":\"AimFruits\",\"quantity\":5,\"taskTag\":\"Red\"}]}"));
 		Game.until(() => Game.find<LoseLevelPopUp>() != null);
-		Device.runSeconds(1);
 		Device.click("buttonClose");
 		Game.until(() => Game.find<EndLevelScene>() != null);
 		Assert.Empty(Debug.errors);
