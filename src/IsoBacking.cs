@@ -106,10 +106,6 @@ public class IsoBacking : MonoBehaviour {
                 vertices_arr [v] = node.vertices [j];
                 colors_arr [v] = Color.white;
             }
-
-            node.uv = null;
-            node.tris = null;
-            node.vertices = null;
         }
 
         if (vertices_len > 65535)

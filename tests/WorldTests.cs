@@ -30,6 +30,20 @@ public class WorldTests
 		Isolated.run(typeof(WorldTests), nameof(clickToWalk));
 	}
 
+	[Fact]
+	public void the_world_backing_baked_again_after_more_sprites_holds_all_of_them()
+	{
+		var go = new GameObject();
+		IsoBacking backing = go.AddComponent<IsoBacking>();
+		backing.meshRen = go.AddComponent<MeshRenderer>();
+		backing.meshFilter = go.AddComponent<MeshFilter>();
+		backing.bakeSprite(new Sprite(), Vector3.zero, false, false);
+		backing.finishBaking();
+		backing.bakeSprite(new Sprite(), Vector3.one, false, false);
+		backing.finishBaking();
+		Assert.Equal(8, backing.meshFilter.mesh.vertices.Length);
+	}
+
 	static void clickToWalk()
 	{
 		Device.realTime = false;
